@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using XEdge.Common;
+
+namespace XEdge
+{
+    /// <summary>
+    /// Interaction logic for PageProfiles.xaml
+    /// </summary>
+    public partial class PageProfiles : Page
+    {
+      
+        /// <summary>
+        /// Shows only the category title and has no stored settings to load.
+        /// </summary>
+        public PageProfiles()
+        {
+            InitializeComponent();
+           
+        }
+    }
+}

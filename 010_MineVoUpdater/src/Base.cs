@@ -1,0 +1,399 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web.Script.Serialization;
+using System.Xml.Schema;
+
+namespace MineVo.Updater
+{
+    class Base
+    {
+        ///<summary>  
+        /// 检测网站地址是否可用  
+        ///</summary>  
+        ///<param name="url"></param>  
+        /// <returns></returns>  
+        public static bool CheckUrlVisit(string url)
+        {
+            try
+            {
+                if (!(url.Contains("http://") || url.Contains("https://")))//如果没有http头，则添加  
+                    url = "http://" + url;
+                HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
+                //设置凭据，还提供了身份验证信息。（有时候会产生（407）错误，说是代理身份验证错误的话，添加这行）    
+                request.Credentials = CredentialCache.DefaultCredentials;
+                //向 Internet 资源发出请求并返回对应的响应。    
+                HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+                // 如果响应值等于 OK     
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                    return true;
+                //ping网站地址，顾名思义啊，这个一般测试没网站使用，直接ping网站IP，这里当然不包括HTTP协议    
+                Uri uri = new Uri(url);
+                Ping pingSender = new Ping();
+                //ping指定的主机，并接收回复消息    
+                PingReply reply = pingSender.Send(uri.Host);
+                if (reply.Status == IPStatus.Success)
+                    return true;
+                return false;
+            }
+            catch (WebException ex)
+            {
+                //网站访问出现异常    
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// //Get方式查询数据
+        /// </summary>
+        /// <param name="Url">请求地址</param>
+        /// <param name="postDataStr">字符串</param>
+        /// <returns></returns>
+        public static string HttpGet(string Url, string postDataStr)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url + (postDataStr == "" ? "" : "?") + postDataStr);
+            request.Method = "GET";
+            request.ContentType = "text/html;charset=UTF-8";
+
+            Stream myResponseStream = ((HttpWebResponse)request.GetResponse()).GetResponseStream();
+            StreamReader myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
+            string retString = myStreamReader.ReadToEnd();
+            myStreamReader.Close();
+            myResponseStream.Close();
+            return retString;
+        }
+
+        /// <summary>
+        /// //Post方式请求
+        /// </summary>
+        /// <param name="Url">请求地址</param>
+        /// <param name="postDataStr">字符串</param>
+        /// <returns></returns>
+        public static string HttpPost(string Url, string postDataStr)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Url);
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            request.ContentLength = postDataStr.Length;
+            StreamWriter writer = new StreamWriter(request.GetRequestStream(), Encoding.ASCII);
+            writer.Write(postDataStr);
+            writer.Flush();
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+            string encoding = response.ContentEncoding;
+            if (encoding == null || encoding.Length < 1)
+            {
+                encoding = "UTF-8"; //默认编码  
+            }
+            StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding(encoding));
+            string retString = reader.ReadToEnd();
+            return retString;
+        }
+
+        /// <summary>
+        /// //post方式请求接口
+        /// </summary>
+        /// <param name="url"></param>
+        /// <param name="postData"></param>
+        /// <returns></returns>
+        public static string PostUrl(string url, string postData)
+        {
+            string backData = string.Empty;
+            try
+            {
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                req.ContentType = "application/x-www-form-urlencoded";
+                req.Method = "POST";
+                using (StreamWriter dataStream = new StreamWriter(req.GetRequestStream()))
+                {
+                    dataStream.Write(postData);
+                }
+                using (StreamReader sr = new StreamReader(req.GetResponse().GetResponseStream()))
+                {
+                    backData = sr.ReadToEnd();
+                }
+                return backData;
+            }
+            catch
+            {
+                return backData;
+            }
+        }
+
+        /// <summary>
+        /// 将对象转换为Json
+        /// </summary>
+        /// <param name="obj">对象</param>
+        /// <returns>返回Json格式</returns>
+        public static string ObjectToJSON(object obj)
+        {
+            JavaScriptSerializer jss = new JavaScriptSerializer();
+            jss.MaxJsonLength = Int32.MaxValue;
+            try
+            {
+                string Json = jss.Serialize(obj);
+                Json = Regex.Replace(Json, @"\\/Date\((\d+)\)\\/", match =>
+                {
+                    DateTime dt = new DateTime(1970, 1, 1);
+                    dt = dt.AddMilliseconds(long.Parse(match.Groups[1].Value));
+                    dt = dt.ToLocalTime();
+                    return dt.ToString("yyyy-MM-dd HH:mm:ss");
+                });
+                byte[] data = Encoding.UTF8.GetBytes(Json);
+                return Encoding.UTF8.GetString(data);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("JSONHelper.ObjectToJSON(): " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 将Json转换为对象
+        /// </summary>
+        /// <param name="jsonText"></param>
+        /// <returns></returns>
+        public static T JSONToObject<T>(string jsonText)
+        {
+            JavaScriptSerializer jss = new JavaScriptSerializer();
+            jss.MaxJsonLength = Int32.MaxValue;
+            try
+            {
+                return jss.Deserialize<T>(jsonText);
+
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("JSONHelper.JSONToObject(): " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 获取路径下文件版本号
+        /// </summary>
+        /// <param name="path"></param>
+        /// <returns></returns>
+        public static string GetVersion(string path)
+        {
+            string strVersion = string.Empty;
+            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(path);
+            strVersion = fvi.FileVersion;
+            return strVersion;
+        }
+
+        #region 文件
+        public static System.Collections.Generic.List<string> fileList = new System.Collections.Generic.List<string>();
+        public static string[] GetFiles(string fullPath, string extName, bool isFullName = false)
+        {
+            try
+            {
+                fileList.Clear();
+                DirectoryInfo directoryInfo = new DirectoryInfo(fullPath);
+                DirectoryInfo[] directoryInfos = directoryInfo.GetDirectories();
+                FileInfo[] files = directoryInfo.GetFiles();
+                if (extName != string.Empty)
+                {
+                    files = directoryInfo.GetFiles(extName);
+                }
+                int directotyCount = directoryInfos.Count();
+                int fileCount = files.Count();
+                for (int i = 0; i < directotyCount; i++)
+                {
+                    GetMultiFile((fullPath + "\\" + directoryInfos[i].Name), extName, isFullName);
+                }
+                for (int i = 0; i < fileCount; i++)
+                {
+                    if (isFullName)
+                    {
+                        fileList.Add(files[i].FullName);
+                    }
+                    else
+                    {
+                        fileList.Add(files[i].Name);
+                    }
+                }
+                return fileList.ToArray();
+
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        static bool GetMultiFile(string path, string extName, bool isFullName = false)
+        {
+            if (!Directory.Exists(path))
+            {
+                return false;
+            }
+            DirectoryInfo directoryInfo = new DirectoryInfo(path);
+            DirectoryInfo[] directoryInfos = directoryInfo.GetDirectories();
+            FileInfo[] files = directoryInfo.GetFiles();
+            if (extName != string.Empty)
+            {
+                files = directoryInfo.GetFiles(extName);
+            }
+            int directotyCount = directoryInfos.Count();
+            int fileCount = files.Count();
+            if ((directotyCount + fileCount) == 0)
+            {
+                return false;
+            }
+            for (int i = 0; i < directotyCount; i++)
+            {
+                GetMultiFile((path + "\\" + directoryInfos[i].Name), extName, isFullName);
+            }
+            for (int i = 0; i < fileCount; i++)
+            {
+                if (isFullName)
+                {
+                    fileList.Add(files[i].FullName);
+                }
+                else
+                {
+                    fileList.Add(files[i].Name);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// PC
+        /// 获取文件名
+        /// </summary>
+        /// <param name="_filepath">文件路径C盘格式或其他</param>
+        /// <returns></returns>
+        public static string GetFileName(string _filepath)
+        {
+            string _filename = string.Empty;
+            string temp = _filepath.Replace(@"\", @"/");
+            return temp.Substring(temp.LastIndexOf("/") + 1);
+        }
+
+        /// <summary>
+        /// 获取文件扩展名
+        /// </summary>
+        /// <param name="_filepath">文件路径，或文件名称</param>
+        /// <returns></returns>
+        public static string GetFileExt(string _filepath)
+        {
+            if (string.IsNullOrEmpty(_filepath))
+            {
+                return string.Empty;
+            }
+            return Path.GetExtension(_filepath).Trim('.');
+        }
+
+        /// <summary>
+        /// 判断文件是否存在
+        /// </summary>
+        /// <param name="_filepath"></param>
+        /// <returns></returns>
+        public static bool FileExists(string _filepath)
+        {
+            if (!File.Exists(Directory.GetCurrentDirectory() + "\\" + _filepath))
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 判断路径文件是否存在
+        /// </summary>
+        /// <param name="path"></param>
+        /// <returns></returns>
+        public static bool Exists(string path)
+        {
+            if (!Directory.Exists(Directory.GetCurrentDirectory() + "\\" + path))
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 创建本地目录
+        /// </summary>
+        /// <param name="path"></param>
+        /// <returns></returns>
+        public static DirectoryInfo CreateDirectory(string path)
+        {
+            string m_parentPath = Directory.GetCurrentDirectory();//获取当前目录
+            if (!Directory.Exists(m_parentPath + "\\" + path))
+            {
+                return Directory.CreateDirectory(m_parentPath + "\\" + path);
+            }
+            return null;
+
+        }
+        #endregion
+
+        public static void KillProcess(string ProName)
+        {
+            System.Diagnostics.Process[] myproc = System.Diagnostics.Process.GetProcessesByName(ProName);
+            if (myproc.Length != 0)
+            {
+                if (System.Windows.Forms.MessageBox.Show(ProName + "正在使用中，请终止该进程后，再尝试安装，是否强制终止?", "提示", System.Windows.Forms.MessageBoxButtons.OKCancel) == System.Windows.Forms.DialogResult.OK)
+                {
+                    for (int i = 0; i < myproc.Length; i++)
+                    {
+                        try
+                        {
+                            myproc[i].Kill();
+                        }
+                        catch (Exception ex)
+                        {
+
+                        }
+
+                    }
+                    return;
+                }
+
+            }
+        }
+
+
+        public static void DeleteFileIfExists(string filePath)
+        {
+            if (string.IsNullOrEmpty(filePath))
+                throw new ArgumentNullException("filePath");
+
+            if (File.Exists(filePath))
+            {
+                try
+                {
+                    //如果文件存在就删除它  
+                    File.Delete(filePath);
+                }
+                catch (System.IO.IOException)
+                {
+                    System.Threading.Thread.Sleep(500);
+                    //等待0.5秒后再删除它  
+                    File.Delete(filePath);
+                }
+                catch (System.UnauthorizedAccessException)
+                {
+                    //解决无法删除只读文件的问题  
+                    //获取文件属性  
+                    System.IO.FileAttributes attributes = File.GetAttributes(filePath);
+                    if ((attributes & System.IO.FileAttributes.ReadOnly).Equals(System.IO.FileAttributes.ReadOnly))
+                    {
+                        //去除只读属性  
+                        File.SetAttributes(filePath, attributes & ~System.IO.FileAttributes.ReadOnly);
+                        //删除  
+                        File.Delete(filePath);
+                    }
+                }
+            }
+        }
+    }
+}
