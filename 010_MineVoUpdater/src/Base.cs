@@ -10,6 +10,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web.Script.Serialization;
 using System.Xml.Schema;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace MineVo.Updater
 {
@@ -393,6 +394,87 @@ namespace MineVo.Updater
                         File.Delete(filePath);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// 读取升级列表和增量升级信息，与本地文件比较
+        /// </summary>
+        /// <param name="infoUrl">升级列表地址</param>
+        /// <param name="incrementinfoUrl">增量升级信息地址</param>
+        /// <param name="path">本地程序目录</param>
+        /// <returns></returns>
+        public static List<MyFileInfo> GetUpdateList(string infoUrl, string incrementinfoUrl, string path)
+        {
+            List<MyFileInfo> list = JSONToObject<List<MyFileInfo>>(HttpGet(infoUrl, ""));
+            foreach (MyFileInfo info in list)
+            {
+                CompareFile(info, Path.Combine(path, info.filename));
+            }
+            app_upgrade upgrade = JSONToObject<app_upgrade>(HttpGet(incrementinfoUrl, ""));
+            if (upgrade != null)
+            {
+                //增量包：content为判断版本的可执行app路径
+                MyFileInfo info = new MyFileInfo() { filename = upgrade.url, version2 = upgrade.version };
+                CompareFile(info, Path.Combine(path, upgrade.content));
+                if (info.status != "已是最新")
+                    info.status = "增量更新";
+                list.Add(info);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 比较本地文件与远程文件的版本(无版本号时比较修改时间)
+        /// </summary>
+        static void CompareFile(MyFileInfo info, string file)
+        {
+            info.fullname = file;
+            if (!File.Exists(file))
+            {
+                info.status = "新增文件";
+                return;
+            }
+            info.version1 = GetVersion(file);
+            info.updatetime1 = File.GetLastWriteTime(file).ToString("yyyy-MM-dd HH:mm:ss");
+            Version v1, v2;
+            DateTime t1, t2;
+            bool newer;
+            if (Version.TryParse(info.version1, out v1) && Version.TryParse(info.version2, out v2))
+                newer = v2 > v1;
+            else if (DateTime.TryParse(info.updatetime1, out t1) && DateTime.TryParse(info.updatetime2, out t2))
+                newer = t2 > t1;
+            else
+                newer = info.version1 != info.version2;
+            info.status = newer ? "有新版本" : "已是最新";
+        }
+
+        /// <summary>
+        /// 下载一个文件(增量包下载后解压到程序目录)并写到本地
+        /// </summary>
+        public static void UpdateFile(MyFileInfo info, string dataUrl, string incrementinfoDataUrl, string path)
+        {
+            if (info.status == "增量更新")
+            {
+                string zipFile = Path.Combine(Path.GetTempPath(), GetFileName(info.filename));
+                DownloadFile(incrementinfoDataUrl + info.filename, zipFile);
+                new FastZip().ExtractZip(zipFile, path, null);
+                File.Delete(zipFile);
+            }
+            else
+            {
+                DownloadFile(dataUrl + info.filename.Replace("\\", "/"), info.fullname);
+            }
+            info.status = "已更新";
+        }
+
+        public static void DownloadFile(string url, string filePath)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+            DeleteFileIfExists(filePath);
+            using (WebClient client = new WebClient())
+            {
+                client.DownloadFile(url, filePath);
             }
         }
     }
