@@ -261,7 +261,7 @@ namespace MineVo
                 // argument string.
                 if (LoginUser.sysUserType == SymeTec.Common.XNetEnums.LearnUserTypeEnum.Client)
                 {
-                    mytype = LoginUser.sysUserType.ToString() + " " + LoginUser.lanip;
+                    mytype = "LanUser " + LoginUser.lanip;
                 }
                 ProcessStartInfo startInfo = new ProcessStartInfo(exefullPath, mytype);
                 System.Diagnostics.Process pro = new System.Diagnostics.Process();
