@@ -20,7 +20,7 @@ namespace SymeTec.Common
             try
             {
                 string json = jss.Serialize(obj);
-                return Regex.Replace(json, @"\\/Date\((-?\d+)\)\\/", match =>
+                return Regex.Replace(json, @"\\/Date\((\d+)\)\\/", match =>
                 {
                     DateTime dt = new DateTime(1970, 1, 1);
                     dt = dt.AddMilliseconds(long.Parse(match.Groups[1].Value));
