@@ -18,7 +18,8 @@ namespace SymeTec.Common
         /// Splits query SQL that has one clause a line (as Access stores it, e.g. "select a, b\r\nfrom t\r\n
         /// where a>1") into its clauses: key = clause name without spaces (insertinto, select, update, set,
         /// delete, from, where, orderby, groupby, having, transform, pivot), value = the rest of the clause,
-        /// trimmed. A line that starts with no keyword continues the clause before it.
+        /// trimmed. A line that starts with no keyword continues the clause before it. tag names the clause the
+        /// caller will read; all clauses are returned.
         /// </summary>
         public static Dictionary<string, string> GetSqlTag(string sql, string tag)
         {
