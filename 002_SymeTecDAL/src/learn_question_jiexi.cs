@@ -4,7 +4,7 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using SymeTec.Common;
-using SymeTec.DBUtility;
+using MineVo.DBUtility;
 using SymeTec.Model;
 
 namespace SymeTec.DAL
@@ -40,7 +40,7 @@ namespace SymeTec.DAL
 					new SqlParameter("@id", SqlDbType.Int,4)			};
             parameters[0].Value = id;
 
-            return SymeTec.DBUtility.DbHelperSQL.Exists(strSql.ToString(), parameters);
+            return MineVo.DBUtility.DbHelperSQL.Exists(strSql.ToString(), parameters);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace SymeTec.DAL
 					new SqlParameter("@id", SqlDbType.Int,4)			};
             parameters[0].Value = id;
 
-            return SymeTec.DBUtility.DbHelperSQL.Exists(strSql.ToString(), parameters);
+            return MineVo.DBUtility.DbHelperSQL.Exists(strSql.ToString(), parameters);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace SymeTec.DAL
         /// </summary>
         public int Add(SymeTec.Model.learn_question_jiexi model)
         {
-            using (SqlConnection conn = new SqlConnection(SymeTec.DBUtility.DbHelperSQL.connectionString))
+            using (SqlConnection conn = new SqlConnection(MineVo.DBUtility.DbHelperSQL.connectionString))
             {
                 conn.Open();
                 using (SqlTransaction trans = conn.BeginTransaction())
@@ -93,7 +93,7 @@ namespace SymeTec.DAL
                         strSql.Append(strSql2.ToString().Trim(new char[] { ',' }));
                         strSql.Append(") ");
                         strSql.Append(";select @@IDENTITY;");
-                        object obj = SymeTec.DBUtility.DbHelperSQL.GetSingle(strSql.ToString(), param.ToArray());
+                        object obj = MineVo.DBUtility.DbHelperSQL.GetSingle(strSql.ToString(), param.ToArray());
                         model.id = Convert.ToInt32(obj);
 
                         //添加附件
@@ -121,7 +121,7 @@ namespace SymeTec.DAL
                                 parameters[4].Value = ma.file_ext;
                                 parameters[5].Value = ma.down_num;
                                 parameters[6].Value = ma.point;
-                                SymeTec.DBUtility.DbHelperSQL.GetSingle(conn, trans, strSql.ToString(), parameters);
+                                MineVo.DBUtility.DbHelperSQL.GetSingle(conn, trans, strSql.ToString(), parameters);
                             }
                         }
 
@@ -141,7 +141,7 @@ namespace SymeTec.DAL
         /// </summary>
         public bool Update(SymeTec.Model.learn_question_jiexi model)
         {
-            using (SqlConnection conn = new SqlConnection(SymeTec.DBUtility.DbHelperSQL.connectionString))
+            using (SqlConnection conn = new SqlConnection(MineVo.DBUtility.DbHelperSQL.connectionString))
             {
                 conn.Open();
                 using (SqlTransaction trans = conn.BeginTransaction())
@@ -171,7 +171,7 @@ namespace SymeTec.DAL
                         strSql.Append(strSql1.ToString().Trim(new char[] { ',' }));
                         strSql.Append(" where id=@id ");
                         param.Add(new SqlParameter("@id", model.id));
-                        SymeTec.DBUtility.DbHelperSQL.ExecuteSql(conn, trans, strSql.ToString(), param.ToArray());
+                        MineVo.DBUtility.DbHelperSQL.ExecuteSql(conn, trans, strSql.ToString(), param.ToArray());
 
                         //先删后加
                         new SymeTec.DAL.sys_attach(databaseprefix, "learn_question_jiexi_attach").DeleteList(conn, trans, model.attach, model.id);
@@ -207,7 +207,7 @@ namespace SymeTec.DAL
                                     parameters[4].Value = ma.file_ext;
                                     parameters[5].Value = ma.point;
                                     parameters[6].Value = ma.id;
-                                    SymeTec.DBUtility.DbHelperSQL.ExecuteSql(conn, trans, strSql.ToString(), parameters);
+                                    MineVo.DBUtility.DbHelperSQL.ExecuteSql(conn, trans, strSql.ToString(), parameters);
                                 }
                                 else
                                 {
@@ -230,7 +230,7 @@ namespace SymeTec.DAL
                                     parameters[4].Value = ma.file_ext;
                                     parameters[5].Value = ma.down_num;
                                     parameters[6].Value = ma.point;
-                                    SymeTec.DBUtility.DbHelperSQL.ExecuteSql(conn, trans, strSql.ToString(), parameters);
+                                    MineVo.DBUtility.DbHelperSQL.ExecuteSql(conn, trans, strSql.ToString(), parameters);
                                 }
                             }
                         }
@@ -276,7 +276,7 @@ namespace SymeTec.DAL
                 sqllist.Add(cmd);
 
 
-                if (SymeTec.DBUtility.DbHelperSQL.ExecuteSqlTran(sqllist) > 0)
+                if (MineVo.DBUtility.DbHelperSQL.ExecuteSqlTran(sqllist) > 0)
                 {
                     new SymeTec.DAL.sys_attach(databaseprefix, "learn_question_jiexi_attach").DeleteFile(modelfile);
                     return true;
@@ -305,7 +305,7 @@ namespace SymeTec.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("delete from  " + databaseprefix + "learn_question_jiexi ");
             strSql.Append(" where ID in (" + idlist + ")  ");
-            int rows = SymeTec.DBUtility.DbHelperSQL.ExecuteSql(strSql.ToString());
+            int rows = MineVo.DBUtility.DbHelperSQL.ExecuteSql(strSql.ToString());
             if (rows > 0)
             {
                 return true;
@@ -331,7 +331,7 @@ namespace SymeTec.DAL
             parameters[0].Value = id;
 
             SymeTec.Model.learn_question_jiexi model = new SymeTec.Model.learn_question_jiexi();
-            DataSet ds = SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString(), parameters);
+            DataSet ds = MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString(), parameters);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 if (ds.Tables[0].Rows[0]["id"].ToString() != "")
@@ -447,7 +447,7 @@ namespace SymeTec.DAL
             {
                 strSql.Append(" where " + strWhere);
             }
-            return SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString());
+            return MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString());
         }
 
         /// <summary>
@@ -474,7 +474,7 @@ namespace SymeTec.DAL
             }
             strSql.Append(" order by " + filedOrder);
 
-            return SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString());
+            return MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString());
         }
 
         /// <summary>
@@ -499,8 +499,8 @@ namespace SymeTec.DAL
                     strSql.Append(" where " + strWhere);
                 }
             }
-            recordCount = Convert.ToInt32(SymeTec.DBUtility.DbHelperSQL.GetSingle(SymeTec.Common.PagingHelper.CreateCountingSql(strSql.ToString())));
-            return SymeTec.DBUtility.DbHelperSQL.Query(SymeTec.Common.PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
+            recordCount = Convert.ToInt32(MineVo.DBUtility.DbHelperSQL.GetSingle(SymeTec.Common.PagingHelper.CreateCountingSql(strSql.ToString())));
+            return MineVo.DBUtility.DbHelperSQL.Query(SymeTec.Common.PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
         }
 
         /// <summary>
@@ -539,8 +539,8 @@ namespace SymeTec.DAL
                 }
             }
 
-            recordCount = Convert.ToInt32(SymeTec.DBUtility.DbHelperSQL.GetSingle(SymeTec.Common.PagingHelper.CreateCountingSql(strSql.ToString())));
-            return SymeTec.DBUtility.DbHelperSQL.Query(SymeTec.Common.PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
+            recordCount = Convert.ToInt32(MineVo.DBUtility.DbHelperSQL.GetSingle(SymeTec.Common.PagingHelper.CreateCountingSql(strSql.ToString())));
+            return MineVo.DBUtility.DbHelperSQL.Query(SymeTec.Common.PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
         }
 
         /// <summary>
@@ -565,7 +565,7 @@ namespace SymeTec.DAL
                 strSql.Append(" and " + strWhere);
             }
             strSql.Append(" order by " + filedOrder);
-            return SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString()).Tables[0];
+            return MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString()).Tables[0];
         }
 
         /// <summary>
@@ -590,7 +590,7 @@ namespace SymeTec.DAL
                 strSql.Append(" and " + strWhere);
             }
             strSql.Append(" order by " + filedOrder);
-            return SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString()).Tables[0];
+            return MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString()).Tables[0];
         }
 
         /// <summary>
@@ -692,7 +692,7 @@ namespace SymeTec.DAL
                 }
             }
             strSql.Append(" order by newid()");
-            return SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString());
+            return MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString());
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace SymeTec.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("update " + databaseprefix + "learn_question_jiexi set " + strValue);
             strSql.Append(" where id=" + id);
-            SymeTec.DBUtility.DbHelperSQL.ExecuteSql(strSql.ToString());
+            MineVo.DBUtility.DbHelperSQL.ExecuteSql(strSql.ToString());
         }
 
         /// <summary>
@@ -714,7 +714,7 @@ namespace SymeTec.DAL
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select top 1 click from " + databaseprefix + "learn_question_jiexi");
             strSql.Append(" where id=" + id);
-            string obj = Convert.ToString(SymeTec.DBUtility.DbHelperSQL.GetSingle(strSql.ToString()));
+            string obj = Convert.ToString(MineVo.DBUtility.DbHelperSQL.GetSingle(strSql.ToString()));
             if (string.IsNullOrEmpty(obj))
             {
                 return 0;
@@ -756,7 +756,7 @@ namespace SymeTec.DAL
             strSql.Append("select id from   " + databaseprefix + "learn_question_jiexi");
 
 
-            return SymeTec.DBUtility.DbHelperSQL.Query(strSql.ToString()).Tables[0].Rows.Count;
+            return MineVo.DBUtility.DbHelperSQL.Query(strSql.ToString()).Tables[0].Rows.Count;
         }
 
         /// <summary>

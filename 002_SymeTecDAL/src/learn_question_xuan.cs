@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using System.Data.SqlClient;
-using SymeTec.DBUtility;
+using MineVo.DBUtility;
 using SymeTec.Common;
 using SymeTec.Model;
 using System.Collections.Generic;

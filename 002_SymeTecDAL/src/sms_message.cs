@@ -5,7 +5,7 @@ namespace SymeTec.DAL
     using System.Data.SqlClient;
     using System.Text;
     using SymeTec.Common;
-    using SymeTec.DBUtility;
+    using MineVo.DBUtility;
 
     public class sms_message
     {

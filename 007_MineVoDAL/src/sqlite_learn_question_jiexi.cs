@@ -474,7 +474,7 @@ namespace MineVo.DAL
         /// </summary>
         /// <param name="where">根据学校部门权限生成where查询语句</param>
         /// <returns></returns>
-        public DataTable CreateTest(learn_test_config model, string where, out string strXuan, out int jiexi_standard_score)
+        public DataTable CreateTest(SymeTec.Model.learn_test_config model, string where, out string strXuan, out int jiexi_standard_score)
         {
             StringBuilder strXuanid = new StringBuilder();
             int sum_xuan_jiexi_standard_score = 0;

@@ -414,7 +414,7 @@ namespace MineVo.DAL
         /// <summary>
         /// 生成考试
         /// </summary>
-        public DataTable CreateTest(learn_test_config model, string where, out string strXuan, out int xuan_standard_score)
+        public DataTable CreateTest(SymeTec.Model.learn_test_config model, string where, out string strXuan, out int xuan_standard_score)
         {
             StringBuilder strXuanId = new StringBuilder();
             int intXuanStandardScore = 0;
