@@ -204,11 +204,12 @@ namespace VelnoRex.Drawing.PSD
                         Knockout = info.DataReader.ReadBoolean();
                         info.DataReader.ReadPadding(0, 3);
                         break;
+                    // Any protection flag (transparency, composite, position, all) locks the layer.
+                    case "lspf":
+                        Locked = info.DataReader.ReadInt32() != 0;
+                        break;
                     // These payloads are read and discarded, but the raw block is still written
                     // back by Save.
-                    case "lspf":
-                        info.DataReader.ReadBytes(4);
-                        break;
                     case "lclr":
                         info.DataReader.ReadBytes(8);
                         break;
@@ -1460,7 +1461,7 @@ namespace VelnoRex.Drawing.PSD
 
         /// <summary>
         /// Effects stored as a descriptor: a name, a class ID and a count of keyed items. Items are
-        /// read in stream order, and unknown keys are skipped by length.
+        /// read in stream order, and unknown keys are skipped by their type.
         /// </summary>
         public class EffectEx
         {
@@ -1554,9 +1555,8 @@ namespace VelnoRex.Drawing.PSD
                             StrokeExEffect = new StrokeEx(reverseReader, this);
                             break;
                         default:
-                            // Unknown items are skipped by a leading Int32 length, bounded by
-                            // CheckLength.
-                            reverseReader.ReadBytes(CheckLength(reverseReader, reverseReader.ReadInt32()));
+                            // Unknown items are skipped by their type tag.
+                            Descriptor.SkipValue(reverseReader);
                             break;
                     }
                 }
@@ -1668,10 +1668,10 @@ namespace VelnoRex.Drawing.PSD
                 internal DoubleEx(string strid, BinaryReverseReader reverseReader)
                 {
                     this.id = strid;
-                    // The 4-character tag is kept as type, and the next 8 bytes are converted with
-                    // BitConverter.
+                    // The 4-character tag is kept as type, and the next 8 bytes are a big-endian
+                    // double.
                     this.type = new string(reverseReader.ReadChars(4));
-                    this.value = BitConverter.ToDouble(reverseReader.ReadBytes(8), 0);
+                    this.value = reverseReader.ReadDouble();
 
                 }
                 public override string ToString()
@@ -1770,7 +1770,7 @@ namespace VelnoRex.Drawing.PSD
                     // of data, the failure is swallowed and value stays 0.
                     try
                     {
-                        this.value = BitConverter.ToDouble(reverseReader.ReadBytes(8), 0);
+                        this.value = reverseReader.ReadDouble();
                     }
                     catch
                     {
@@ -1961,6 +1961,9 @@ namespace VelnoRex.Drawing.PSD
                             case "Cnty":
                                 Cnty = new BoolEx("Cnty", reverseReader);
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -2058,6 +2061,9 @@ namespace VelnoRex.Drawing.PSD
                             case "Mdpn":
                                 Mdpn = new IntEx("Mdpn", reverseReader);
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -2143,6 +2149,9 @@ namespace VelnoRex.Drawing.PSD
                                 break;
                             case "Mdpn":
                                 Mdpn = new IntEx("Mdpn", reverseReader);
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -2416,6 +2425,9 @@ namespace VelnoRex.Drawing.PSD
                             case "Blck":
                                 Blck = new DoubleEx("Blck", reverseReader);
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -2553,6 +2565,9 @@ namespace VelnoRex.Drawing.PSD
                             case "Intr":
                                 Intr = new DoubleEx("Intr", reverseReader);
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -2630,7 +2645,7 @@ namespace VelnoRex.Drawing.PSD
                         }
                         if (i == 1)
                         {
-                            key = reverseReader.ReadString(4);
+                            key = reverseReader.ReadID();
                         }
                         switch (key)
                         {
@@ -2720,6 +2735,9 @@ namespace VelnoRex.Drawing.PSD
                             case "Idnt":
                                 Idnt = new TextEx("Idnt", reverseReader);
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -2799,6 +2817,9 @@ namespace VelnoRex.Drawing.PSD
                                 break;
                             case "Crv ":
                                 Crv = new ListEx("Crv ", reverseReader);
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -3062,6 +3083,9 @@ namespace VelnoRex.Drawing.PSD
                                 {
                                     NoteDict.Add("TrnS", "投影(内阴影)-品质：等高线");
                                 }
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -3334,6 +3358,9 @@ namespace VelnoRex.Drawing.PSD
                                 {
                                     NoteDict.Add("Inpr", "内(外)发光-品质：范围");
                                 }
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -3831,6 +3858,9 @@ namespace VelnoRex.Drawing.PSD
                                     NoteDict.Add("Ptrn", "斜面和浮雕-纹理：图案信息");
                                 }
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -4042,6 +4072,9 @@ namespace VelnoRex.Drawing.PSD
                                     NoteDict.Add("MpgS", "光泽-结构：等高线");
                                 }
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -4161,6 +4194,9 @@ namespace VelnoRex.Drawing.PSD
                                 {
                                     NoteDict.Add("Clr", "颜色叠加-颜色：发光颜色");
                                 }
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -4402,6 +4438,9 @@ namespace VelnoRex.Drawing.PSD
                                     NoteDict.Add("Dthr", "渐变叠加-未知");
                                 }
                                 break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
+                                break;
                         }
                     }
                 }
@@ -4566,6 +4605,9 @@ namespace VelnoRex.Drawing.PSD
                                 {
                                     NoteDict.Add("Algn", "图案叠加-图案：与图层链接标记");
                                 }
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -4881,6 +4923,9 @@ namespace VelnoRex.Drawing.PSD
                                 {
                                     NoteDict.Add("Lnkd", "描边-颜色类型-渐变：与图层链接标记");
                                 }
+                                break;
+                            default:
+                                Descriptor.SkipValue(reverseReader);
                                 break;
                         }
                     }
@@ -5208,6 +5253,9 @@ namespace VelnoRex.Drawing.PSD
                             textData = new EngineData(reverseReader);
                             textStyle = new TextStyle(textData);
                             break;
+                        default:
+                            Descriptor.SkipValue(reverseReader);
+                            break;
                     }
 
                 }
@@ -5280,6 +5328,9 @@ namespace VelnoRex.Drawing.PSD
                             {
                                 NoteDict.Add("warpRotate", "文字变形>>方向");
                             }
+                            break;
+                        default:
+                            Descriptor.SkipValue(reverseReader);
                             break;
                     }
 
