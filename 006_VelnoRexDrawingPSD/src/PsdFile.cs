@@ -188,6 +188,11 @@ namespace VelnoRex.Drawing.PSD
                     {
                         layer.MaskData.LoadPixelData(reader);
                     }
+                    else if (channel.ID == -3)
+                    {
+                        // The real user mask is sized by a rectangle Mask does not keep: kept as stored.
+                        channel.Data = reader.ReadBytes(Descriptor.Check(reader, channel.Length));
+                    }
                     else
                     {
                         channel.LoadPixelData(reader);
