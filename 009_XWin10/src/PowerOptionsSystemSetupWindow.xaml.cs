@@ -14,14 +14,14 @@ namespace XWin10
 
             // Init Components
             GlobalConfig.Init(
-                components: new List<object>
+                senderList: new List<object>
                 {
                     cbWhenPowerButton,
                     cbWhenSleepButton,
                     cbTurnOffSetupSleep,
                     cbTurnOffSetupLock
                 },
-                initBackup: false);
+                is_default: false);
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace XWin10
         {
             // Save Config
             GlobalConfig.Save(
-                components: new List<object>
+                senderList: new List<object>
                 {
                     cbWhenPowerButton,
                     cbWhenSleepButton,
@@ -41,7 +41,7 @@ namespace XWin10
                 },
                 title: Title.ToString(),
                 tag: Tag.ToString(),
-                saveBackup: false);
+                is_default: false);
 
             // Navigate to PowerOptionsWindow
             PowerOptionsWindow powerOptionsWindow = new PowerOptionsWindow("");

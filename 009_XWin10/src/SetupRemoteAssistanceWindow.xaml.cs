@@ -40,14 +40,14 @@ namespace XWin10
 
             // Init Compoments
             GlobalConfig.Init(
-                components: new List<object>
+                senderList: new List<object>
                 {
                     cbAllowComputerRemoteControl,
                     cbRemoteAssistanceDurationTime,
                     cbRemoteAssistanceTimeUnit,
                     cbOnlyInviteOnVista
                 },
-                initBackup: false);
+                is_default: false);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace XWin10
         {
             // Save Config
             GlobalConfig.Save(
-                components: new List<object>
+                senderList: new List<object>
                 {
                     cbAllowComputerRemoteControl,
                     cbRemoteAssistanceDurationTime,
@@ -66,7 +66,7 @@ namespace XWin10
                 },
                 title: Title.ToString(),
                 tag: Tag.ToString(),
-                saveBackup: false);
+                is_default: false);
             Close();
         }
 

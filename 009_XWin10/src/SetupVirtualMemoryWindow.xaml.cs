@@ -14,11 +14,11 @@ namespace XWin10
 
             // Init Components
             GlobalConfig.Init(
-                components: new List<object>
+                senderList: new List<object>
                 {
                     cbAutoManagePageFile
                 },
-                initBackup: false);
+                is_default: false);
 
             // The XAML leaves the group box enabled, so sync it with the loaded state here. A null
             // (indeterminate) IsChecked counts as unchecked.
@@ -55,13 +55,13 @@ namespace XWin10
         {
             // Save Config
             GlobalConfig.Save(
-                components: new List<object>
+                senderList: new List<object>
                 {
                     cbAutoManagePageFile
                 },
                 title: Title.ToString(),
                 tag: Tag.ToString(),
-                saveBackup: false);
+                is_default: false);
             Close();
         }
 

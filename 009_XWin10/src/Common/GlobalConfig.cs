@@ -77,6 +77,37 @@ namespace XWin10.Common
         }
 
         /// <summary>
+        /// 用列表整体替换GlobalConfig的键值
+        /// </summary>
+        /// <param name="objname">配置名称</param>
+        /// <param name="objtag">配置标记</param>
+        /// <param name="list">键值列表</param>
+        /// <param name="title">标题</param>
+        /// <param name="tag">分类</param>
+        static public void Update(string objname, string objtag, List<KV> list, string title, string tag)
+        {
+            Dictionary<string, object> eventArgs = new Dictionary<string, object>();
+            Config model = listConfig.Find(p => p.Name == objname);        // 配置是否存在
+            if (model == null)
+            {
+                model = new Config();                // 增加或修改
+                listConfig.Add(model);
+            }
+            model.Tag = string.Format("{0}>{1}>{2}", tag, title, objtag);
+            model.Name = objname;
+            foreach (KV kv in list)
+                eventArgs[kv.Key] = kv.Value;
+            model.Text = JsonHelper.ObjectToJSON(eventArgs);
+
+            string json = JsonHelper.ObjectToJSON(listConfig);
+            json = json.Replace(@"\u003e", ">");
+            System.IO.StreamWriter sw = System.IO.File.CreateText(argInfo.fullFileName);
+            sw.WriteLine(json);
+            sw.Flush();
+            sw.Close();
+        }
+
+        /// <summary>
         /// 删除GlobalConfig
         /// </summary>
         /// <param name="objname">配置名称</param>
@@ -143,8 +174,7 @@ namespace XWin10.Common
             }
             stringBuilder.AppendFormat("{0}>", tag);
             stringBuilder.AppendFormat("{0}>", title);
-            // A control with a null Tag throws here.
-            stringBuilder.AppendFormat("{0}", ((FrameworkElement)sender).Tag.ToString());
+            stringBuilder.AppendFormat("{0}", ((FrameworkElement)sender).Tag?.ToString());
             model.Tag = stringBuilder.ToString();
 
             model.Name = ((FrameworkElement)sender).Name.ToString();
@@ -234,7 +264,7 @@ namespace XWin10.Common
                 }
                 stringBuilder.AppendFormat("{0}>", tag);
                 stringBuilder.AppendFormat("{0}>", title);
-                stringBuilder.AppendFormat("{0}", ((FrameworkElement)sender).Tag.ToString());
+                stringBuilder.AppendFormat("{0}", ((FrameworkElement)sender).Tag?.ToString());
                 model.Tag = stringBuilder.ToString();
 
                 model.Name = ((FrameworkElement)sender).Name.ToString();
@@ -268,7 +298,7 @@ namespace XWin10.Common
                 else if (typeof(XTimePicker).IsInstanceOfType(sender))             //特殊对待
                 {
                     XTimePicker xTimePicker = (XTimePicker)sender;
-                    model.Text = string.Format("{0} {1}:{2}:{3}", xTimePicker.textbox_amorpm.Text, xTimePicker.textbox_hour.Text, xTimePicker.textbox_second.Text, xTimePicker.textbox_minute.Text);
+                    model.Text = string.Format("{0} {1}:{2}:{3}", xTimePicker.textbox_amorpm.Text, xTimePicker.textbox_hour.Text, xTimePicker.textbox_minute.Text, xTimePicker.textbox_second.Text);
                 }
 
             }
@@ -388,14 +418,12 @@ namespace XWin10.Common
                         }
                         else if (typeof(XTimePicker).IsInstanceOfType(sender))       //特殊对待
                         {
-                            string[] ss = model.Text.Split('.');
-                            IpAddressViewModel iPViewModel = new IpAddressViewModel();
-                            iPViewModel.Part1 = ss[0].ToString();
-                            iPViewModel.Part2 = ss[1].ToString();
-                            iPViewModel.Part3 = ss[2].ToString();
-                            iPViewModel.Part4 = ss[3].ToString();
-
-                            ((XIPAddressTextBox)sender).DataContext = iPViewModel;
+                            string[] ss = model.Text.Split(' ', ':');
+                            XTimePicker xTimePicker = (XTimePicker)sender;
+                            xTimePicker.textbox_amorpm.Text = ss[0].ToString();
+                            xTimePicker.textbox_hour.Text = ss[1].ToString();
+                            xTimePicker.textbox_minute.Text = ss[2].ToString();
+                            xTimePicker.textbox_second.Text = ss[3].ToString();
                         }
                         else if (typeof(DataGrid).IsInstanceOfType(sender))       //特殊对待
                         {
@@ -412,6 +440,14 @@ namespace XWin10.Common
                             }
                             ((DataGrid)sender).AutoGenerateColumns = false;
                             ((DataGrid)sender).ItemsSource = dicKV;
+                        }
+                        else if (typeof(ItemsControl).IsInstanceOfType(sender))       //特殊对待
+                        {
+                            // Text is the same JSON object of key/value pairs, one KV per item.
+                            List<KV> dicKV = new List<KV>();
+                            foreach (var pair in JsonHelper.DataRowFromJSON(model.Text))
+                                dicKV.Add(new KV { Key = pair.Key, Value = pair.Value.ToString() });
+                            ((ItemsControl)sender).ItemsSource = dicKV;
                         }
 
 
