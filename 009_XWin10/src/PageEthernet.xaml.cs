@@ -30,6 +30,7 @@ namespace XWin10
             if ((sender as ListBox).SelectedIndex == 0)
             {
                 NetworkWindow mMyOwner = (NetworkWindow)Window.GetWindow(this);
+                mMyOwner.IsSwitchWindows = true;
                 SingleWindow searchSingleWindow = new SingleWindow(mMyOwner, "Ethernet");
                 searchSingleWindow.ShowEx();
             }

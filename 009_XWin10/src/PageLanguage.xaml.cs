@@ -55,6 +55,7 @@ namespace XWin10
             sch.Show();
             // This page assumes it is hosted in a TimeAndLanguageWindow.
             TimeAndLanguageWindow owner = Window.GetWindow(this) as TimeAndLanguageWindow;
+            owner.IsSwitchWindows = true;
             owner.Close();
         }
         private void btnArea_Click(object sender, RoutedEventArgs e)

@@ -67,6 +67,7 @@ namespace XWin10
             // This page must be hosted in an UpdateWindow; the cast throws InvalidCastException
             // otherwise.
             var win = (UpdateWindow)Window.GetWindow(this);
+            win.IsSwitchWindows = true;
             win.Close();
         }
     }

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using XWin10.Common;
-using XWin10.windows;
 
 namespace XWin10
 {

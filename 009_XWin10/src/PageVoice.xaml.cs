@@ -86,7 +86,7 @@ namespace XWin10
 
         private void btnSave_Click(object sender, SelectionChangedEventArgs e)
         {
-
+            GlobalConfig.Save(sender, Title.ToString(), Tag.ToString());
         }
     }
 }

@@ -12,7 +12,7 @@ namespace XWin10
         public UpdateDateAndTimeWindow()
         {
             this.InitializeComponent();
-            GlobalConfig.Init(new List<Object> { tbDate }, false);
+            GlobalConfig.Init(new List<Object> { tbDate, tbTime }, false);
         }
 
         private void TextChanged_Click(object sender, TextChangedEventArgs e)
@@ -39,8 +39,7 @@ namespace XWin10
         //Save config and close window
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            // Title and Tag come from the XAML, and Tag must be set or ToString throws. Both the
-            // date and the time are saved, though only the date was loaded.
+            // Title and Tag come from the XAML, and Tag must be set or ToString throws.
             GlobalConfig.Save(new List<Object> { tbDate, tbTime }, Title.ToString(), this.Tag.ToString(), false);
             this.Close();
         }
