@@ -11,10 +11,9 @@ namespace XWin10
     public partial class AdvanceSlideSetupWindow : Window
     {
         /// <summary>
-        /// Replaced by the owner passed to the constructor, so this instance is never used by the
-        /// buttons.
+        /// The owner passed to the constructor.
         /// </summary>
-        PersonalizeWindow parentWindows = new PersonalizeWindow();
+        PersonalizeWindow parentWindows;
         public AdvanceSlideSetupWindow(PersonalizeWindow mMyOwner)
         {
             this.InitializeComponent();

@@ -81,22 +81,19 @@ namespace XWin10
         }
 
         /// <summary>
-        /// The mask is rebuilt from the prefix length before the list is built, so the saved mask
-        /// matches it. The parse runs in every mode, so empty or non-numeric prefix text throws
-        /// FormatException and nothing is saved. An unchecked family's fields are left out of the
-        /// list.
+        /// When IPv4 is on, the mask is rebuilt from the prefix length, so the saved mask matches
+        /// it. An unchecked family's fields are left out of the list.
         /// </summary>
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            //掩码修改
-            iptbIPv4Mask.Text = GlobalConfig.LenToMask(int.Parse(tbIPv4SubnetPreLength.Text.Trim()));
-
             List<object> objectList = new List<object>();
             objectList.Add(rbIPv4GetIPAuto);
             objectList.Add(rbIPv4GetIPHand);
             objectList.Add(cbIPv4);
             if (cbIPv4.IsChecked == true)
             {
+                //掩码修改
+                iptbIPv4Mask.Text = GlobalConfig.LenToMask(int.Parse(tbIPv4SubnetPreLength.Text.Trim()));
                 objectList.Add(iptbIPv4IP);
                 objectList.Add(tbIPv4SubnetPreLength);
                 objectList.Add(iptbIPv4Mask);

@@ -39,8 +39,7 @@ namespace XWin10
         }
 
         /// <summary>
-        /// Only row 0 opens a window, but the owner is hidden whatever the index. With no
-        /// selection, nothing will show it again.
+        /// Only row 0 opens a window and hides the owner until that window closes.
         /// </summary>
         private void listbox1_Click(object sender, MouseButtonEventArgs e)
         {
@@ -51,8 +50,8 @@ namespace XWin10
                 var mSetupNoticeWindow = new SetupNoticeWindow(mMyOwner);
                 mSetupNoticeWindow.Closed += new EventHandler(SubWindowClosed);
                 mSetupNoticeWindow.Show();
+                mMyOwner.Hide();
             }
-            mMyOwner.Hide();
         }
 
         /// <summary>
