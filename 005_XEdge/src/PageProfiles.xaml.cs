@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using XEdge.Common;
+using XWin10.Common;
 
 namespace XEdge
 {

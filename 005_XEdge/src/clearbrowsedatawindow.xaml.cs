@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
-using XEdge.Common;
+using XWin10.Common;
 
 namespace XEdge
 {

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using XEdge.Common;
+using XWin10.Common;
 namespace XEdge
 {
     /// <summary>

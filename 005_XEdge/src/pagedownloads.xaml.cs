@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using XEdge.Common;
+using XWin10.Common;
 
 namespace XEdge
 {

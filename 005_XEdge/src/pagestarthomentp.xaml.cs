@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using XEdge.Common;
+using XWin10.Common;
 
 namespace XEdge
 {
