@@ -120,6 +120,7 @@ namespace XEdge
         private void btnSelectClearContent_Click(object sender, RoutedEventArgs e)
         {
             ClearBrowseDataWindow d = new ClearBrowseDataWindow();
+            d.Tag = this.Tag;
             d.ShowDialog();
         }
 

@@ -90,6 +90,7 @@ namespace XEdge
         private void btnAddNewTab_Click(object sender, RoutedEventArgs e)
 		{
 			AddNewTabWindow win = new AddNewTabWindow();
+			win.Tag = this.Tag;
 			win.Closed += AddNewTabWindowClosed;
 			// Closed fires on save and cancel alike, so the list reloads either way.
 			win.ShowDialog();
