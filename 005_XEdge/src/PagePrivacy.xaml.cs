@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using XEdge.Common;
+using XWin10.Common;
 
 namespace XEdge
 {
@@ -120,6 +120,7 @@ namespace XEdge
         private void btnSelectClearContent_Click(object sender, RoutedEventArgs e)
         {
             ClearBrowseDataWindow d = new ClearBrowseDataWindow();
+            d.Tag = this.Tag;
             d.ShowDialog();
         }
 

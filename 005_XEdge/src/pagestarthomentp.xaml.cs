@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using XEdge.Common;
+using XWin10.Common;
 
 namespace XEdge
 {
@@ -90,6 +90,7 @@ namespace XEdge
         private void btnAddNewTab_Click(object sender, RoutedEventArgs e)
 		{
 			AddNewTabWindow win = new AddNewTabWindow();
+			win.Tag = this.Tag;
 			win.Closed += AddNewTabWindowClosed;
 			// Closed fires on save and cancel alike, so the list reloads either way.
 			win.ShowDialog();
