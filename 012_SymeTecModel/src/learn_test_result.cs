@@ -168,5 +168,33 @@ namespace SymeTec.Model
             get { return _add_time; }
             set { _add_time = value; }
         }
+
+        private int _time_limit;
+        public int time_limit
+        {
+            get { return _time_limit; }
+            set { _time_limit = value; }
+        }
+
+        private string _task_no;
+        public string task_no
+        {
+            get { return _task_no; }
+            set { _task_no = value; }
+        }
+
+        private string _task_title;
+        public string task_title
+        {
+            get { return _task_title; }
+            set { _task_title = value; }
+        }
+
+        private DateTime _update_time;
+        public DateTime update_time
+        {
+            get { return _update_time; }
+            set { _update_time = value; }
+        }
     }
 }

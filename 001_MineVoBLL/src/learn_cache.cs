@@ -1,0 +1,22 @@
+using System;
+namespace MineVo.BLL
+{
+	/// <summary>
+	/// 缓存项,如产品授权 "license" (校园服务器)
+	/// </summary>
+	public partial class learn_cache
+	{
+        private readonly MineVo.DAL.learn_cache dal;
+        public learn_cache(string prefix)
+		{
+			dal = new MineVo.DAL.learn_cache(prefix);
+		}
+		/// <summary>
+		/// 按缓存项得到一个对象实体
+		/// </summary>
+		public MineVo.SModel.learn_cache GetModel(string item)
+		{
+			return dal.GetModel(item);
+		}
+	}
+}
