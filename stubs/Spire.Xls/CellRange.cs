@@ -59,7 +59,7 @@ namespace Spire.Xls {
 
         /// <summary>"B2" for one cell, "A1:C4" for more.</summary>
         internal static string Address(IXLRange r) {
-            string first = r.RangeAddress.FirstAddress.ToString(), last = r.RangeAddress.LastAddress.ToString();
+            string first = r.RangeAddress.FirstAddress.ToStringRelative(), last = r.RangeAddress.LastAddress.ToStringRelative();
             return first == last ? first : first + ":" + last;
         }
 
