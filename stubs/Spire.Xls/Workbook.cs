@@ -58,14 +58,28 @@ namespace Spire.Xls {
         internal XElement Styles => styles ?? (styles = Xml(Package.WorkbookPart.WorkbookStylesPart));
         XElement Theme => theme ?? (theme = Package.WorkbookPart.ThemePart == null ? new XElement("none") : Xml(Package.WorkbookPart.ThemePart));
 
-        /// <summary>A cell colour; theme colours are taken from the workbook's theme (tint not applied).</summary>
+        /// <summary>A cell colour; theme colours are taken from the workbook's theme, lightened or darkened by their tint.</summary>
         internal Color ToColor(XLColor c) {
             if (c == null || !c.HasValue) return Color.Empty;
-            if (c.ColorType == XLColorType.Theme) c = Book.Theme.ResolveThemeColor(c.ThemeColor);
-            return c.Color;
+            if (c.ColorType != XLColorType.Theme) return c.Color;
+            double tint = c.ThemeTint;
+            return Luminance(Book.Theme.ResolveThemeColor(c.ThemeColor).Color, 1 - Math.Abs(tint), Math.Max(tint, 0));
         }
 
-        /// <summary>A DrawingML colour held by e (a solidFill, a shadow ...), with its alpha.</summary>
+        /// <summary>The colour with its HSL lightness L changed to L * mod + off.</summary>
+        static Color Luminance(Color c, double mod, double off) {
+            if (mod == 1 && off == 0) return c;
+            double h = c.GetHue() / 360, s = c.GetSaturation(), l = Math.Max(0, Math.Min(1, c.GetBrightness() * mod + off));
+            double q = l < 0.5 ? l * (1 + s) : l + s - l * s, p = 2 * l - q;
+            int Part(double x) {
+                x = x < 0 ? x + 1 : x > 1 ? x - 1 : x;
+                double v = x < 1 / 6.0 ? p + (q - p) * 6 * x : x < 0.5 ? q : x < 2 / 3.0 ? p + (q - p) * (2 / 3.0 - x) * 6 : p;
+                return (int)Math.Round(v * 255);
+            }
+            return Color.FromArgb(c.A, Part(h + 1 / 3.0), Part(h), Part(h - 1 / 3.0));
+        }
+
+        /// <summary>A DrawingML colour held by e (a solidFill, a shadow ...), with its alpha and lumMod/lumOff.</summary>
         internal Color ToColor(XElement e) {
             var c = e?.Elements().FirstOrDefault(x => x.Name.LocalName.EndsWith("Clr"));
             if (c == null) return Color.Empty;
@@ -75,8 +89,9 @@ namespace Spire.Xls {
                 : c.Name.LocalName == "schemeClr" ? SchemeColor(v) : null;
             Color rgb = hex != null ? Color.FromArgb(int.Parse(hex, NumberStyles.HexNumber))
                 : c.Name.LocalName == "prstClr" ? Color.FromName(v) : Color.Empty;
-            int alpha = (int?)c.Element(A + "alpha")?.Attribute("val") ?? 100000;
-            return rgb.IsEmpty ? rgb : Color.FromArgb(alpha * 255 / 100000, rgb);
+            int Mod(string name, int none) => (int?)c.Element(A + name)?.Attribute("val") ?? none;
+            if (rgb.IsEmpty) return rgb;
+            return Luminance(Color.FromArgb(Mod("alpha", 100000) * 255 / 100000, rgb), Mod("lumMod", 100000) / 100000.0, Mod("lumOff", 0) / 100000.0);
         }
 
         string SchemeColor(string name) {
