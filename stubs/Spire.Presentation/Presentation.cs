@@ -63,9 +63,9 @@ namespace Spire.Presentation
             var app = doc.ExtendedFilePropertiesPart?.RootElement;
             DocumentProperty = new DocumentProperty
             {
-                Title = pp.Title, Subject = pp.Subject, Author = pp.Creator, Keywords = pp.Keywords,
-                Category = pp.Category, Comments = pp.Description,
-                Manager = app.Child("Manager")?.InnerText, Company = app.Child("Company")?.InnerText,
+                Title = pp.Title ?? "", Subject = pp.Subject ?? "", Author = pp.Creator ?? "", Keywords = pp.Keywords ?? "",
+                Category = pp.Category ?? "", Comments = pp.Description ?? "",
+                Manager = app.Child("Manager")?.InnerText ?? "", Company = app.Child("Company")?.InnerText ?? "",
             };
         }
 
