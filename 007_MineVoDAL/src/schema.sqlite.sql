@@ -60,5 +60,6 @@ create table spt_learn_test_result (id integer primary key autoincrement, result
   result_danxuan ntext default '', result_duoxuan ntext default '', result_panduan ntext default '', result_tiankong ntext default '',
   result_jieda ntext default '', result_jiexi ntext default '', score_danxuan integer default 0, score_duoxuan integer default 0,
   score_panduan integer default 0, score_tiankong integer default 0, score_jieda integer default 0, score_jiexi integer default 0,
-  score_total real default 0, status integer default 0, user_id integer default 0, time_limit integer default 120, add_time datetime);
+  score_total real default 0, status integer default 0, user_id integer default 0, time_limit integer default 120,
+  task_no nvarchar(50) default '', task_title nvarchar(100) default '', add_time datetime, update_time datetime);
 create table spt_users (id integer primary key autoincrement, user_name nvarchar(100), org nvarchar(100));
