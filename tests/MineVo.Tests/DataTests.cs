@@ -87,9 +87,9 @@ namespace MineVo.Tests
             Assert.False(bll.Exists(5));
 
             int count;
-            DataSet page = bll.GetList(0, 2, 2, "", "id asc", out count);
+            DataTable page = bll.GetListFull(0, 2, 2, "", "id desc", out count);
             Assert.Equal(4, count);
-            Assert.Equal(new[] { 3, 4 }, new[] { Convert.ToInt32(page.Tables[0].Rows[0]["id"]), Convert.ToInt32(page.Tables[0].Rows[1]["id"]) });
+            Assert.Equal(new[] { 2, 1 }, new[] { Convert.ToInt32(page.Rows[0]["id"]), Convert.ToInt32(page.Rows[1]["id"]) });
 
             DataTable rnd = bll.GetRndList(7, ",1,", "", 5, "", 0).Tables[0];
             Assert.Equal(2, rnd.Rows.Count);
@@ -120,7 +120,7 @@ namespace MineVo.Tests
             Assert.Equal("Edited", bll.GetModel(12).content);
 
             int count;
-            Assert.Single(bll.GetList(3, 1, 2, "", "id asc", out count).Tables[0].Rows);
+            Assert.Single(bll.GetListFull(3, 1, 2, "", "id desc", out count).Rows);
             Assert.Equal(2, count);
             Assert.Equal(2, bll.GetRndList(3, "", "", 5, "", 0).Tables[0].Rows.Count);
             Assert.True(bll.Delete(11));
