@@ -245,11 +245,13 @@ namespace Spire.Doc
             theme = main.ThemePart?.RootElement;
             numbering = main.NumberingDefinitionsPart?.RootElement;
             EvenAndOdd = X.OnOff(X.Ch(main.DocumentSettingsPart?.RootElement, "evenAndOddHeaders"), false);
+            // every style first, so that a style based on one written after it still inherits
+            foreach (var s in st?.ChildElements.Where(e => e.LocalName == "style") ?? Enumerable.Empty<OpenXmlElement>())
+                if (X.At(s, "styleId") is string sid) styles[sid] = s;
             foreach (var s in st?.ChildElements.Where(e => e.LocalName == "style") ?? Enumerable.Empty<OpenXmlElement>())
             {
                 var id = X.At(s, "styleId");
                 if (id == null) continue;
-                styles[id] = s;
                 var type = X.At(s, "type");
                 if (type == "paragraph" && X.OnOffText(X.At(s, "default"), false)) defPStyle = id;
                 var name = X.At(X.Ch(s, "name"), "val") ?? id;

@@ -233,8 +233,20 @@ namespace Spire.Doc.Formatting
 
         public float LeftIndent => X.Num(c.Attr("ind", "left") ?? c.Attr("ind", "start"), 20, 0);
         public float RightIndent => X.Num(c.Attr("ind", "right") ?? c.Attr("ind", "end"), 20, 0);
-        /// <summary>Negative for a hanging indent.</summary>
-        public float FirstLineIndent => c.Attr("ind", "hanging") is string h ? -X.Num(h, 20, 0) : Tw("ind", "firstLine");
+        /// <summary>Negative for a hanging indent; from the nearest level that sets either.</summary>
+        public float FirstLineIndent
+        {
+            get
+            {
+                foreach (var e in c.L)
+                {
+                    var ind = X.Ch(e, "ind");
+                    if (X.At(ind, "hanging") is string h) return -X.Num(h, 20, 0);
+                    if (X.At(ind, "firstLine") is string f) return X.Num(f, 20, 0);
+                }
+                return 0;
+            }
+        }
         public float BeforeSpacing => Tw("spacing", "before");
         public float AfterSpacing => Tw("spacing", "after");
 

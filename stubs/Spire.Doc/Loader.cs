@@ -1,6 +1,7 @@
 // A small replacement of the Spire.Doc API, written from the calls that MineVo makes (003 XSpireDoc, 008),
 // over DocumentFormat.OpenXml. This file: builds the document tree from the parts of a .docx (body, sections,
 // headers and footers, notes, comments, background and watermark).
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -98,11 +99,12 @@ namespace Spire.Doc
             using (var m = new MemoryStream()) { s.CopyTo(m); return m.ToArray(); }
         }
 
-        /// <summary>Word keeps a watermark as a VML shape named *WaterMark* in a header: a text path, or a picture.</summary>
+        /// <summary>Word keeps a watermark as a VML shape in a header whose id holds "watermark" in any case
+        /// (PowerPlusWaterMarkObject..., WordPictureWatermark...): a text path, or a picture.</summary>
         void ReadWatermark()
         {
             foreach (var part in main.HeaderParts)
-                foreach (var shape in part.RootElement.Descendants().Where(e => (X.At(e, "id") ?? "").Contains("WaterMark")))
+                foreach (var shape in part.RootElement.Descendants().Where(e => (X.At(e, "id") ?? "").IndexOf("watermark", StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     var path = X.Ch(shape, "textpath");
                     if (path != null)

@@ -11,7 +11,7 @@ namespace MineVo.Tests
     /// <summary>.docx files made here with DocumentFormat.OpenXml, read through XSpireDoc as the question import and the Word scorer call it.</summary>
     public class WordTests : IDisposable
     {
-        const string NS = "xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"";
+        const string NS = "xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\" xmlns:v=\"urn:schemas-microsoft-com:vml\"";
         private readonly string dir = Path.Combine(Path.GetTempPath(), "wordtests_" + Guid.NewGuid().ToString("N"));
 
         public WordTests() { Directory.CreateDirectory(dir); }
@@ -77,8 +77,9 @@ namespace MineVo.Tests
         public void ScorerReadsFontParagraphPageHeaderAndTableProperties()
         {
             string styles = "<w:docDefaults><w:rPrDefault><w:rPr><w:rFonts w:ascii=\"Times New Roman\" w:eastAsia=\"宋体\"/><w:sz w:val=\"21\"/></w:rPr></w:rPrDefault></w:docDefaults>"
-                + "<w:style w:type=\"paragraph\" w:default=\"1\" w:styleId=\"a\"><w:name w:val=\"Normal\"/></w:style>"
-                + "<w:style w:type=\"paragraph\" w:styleId=\"1\"><w:name w:val=\"heading 1\"/><w:basedOn w:val=\"a\"/><w:pPr><w:spacing w:before=\"340\" w:line=\"360\" w:lineRule=\"auto\"/><w:outlineLvl w:val=\"0\"/></w:pPr><w:rPr><w:b/></w:rPr></w:style>";
+                // the heading comes before the Normal style it is based on; its hanging indent gives way to the paragraph's first-line indent
+                + "<w:style w:type=\"paragraph\" w:styleId=\"1\"><w:name w:val=\"heading 1\"/><w:basedOn w:val=\"a\"/><w:pPr><w:spacing w:before=\"340\" w:line=\"360\" w:lineRule=\"auto\"/><w:ind w:hanging=\"420\"/><w:outlineLvl w:val=\"0\"/></w:pPr><w:rPr><w:b/></w:rPr></w:style>"
+                + "<w:style w:type=\"paragraph\" w:default=\"1\" w:styleId=\"a\"><w:name w:val=\"Normal\"/><w:pPr><w:jc w:val=\"both\"/></w:pPr></w:style>";
             string table = "<w:tbl><w:tblPr><w:tblBorders><w:top w:val=\"double\" w:sz=\"12\" w:color=\"FF0000\"/></w:tblBorders></w:tblPr>"
                 + "<w:tblGrid><w:gridCol w:w=\"2000\"/><w:gridCol w:w=\"3000\"/></w:tblGrid>"
                 + "<w:tr><w:tc>" + P("姓名") + "</w:tc><w:tc>" + P("成绩") + "</w:tc></w:tr>"
@@ -87,7 +88,8 @@ namespace MineVo.Tests
                     "<w:pStyle w:val=\"1\"/><w:jc w:val=\"center\"/><w:ind w:left=\"420\" w:firstLine=\"480\"/>")
                 + P("正文内容") + table;
             var word = new XSpireDoc();
-            word.Open(Docx("samp1.docx", body, styles, P("页眉文字")));
+            string watermark = "<w:p><w:r><w:pict><v:shape id=\"WordPictureWatermark1\" style=\"position:absolute;width:400pt;height:300pt\"><v:imagedata r:id=\"rId9\"/></v:shape></w:pict></w:r></w:p>";
+            word.Open(Docx("samp1.docx", body, styles, P("页眉文字") + watermark));
             string remarks;
 
             Assert.Equal("黑体", word.GetRangePro("paragraphs[1]", "font", "name", out remarks));
@@ -105,11 +107,13 @@ namespace MineVo.Tests
             Assert.Equal("False", word.GetRangePro("paragraphs[2]", "font", "bold", out remarks));
             Assert.Equal("17", word.GetStyle("标题1", "paragraphformat", "beforespacing", out remarks));
             Assert.Equal("Level1", word.GetStyle("标题1", "paragraphformat", "outlinelevel", out remarks));
+            Assert.Equal("Justify", word.GetStyle("标题1", "paragraphformat", "alignment", out remarks));
 
             Assert.Equal("72 90 72 90", word.GetPageSetup("margin", "", out remarks));
             Assert.Equal("页边距（上右下左）", remarks);
             Assert.Equal("{Width=595.3, Height=841.9}", word.GetPageSetup("papersize", "sections[1]", out remarks));
             Assert.Equal("页眉文字\n", word.GetHeaderFooter(true, "", "", "text", out remarks));
+            Assert.Equal("PictureWatermark", word.GetWaterMark("", "", "type", out remarks));
             Assert.Equal("排版练习", word.GetDocumentPro("title", out remarks));
 
             Assert.Equal("单元格", word.GetTable("cell[1,1]", "", "text", out remarks));
