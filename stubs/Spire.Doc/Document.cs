@@ -20,7 +20,6 @@ namespace Spire.Doc.Interface
 {
     public interface IStyle
     {
-        string Name { get; }
         /// <summary>The English style name without spaces, each word capitalised: "heading 1" → Heading1.</summary>
         string StyleId { get; }
         StyleType StyleType { get; }
@@ -74,9 +73,7 @@ namespace Spire.Doc
         public HeaderFooter EvenHeader => P("header even");
         public HeaderFooter FirstPageHeader => P("header first");
         public HeaderFooter Footer => P("footer default");
-        public HeaderFooter OddFooter => Footer;
         public HeaderFooter EvenFooter => P("footer even");
-        public HeaderFooter FirstPageFooter => P("footer first");
     }
 
     public class Margins
@@ -194,11 +191,9 @@ namespace Spire.Doc
     {
         internal Style(string name, StyleType type)
         {
-            Name = name;
             StyleType = type;
             StyleId = string.Concat(name.Split(' ').Where(w => w.Length > 0).Select(w => char.ToUpperInvariant(w[0]) + w.Substring(1)));
         }
-        public string Name { get; }
         public string StyleId { get; }
         public StyleType StyleType { get; }
     }

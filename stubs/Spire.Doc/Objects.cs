@@ -308,7 +308,6 @@ namespace Spire.Doc
     public class Bookmark
     {
         internal Bookmark(BookmarkStart start) { BookmarkStart = start; }
-        public string Name => BookmarkStart.Name;
         public BookmarkStart BookmarkStart { get; }
     }
 
