@@ -40,13 +40,13 @@ namespace MineVo.DAL
         }
 
         /// <summary>
-        /// insert of every set scalar property but id; returns the new rowid.
+        /// insert of every set scalar property, id only when set (> 0, e.g. a synced server id); returns the rowid.
         /// </summary>
         public static int Insert(string table, object model)
         {
             StringBuilder names = new StringBuilder();
             StringBuilder values = new StringBuilder();
-            List<SQLiteParameter> pars = Parameters(model);
+            List<SQLiteParameter> pars = Parameters(model, true);
             foreach (SQLiteParameter par in pars)
             {
                 names.Append(par.ParameterName.Substring(1) + ",");
@@ -63,7 +63,7 @@ namespace MineVo.DAL
         public static bool Update(string table, object model, int id)
         {
             StringBuilder sets = new StringBuilder();
-            List<SQLiteParameter> pars = Parameters(model);
+            List<SQLiteParameter> pars = Parameters(model, false);
             foreach (SQLiteParameter par in pars)
             {
                 sets.Append(par.ParameterName.Substring(1) + "=" + par.ParameterName + ",");
@@ -72,12 +72,12 @@ namespace MineVo.DAL
             return DbHelperSQLite.ExecuteSql("update " + table + " set " + sets.ToString().TrimEnd(',') + " where id=@id", pars.ToArray()) > 0;
         }
 
-        private static List<SQLiteParameter> Parameters(object model)
+        private static List<SQLiteParameter> Parameters(object model, bool setId)
         {
             List<SQLiteParameter> pars = new List<SQLiteParameter>();
             foreach (PropertyInfo item in model.GetType().GetProperties())
             {
-                if (!item.Name.Equals("id") && !typeof(IList).IsAssignableFrom(item.PropertyType) && item.GetValue(model, null) != null)
+                if ((!item.Name.Equals("id") || (setId && Convert.ToInt32(item.GetValue(model, null)) > 0)) && !typeof(IList).IsAssignableFrom(item.PropertyType) && item.GetValue(model, null) != null)
                 {
                     pars.Add(new SQLiteParameter("@" + item.Name, item.GetValue(model, null)));
                 }

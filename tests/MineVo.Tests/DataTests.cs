@@ -132,9 +132,10 @@ namespace MineVo.Tests
         {
             var bll = new MineVo.BLL.sqlite_learn_test("spt_");
             int id = bll.Add(new learn_test_full { test_no = "T1", title = "Mock exam", class_list = ",4,", danxuan = "1,2", add_time = DateTime.Now, update_time = DateTime.Now });
-            bll.Add(new learn_test_full { test_no = "T2", title = "Other", class_list = ",5,", add_time = DateTime.Now, update_time = DateTime.Now });
+            bll.Add(new learn_test_full { id = 500, test_no = "T2", title = "Other", class_list = ",5,", add_time = DateTime.Now, update_time = DateTime.Now });
 
             Assert.True(bll.Exists("T1"));
+            Assert.True(bll.Exists(500));
             Assert.Equal("Mock exam", bll.GetModel(id).title);
             Assert.Equal("1,2", bll.GetEasyModel("T1").danxuan);
             int count;
@@ -198,16 +199,17 @@ namespace MineVo.Tests
         }
 
         [Fact]
-        public void MajorsKeepOneDefault()
+        public void MajorsFromTheServerAreStoredUnderTheirIds()
         {
             var bll = new MineVo.BLL.sqlite_learn_major();
-            int a = bll.Add(new learn_major { title = "Office", is_default = 1 });
-            int b = bll.Add(new learn_major { title = "Design" });
-            bll.ClearDefault();
-            bll.UpdateField(b, "is_default=1");
+            var major = new learn_major { id = 31, title = "Office", call_index = "office" };
+            Assert.False(bll.Exists(31));
+            bll.Add(major);
+            Assert.True(bll.Exists(31));
 
-            Assert.Equal("Design", bll.GetDefaultModel().title);
-            Assert.Equal("Office", bll.GetTitle(a));
+            major.title = "Office 2016";
+            Assert.True(bll.Update(major));
+            Assert.Equal("Office 2016", bll.GetTitle(31));
         }
 
         [Fact]
