@@ -691,7 +691,7 @@ namespace MineVo.DAL
             List<string> result = new List<string>();
             foreach (string item in ids.Split(','))
             {
-                string s = item.Trim();
+                string s = item.Trim().Trim('\'');
                 if (s.Length > 0)
                 {
                     result.Add(int.Parse(s).ToString());

@@ -122,7 +122,9 @@ namespace MineVo.Tests
             int count;
             Assert.Single(bll.GetListFull(3, 1, 2, "", "id desc", out count).Rows);
             Assert.Equal(2, count);
-            Assert.Equal(2, bll.GetRndList(3, "", "", 5, "", 0).Tables[0].Rows.Count);
+            DataTable rnd = bll.GetRndList(3, ",'11',", "", 5, "id<=1000000000", 0).Tables[0];
+            Assert.Equal(12, Convert.ToInt32(rnd.Rows[0]["id"]));
+            Assert.Single(rnd.Rows);
             Assert.True(bll.Delete(11));
             Assert.False(bll.Exists(11));
         }
