@@ -146,7 +146,8 @@ namespace VelnoRex.Drawing.PSD
             }
 
             // Additional layer information. Files of 16 or 32 bits per channel keep their layers
-            // here, in an 'Lr16' or 'Lr32' block.
+            // here, in an 'Lr16' or 'Lr32' block. Photoshop pads each of these blocks to a
+            // multiple of 4 bytes beyond its stated length.
             while (reader.BaseStream.Position + 12 <= end)
             {
                 string sig = reader.ReadString(4);
@@ -161,7 +162,7 @@ namespace VelnoRex.Drawing.PSD
                 {
                     LoadLayers(reader);
                 }
-                reader.BaseStream.Position = blockEnd;
+                reader.BaseStream.Position = blockEnd + (4 - blockLength % 4) % 4;
             }
             reader.BaseStream.Position = end;
         }

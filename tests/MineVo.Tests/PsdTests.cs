@@ -98,6 +98,17 @@ namespace MineVo.Tests
         }
 
         [Fact]
+        public void SixteenBitLayersAreReadFromLr16AfterAPaddedBlock()
+        {
+            var psd = new VelnoRexPSDHelper();
+            psd.Open(Save("deep.psd", PsdWriter.SixteenBit()));
+            string remarks;
+
+            Assert.Equal("16", psd.GetSetup("depth", out remarks));
+            Assert.Equal("False", psd.GetLayerValue("deep", "", "visible", out remarks));
+        }
+
+        [Fact]
         public void DamagedFileFailsToOpenAndDropsTheFileBefore()
         {
             var psd = new VelnoRexPSDHelper();
@@ -199,6 +210,29 @@ namespace MineVo.Tests
                 + "\n\t\t/StyleRun << /RunArray [ << /StyleSheet << /StyleSheetData << /Font 0 /FontSize 24.0 /FauxBold true"
                 + " /Tracking 50 /FillColor << /Type 1 /Values [ 1.0 1.0 0.0 0.0 ] >> >> >> >> ] >>\n\t>>"
                 + "\n\t/ResourceDict << /FontSet [ << /Name ").Raw(EngineText("ArialMT")).Key(" /Script 0 >> ] >>\n>>");
+            return w.ms.ToArray();
+        }
+
+        /// <summary>
+        /// 16 bits per channel: no layer info of its own, then a global block of 6 bytes that
+        /// Photoshop pads to 8, then the hidden layer "deep" in an 'Lr16' block.
+        /// </summary>
+        public static byte[] SixteenBit()
+        {
+            var w = new PsdWriter();
+            w.Key("8BPS").I16(1).Raw(new byte[6]).I16(3).I32(1).I32(1).I16(16).I16(3);
+            w.I32(0).I32(0);
+            w.Block(lm =>
+            {
+                lm.I32(0).I32(0);
+                lm.Key("8BIM").Key("Txt2").I32(6).Raw(new byte[8]);
+                lm.Tagged("Lr16", li =>
+                {
+                    li.I16(1);
+                    li.Record(0, 0, 1, 1, new[] { new[] { 0, 4 } }, "norm", 255, 2, "deep", null);
+                    li.I16(0).I16(0x1234);
+                });
+            });
             return w.ms.ToArray();
         }
 
