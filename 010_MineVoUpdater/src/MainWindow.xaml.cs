@@ -59,7 +59,8 @@ namespace MineVo.Updater
                 return;
             }
             tbMessage.Text = "升级完成";
-            Process.Start(Path.Combine(appPath, "MineVo.exe"));
+            //校园版用户(LanUser)以 client 参数重新启动校园版
+            Process.Start(Path.Combine(appPath, "MineVo.exe"), UpdaterInfo.userType == "LanUser" ? "client" : "");
             Close();
         }
 
