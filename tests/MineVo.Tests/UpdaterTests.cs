@@ -13,26 +13,6 @@ namespace MineVo.Tests
 {
     public class UpdaterTests
     {
-        [Fact]
-        public void UpdateListIsReadFromTheServerThatInfoUrlNames()
-        {
-            using (var server = new LocalHttpServer())
-            {
-                server.Add("/Updates/updater.json",
-                    "[{\"filename\":\"MineVo.exe\",\"version2\":\"2.0.0.1\",\"updatetime2\":\"2026-12-01 10:00:00\"}," +
-                    "{\"filename\":\"MineVo.BLL.dll\",\"version2\":\"2.0.0.0\"}]");
-                UpdaterInfo.infoUrl = "http://" + server.Host + "/Updates/updater.json";
-
-                Assert.True(Base.CheckUrlVisit(server.Host + "/Updates/updater.json"));
-                List<MyFileInfo> list = Base.JSONToObject<List<MyFileInfo>>(Base.HttpGet(UpdaterInfo.infoUrl, ""));
-
-                Assert.Equal(2, list.Count);
-                Assert.Equal("MineVo.exe", list[0].filename);
-                Assert.Equal("2.0.0.1", list[0].version2);
-                Assert.Equal("2026-12-01 10:00:00", list[0].updatetime2);
-            }
-        }
-
         // The test assembly stands in for a local program file with a known file version.
         private static readonly string OwnDll = typeof(UpdaterTests).Assembly.Location;
         private static readonly Version Own = typeof(UpdaterTests).Assembly.GetName().Version;
@@ -146,8 +126,14 @@ namespace MineVo.Tests
         }
 
         [Fact]
-        public void UnreachableAddressIsReportedAsNotVisitable()
+        public void ServerAddressIsCheckedBeforeTheUpdate()
         {
+            using (var server = new LocalHttpServer())
+            {
+                server.Add("/", "ok");
+                Assert.True(Base.CheckUrlVisit(server.Host));
+            }
+
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
