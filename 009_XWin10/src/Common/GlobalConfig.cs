@@ -23,11 +23,12 @@ namespace XWin10.Common
         /// </summary>
         static public List<Config> listConfig { get; set; }
         /// <summary>
-        /// 启动时读取配置:第一个参数为配置文件(samp1.x),每次保存都写回该文件,MineVo评分时读取;文件不存在时为空列表
+        /// 启动时读取配置:参数为配置文件(samp1.x),每次保存都写回该文件,MineVo评分时读取;文件不存在时为空列表
         /// </summary>
         public static void Load(string[] args)
         {
-            argInfo.fullFileName = args.Length > 0 ? args[0] : "samp1.x";
+            // MineVo passes the path without quotes, so a path with spaces arrives in several parts.
+            argInfo.fullFileName = args.Length > 0 ? string.Join(" ", args) : "samp1.x";
             if (System.IO.File.Exists(argInfo.fullFileName))
             {
                 listConfig = JsonHelper.JSONToObject<List<Config>>(System.IO.File.ReadAllText(argInfo.fullFileName));
