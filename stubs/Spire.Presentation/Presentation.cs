@@ -75,7 +75,7 @@ namespace Spire.Presentation
         public string ShowType => ShowPr?.ChildElements.Select(e => e.LocalName).FirstOrDefault(n => n == "browse" || n == "kiosk") ?? "present";
         public bool ShowLoop => Xml.Flag(ShowPr.Attr("loop"), false);
         public bool ShowNarration => Xml.Flag(ShowPr.Attr("showNarration"), false);
-        public bool ShowAnimation => Xml.Flag(ShowPr.Attr("showAnimation"), false);
+        public bool ShowAnimation => Xml.Flag(ShowPr.Attr("showAnimation"), true);
 
         // Header and footer items are visible where slides carry their placeholders.
         bool AnySlideHas(PlaceholderType type) => Slides.Any(s => s.Shapes.Any(sh => sh.Placeholder?.Type == type));
@@ -166,7 +166,8 @@ namespace Spire.Presentation
             .Select(e => e.LocalName == "AlternateContent" ? e.Child("Choice")?.FirstChild : e)
             .Select(e => (IShape)Shape.Create(this, e)).Where(s => s != null).ToList());
 
-        internal OpenXmlElement Background => Root.Child("cSld").Child("bg") ?? Parent?.Background;
+        /// <summary>This slide, layout or master if it sets a background, else the one it inherits it from.</summary>
+        internal Slide BackgroundOwner => Root.Child("cSld").Child("bg") != null || Parent == null ? this : Parent.BackgroundOwner;
         public SlideBackground SlideBackground => new SlideBackground(this);
         public SlideShowTransition SlideShowTransition => new SlideShowTransition(Root.Own("transition"));
         public Timeline Timeline => new Timeline(Root.Own("timing"));
@@ -196,18 +197,22 @@ namespace Spire.Presentation
         readonly Slide slide;
         internal SlideBackground(Slide slide) { this.slide = slide; }
 
-        /// <summary>The slide's own background, else its layout's, else its master's.</summary>
+        /// <summary>
+        /// The slide's own background, else its layout's, else its master's; a picture is looked up
+        /// among the parts of the one that sets it.
+        /// </summary>
         public FillFormat Fill
         {
             get
             {
-                var bg = slide.Background;
+                var owner = slide.BackgroundOwner;
+                var bg = owner.Root.Child("cSld").Child("bg");
                 var bgRef = bg.Child("bgRef");
                 if (bgRef == null)
-                    return new FillFormat(FillFormat.Find(bg.Child("bgPr")), slide, null);
+                    return new FillFormat(FillFormat.Find(bg.Child("bgPr")), owner, null);
                 int idx = int.Parse(bgRef.Attr("idx"));
-                var style = idx > 1000 ? slide.ThemeStyle("bgFillStyleLst", idx - 1000) : slide.ThemeStyle("fillStyleLst", idx);
-                return new FillFormat(style, slide, Colors.Resolve(bgRef.FirstChild, slide, null));
+                var style = idx > 1000 ? owner.ThemeStyle("bgFillStyleLst", idx - 1000) : owner.ThemeStyle("fillStyleLst", idx);
+                return new FillFormat(style, owner, Colors.Resolve(bgRef.FirstChild, owner, null));
             }
         }
     }

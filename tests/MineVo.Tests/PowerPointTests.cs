@@ -33,8 +33,9 @@ namespace MineVo.Tests
         static void Feed(OpenXmlPart part, string xml) => part.FeedData(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
 
         /// <summary>
-        /// Two slides on one "标题幻灯片" layout. Slide 1: a bold Arial title that fades in. Slide 2:
-        /// a red background, a 24 pt text box "Hello" and a push transition written for PowerPoint 2010.
+        /// Two slides on one "标题幻灯片" layout, which has a picture background. Slide 1: a bold Arial
+        /// title that fades in. Slide 2: a red background, a 24 pt text box "Hello" and a push
+        /// transition written for PowerPoint 2010.
         /// </summary>
         string MakePresentation()
         {
@@ -46,6 +47,8 @@ namespace MineVo.Tests
                 var master = pres.AddNewPart<SlideMasterPart>("rIdM");
                 var layout = master.AddNewPart<SlideLayoutPart>("rIdL");
                 layout.AddPart(master, "rIdM");
+                layout.AddImagePart(ImagePartType.Png, "rIdBg").FeedData(new MemoryStream(Convert.FromBase64String(
+                    "iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAIAAAASFvFNAAAAEElEQVR4nGP4z8AAQQxwFgBB0gX7h/C5SAAAAABJRU5ErkJggg==")));
                 Feed(master.AddNewPart<ThemePart>("rIdT"),
                     "<a:theme xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" name=\"Office 主题\"><a:themeElements>" +
                     "<a:clrScheme name=\"Office\"><a:dk1><a:sysClr val=\"windowText\" lastClr=\"000000\"/></a:dk1>" +
@@ -61,7 +64,7 @@ namespace MineVo.Tests
                     "<p:sldLayoutIdLst><p:sldLayoutId id=\"2147483649\" r:id=\"rIdL\"/></p:sldLayoutIdLst>" +
                     "<p:txStyles><p:titleStyle><a:lvl1pPr><a:defRPr sz=\"4400\"/></a:lvl1pPr></p:titleStyle><p:bodyStyle/><p:otherStyle/></p:txStyles></p:sldMaster>");
                 Feed(layout,
-                    $"<p:sldLayout {Ns} type=\"title\"><p:cSld name=\"标题幻灯片\"><p:spTree>{Group}" +
+                    $"<p:sldLayout {Ns} type=\"title\"><p:cSld name=\"标题幻灯片\"><p:bg><p:bgPr><a:blipFill><a:blip r:embed=\"rIdBg\"/></a:blipFill><a:effectLst/></p:bgPr></p:bg><p:spTree>{Group}" +
                     Placeholder(2, "Title 1", "ctrTitle", "<a:xfrm><a:off x=\"1524000\" y=\"1122363\"/><a:ext cx=\"9144000\" cy=\"2387600\"/></a:xfrm>", "") +
                     "</p:spTree></p:cSld></p:sldLayout>");
 
@@ -109,8 +112,9 @@ namespace MineVo.Tests
             Assert.Equal("True", ppt.GetSingleSlidePro("slides[2]", "", "exists", out remarks));
             Assert.Equal("False", ppt.GetSingleSlidePro("slides[3]", "", "exists", out remarks));
             Assert.Equal("Color [A=255, R=255, G=0, B=0]", ppt.GetSingleSlidePro("slides[2]", "", "background", out remarks));
-            // Slide 1 sets no background, so the master's shows: accent 1 (4472C4) darkened by half.
-            Assert.Equal("Color [A=255, R=32, G=56, B=100]", ppt.GetSingleSlidePro("slides[1]", "", "background", out remarks));
+            // Slide 1 sets no background, so its layout's 3 x 2 picture shows, found among the layout's parts.
+            Assert.Equal("{Width=3, Height=2}", ppt.GetSingleSlidePro("slides[1]", "", "background", out remarks));
+            // The master's: accent 1 (4472C4) darkened by half.
             Assert.Equal("Solid" + Environment.NewLine + "Color [A=255, R=32, G=56, B=100]", ppt.GetMasterSlidePro("masters[1]", "", "background", out remarks));
             // The layout is in use, and shows the master's shapes.
             Assert.Equal("True", ppt.GetMasterSlidePro("masters[1]", "标题幻灯片", "", out remarks));
@@ -169,7 +173,8 @@ namespace MineVo.Tests
             Assert.Equal("期末汇报", ppt.GetDocumentPro("document", "title", out remarks));
             Assert.Equal("kiosk", ppt.GetShowPro("show", "showtype", out remarks));
             Assert.Equal("True", ppt.GetShowPro("show", "showloop", out remarks));
-            Assert.Equal("False", ppt.GetShowPro("show", "showanimation", out remarks));
+            // The file does not write showAnimation, which then means animations are shown.
+            Assert.Equal("True", ppt.GetShowPro("show", "showanimation", out remarks));
             Assert.Equal("", ppt.GetShowPro("show", "nosuchsetting", out remarks));
             Assert.Equal("", remarks);
         }
