@@ -95,6 +95,7 @@ namespace Spire.Presentation.Drawing
             {
                 var data = new MemoryStream();
                 using (var stream = part.GetStream()) stream.CopyTo(data);
+                data.Position = 0;
                 return Image.FromStream(data);
             }
         }
