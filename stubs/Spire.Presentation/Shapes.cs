@@ -125,15 +125,19 @@ namespace Spire.Presentation
         public float Rotation => Xml.Long(Xfrm.Attr("rot")) / 60000f;
         public ShapeFrame Frame => new ShapeFrame { Rectangle = new RectangleF(Left, Top, Width, Height) };
 
-        /// <summary>Its own fill, else its placeholder's, else the theme fill its style refers to.</summary>
+        /// <summary>
+        /// Its own fill, else its placeholder's (a picture then among the parts of that one's slide),
+        /// else the theme fill its style refers to.
+        /// </summary>
         public FillFormat Fill
         {
             get
             {
-                var own = Chain.Select(s => FillFormat.Find(s.SpPr)).FirstOrDefault(f => f != null);
+                var from = Chain.FirstOrDefault(s => FillFormat.Find(s.SpPr) != null);
+                var own = FillFormat.Find(from?.SpPr);
                 var fillRef = El.Child("style").Child("fillRef");
                 if (own != null || fillRef == null)
-                    return new FillFormat(own, Owner, null);
+                    return new FillFormat(own, from?.Owner ?? Owner, null);
                 return new FillFormat(Owner.ThemeStyle("fillStyleLst", (int)Xml.Long(fillRef.Attr("idx"))), Owner, Colors.Resolve(fillRef.FirstChild, Owner, null));
             }
         }

@@ -33,9 +33,9 @@ namespace MineVo.Tests
         static void Feed(OpenXmlPart part, string xml) => part.FeedData(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
 
         /// <summary>
-        /// Two slides on one "标题幻灯片" layout, which has a picture background. Slide 1: a bold Arial
-        /// title that fades in. Slide 2: a red background, a 24 pt text box "Hello" and a push
-        /// transition written for PowerPoint 2010.
+        /// Two slides on one "标题幻灯片" layout, whose background and title are filled with a picture.
+        /// Slide 1: a bold Arial title that fades in. Slide 2: a red background, a 24 pt text box
+        /// "Hello" and a push transition written for PowerPoint 2010.
         /// </summary>
         string MakePresentation()
         {
@@ -65,7 +65,8 @@ namespace MineVo.Tests
                     "<p:txStyles><p:titleStyle><a:lvl1pPr><a:defRPr sz=\"4400\"/></a:lvl1pPr></p:titleStyle><p:bodyStyle/><p:otherStyle/></p:txStyles></p:sldMaster>");
                 Feed(layout,
                     $"<p:sldLayout {Ns} type=\"title\"><p:cSld name=\"标题幻灯片\"><p:bg><p:bgPr><a:blipFill><a:blip r:embed=\"rIdBg\"/></a:blipFill><a:effectLst/></p:bgPr></p:bg><p:spTree>{Group}" +
-                    Placeholder(2, "Title 1", "ctrTitle", "<a:xfrm><a:off x=\"1524000\" y=\"1122363\"/><a:ext cx=\"9144000\" cy=\"2387600\"/></a:xfrm>", "") +
+                    Placeholder(2, "Title 1", "ctrTitle", "<a:xfrm><a:off x=\"1524000\" y=\"1122363\"/><a:ext cx=\"9144000\" cy=\"2387600\"/></a:xfrm>" +
+                        "<a:blipFill><a:blip r:embed=\"rIdBg\"/></a:blipFill>", "") +
                     "</p:spTree></p:cSld></p:sldLayout>");
 
                 var slide1 = pres.AddNewPart<SlidePart>("rIdS1");
@@ -135,6 +136,8 @@ namespace MineVo.Tests
             // Size and position come from the layout and the master's title style.
             Assert.Equal("44", ppt.GetSlideChildPro("slides[1]", "title", "font", "size", out remarks));
             Assert.Equal("120", ppt.GetSlideChildPro("slides[1]", "title", "", "left", out remarks));
+            // The layout's title is filled with the layout's picture, and the slide's title takes that fill.
+            Assert.Equal("{Width=3, Height=2}", ppt.GetSlideChildPro("slides[1]", "title", "", "background", out remarks));
             Assert.Equal("Fade", ppt.GetSlideChildPro("slides[1]", "title", "animationsettings", "effecttype", out remarks));
             Assert.Equal("0.5", ppt.GetSlideChildPro("slides[1]", "title", "animationsettings", "duration", out remarks));
 
