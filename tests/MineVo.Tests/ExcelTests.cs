@@ -10,6 +10,10 @@ using Xunit;
 
 namespace MineVo.Tests
 {
+    /// <summary>
+    /// Builds .xlsx files with ClosedXML and DocumentFormat.OpenXml and reads them through XSpireXls the
+    /// way the user and question imports (GetExcel) and the Excel scorer (MainWindow.6 GetExcel) do.
+    /// </summary>
     public class ExcelTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "minevo-xls-" + Guid.NewGuid().ToString("N"));
