@@ -195,7 +195,7 @@ namespace MineVo.DAL
             }
             if (strWhere.Trim() != "")
             {
-                strSql.Append(" and " + strWhere);
+                strSql.Append(" and (" + strWhere + ")");
             }
             return strSql.ToString();
         }
