@@ -15,6 +15,7 @@ using Spire.Doc.Documents;
 using Spire.Doc.Fields;
 using Spire.Doc.Formatting;
 using Spire.Doc.Interface;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Spire.Doc.Interface
 {
@@ -57,6 +58,15 @@ namespace Spire.Doc
         public DocumentObject FirstChild => ChildObjects.Count > 0 ? ChildObjects[0] : null;
         public ObjectList<Paragraph> Paragraphs => new ObjectList<Paragraph>(ChildObjects.OfType<Paragraph>());
         public ObjectList<Table> Tables => new ObjectList<Table>(ChildObjects.OfType<Table>());
+        internal Section Owner;
+
+        /// <summary>Adds an empty paragraph at the end of a section body or header/footer built in memory.</summary>
+        public Paragraph AddParagraph()
+        {
+            var p = new Paragraph(Owner.Doc, new W.Paragraph(new W.ParagraphProperties()), Owner);
+            Add(p);
+            return p;
+        }
     }
 
     public class HeaderFooter : Body
@@ -67,7 +77,8 @@ namespace Spire.Doc
     public class HeadersFooters
     {
         internal readonly Dictionary<string, HeaderFooter> Parts = new Dictionary<string, HeaderFooter>();
-        HeaderFooter P(string key) => Parts.TryGetValue(key, out var h) ? h : Parts[key] = new HeaderFooter();
+        internal Section Owner;
+        HeaderFooter P(string key) => Parts.TryGetValue(key, out var h) ? h : Parts[key] = new HeaderFooter { Owner = Owner };
         public HeaderFooter Header => P("header default");
         public HeaderFooter OddHeader => Header;
         public HeaderFooter EvenHeader => P("header even");
@@ -150,7 +161,7 @@ namespace Spire.Doc
     {
         internal OpenXmlElement SectPr;
         internal readonly Document Doc;
-        internal Section(Document doc) { Doc = doc; Add(Body); }
+        internal Section(Document doc) { Doc = doc; Add(Body); Body.Owner = this; HeadersFooters.Owner = this; }
         public override DocumentObjectType DocumentObjectType => DocumentObjectType.Section;
         public Body Body { get; } = new Body();
         public ObjectList<Paragraph> Paragraphs => Body.Paragraphs;
@@ -349,7 +360,7 @@ namespace Spire.Doc
         {
             var c = new Chain();
             if (pPr != null) c.L.Add(pPr);
-            return new ParagraphFormat(StyleChain(PStyle(pPr), "pPr", defPPr, c));
+            return new ParagraphFormat(StyleChain(PStyle(pPr), "pPr", defPPr, c)) { Own = pPr };
         }
 
         internal CharacterFormat CharFormat(OpenXmlElement run, OpenXmlElement pPr)
@@ -358,7 +369,7 @@ namespace Spire.Doc
             var rPr = X.Ch(run, "rPr");
             if (rPr != null) c.L.Add(rPr);
             StyleChain(X.At(X.Ch(rPr, "rStyle"), "val"), "rPr", null, c);
-            return new CharacterFormat(StyleChain(PStyle(pPr), "rPr", defRPr, c), this);
+            return new CharacterFormat(StyleChain(PStyle(pPr), "rPr", defRPr, c), this) { Own = rPr };
         }
 
         internal TableFormat TableFormat(OpenXmlElement tblPr) =>

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq;
 using DocumentFormat.OpenXml;
 using Spire.Doc.Documents;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Spire.Doc.Formatting
 {
@@ -186,11 +187,28 @@ namespace Spire.Doc.Formatting
             return null;
         }
 
-        internal string FontName => FontAttr("ascii", "asciiTheme") ?? FontAttr("eastAsia", "eastAsiaTheme") ?? "Times New Roman";
+        /// <summary>The run's own properties (rPr), which the setters write; null for style formats.</summary>
+        internal OpenXmlElement Own;
+        W.RunProperties R => (W.RunProperties)Own;
+
+        public string FontName
+        {
+            get => FontAttr("ascii", "asciiTheme") ?? FontAttr("eastAsia", "eastAsiaTheme") ?? "Times New Roman";
+            set => R.RunFonts = new W.RunFonts { Ascii = value, HighAnsi = value, EastAsia = value };
+        }
         public string FontNameFarEast => FontAttr("eastAsia", "eastAsiaTheme") ?? FontName;
         public CharacterFont Font => new CharacterFont(this);
-        public float FontSize => X.Num(c.Val("sz"), 2, 10);
-        public bool Bold => c.On("b", false);
+        public float FontSize
+        {
+            get => X.Num(c.Val("sz"), 2, 10);
+            set => R.FontSize = new W.FontSize { Val = ((int)Math.Round(value * 2)).ToString(CultureInfo.InvariantCulture) };
+        }
+
+        public bool Bold
+        {
+            get => c.On("b", false);
+            set => R.Bold = value ? new W.Bold() : null;
+        }
         public bool Italic => c.On("i", false);
         public bool IsStrikeout => c.On("strike", false);
         public bool DoubleStrike => c.On("dstrike", false);
@@ -228,6 +246,9 @@ namespace Spire.Doc.Formatting
     {
         readonly Chain c;
         internal ParagraphFormat(Chain c) { this.c = c; }
+        /// <summary>The paragraph's own properties (pPr), which the setters write; null for style formats.</summary>
+        internal OpenXmlElement Own;
+        W.ParagraphProperties P => (W.ParagraphProperties)Own;
 
         float Tw(string name, string attr) => X.Num(c.Attr(name, attr), 20, 0);
 
@@ -250,7 +271,7 @@ namespace Spire.Doc.Formatting
         public float BeforeSpacing => Tw("spacing", "before");
         public float AfterSpacing => Tw("spacing", "after");
 
-        /// <summary>Exact or at-least spacing in points; auto spacing as 12 points a line (1.5 lines → 18).</summary>
+        /// <summary>Exact or at-least spacing in points; auto spacing as 12 points a line (1.5 lines → 18). Set: auto spacing, as many lines as value / 12.</summary>
         public float LineSpacing
         {
             get
@@ -260,6 +281,7 @@ namespace Spire.Doc.Formatting
                 if (line == null) return 12;
                 return rule == null || rule == "auto" ? X.Num(line, 240, 1) * 12 : X.Num(line, 20, 12);
             }
+            set => P.SpacingBetweenLines = new W.SpacingBetweenLines { Line = ((int)Math.Round(value * 20)).ToString(CultureInfo.InvariantCulture), LineRule = W.LineSpacingRuleValues.Auto };
         }
 
         public HorizontalAlignment HorizontalAlignment
@@ -274,6 +296,11 @@ namespace Spire.Doc.Formatting
                     case "distribute": return HorizontalAlignment.Distribute;
                     default: return HorizontalAlignment.Left;
                 }
+            }
+            set
+            {
+                var jc = new[] { W.JustificationValues.Left, W.JustificationValues.Center, W.JustificationValues.Right, W.JustificationValues.Both, W.JustificationValues.Distribute };
+                P.Justification = new W.Justification { Val = jc[(int)value] };
             }
         }
 

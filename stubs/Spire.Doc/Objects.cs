@@ -12,6 +12,7 @@ using Spire.Doc.Collections;
 using Spire.Doc.Documents;
 using Spire.Doc.Fields;
 using Spire.Doc.Formatting;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace Spire.Doc.Documents
 {
@@ -49,6 +50,17 @@ namespace Spire.Doc.Documents
             var m = pattern.Match(Text);
             while (m.Success && m.Length == 0) m = m.NextMatch();
             return m.Success ? new TextSelection(this, this, m.Index, m.Index + m.Length) : null;
+        }
+
+        /// <summary>Adds a run of text at the end of a paragraph built in memory.</summary>
+        public TextRange AppendText(string text)
+        {
+            var run = new W.Run(new W.RunProperties(), new W.Text(text) { Space = SpaceProcessingModeValues.Preserve });
+            El.AppendChild(run);
+            AddText(run, text);
+            var range = new TextRange(this, run, text);
+            Add(range);
+            return range;
         }
 
         /// <summary>Adds a field of the given type at the end of the paragraph, in memory; its result is empty until Word updates it.</summary>

@@ -34,7 +34,10 @@ namespace Spire.Xls {
         public string RangeAddressLocal => Address(range);
 
         /// <summary>The value as stored; DisplayedText is it as the number format shows it.</summary>
-        public string Text => First.Value.ToString();
+        public string Text {
+            get => First.Value.ToString();
+            set => First.Value = value;
+        }
         public string DisplayedText => First.GetFormattedString();
         public string Formula => First.HasFormula ? "=" + First.FormulaA1 : null;
 

@@ -43,6 +43,11 @@ namespace Spire.Xls {
             NameRanges = Names(book.DefinedNames);
         }
 
+        /// <summary>Writes the workbook to an .xlsx file.</summary>
+        public void SaveToFile(string fileName, ExcelVersion version) {
+            Book.SaveAs(fileName);
+        }
+
         internal List<INamedRange> Names(IXLDefinedNames names) {
             return names.Select(n => (INamedRange)new NamedRange {
                 Name = n.Name,
@@ -122,7 +127,10 @@ namespace Spire.Xls {
             Range = new Ranges(this);
         }
 
-        public string Name => Sheet.Name;
+        public string Name {
+            get => Sheet.Name;
+            set => Sheet.Name = value;
+        }
         public Color TabColor => Book.ToColor(Sheet.TabColor);
         public List<INamedRange> Names => Book.Names(Sheet.DefinedNames);
         public PageSetup PageSetup => new PageSetup(Sheet.PageSetup);
@@ -155,6 +163,20 @@ namespace Spire.Xls {
             for (int r = 2; r <= used.RowCount(); r++)
                 table.Rows.Add(Enumerable.Range(1, columns).Select(c => (object)used.Cell(r, c).GetFormattedString()).ToArray());
             return table;
+        }
+
+        /// <summary>Writes the table from the given cell on (1-based): the column names first when columnHeaders, then one row a record.</summary>
+        public void InsertDataTable(DataTable dataTable, bool columnHeaders, int firstRow, int firstColumn) {
+            int r = firstRow;
+            if (columnHeaders) {
+                for (int c = 0; c < dataTable.Columns.Count; c++) Sheet.Cell(r, firstColumn + c).Value = dataTable.Columns[c].ColumnName;
+                r++;
+            }
+            foreach (DataRow row in dataTable.Rows) {
+                for (int c = 0; c < dataTable.Columns.Count; c++)
+                    Sheet.Cell(r, firstColumn + c).Value = row[c] == DBNull.Value ? Blank.Value : XLCellValue.FromObject(row[c], CultureInfo.InvariantCulture);
+                r++;
+            }
         }
 
         internal WorksheetPart Part {
@@ -221,6 +243,8 @@ namespace Spire.Xls {
     }
 
     public enum PageOrientationType { Portrait, Landscape }
+
+    public enum ExcelVersion { Version2010 }
 
     /// <summary>Paper sizes by their number in the file; sizes not named here show as that number.</summary>
     public enum PaperSizeType {
