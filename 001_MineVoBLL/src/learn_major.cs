@@ -33,5 +33,12 @@ namespace MineVo.BLL
 		{
 			return dal.Update(model);
 		}
+		/// <summary>
+		/// 获得全部专业
+		/// </summary>
+		public System.Data.DataTable GetList()
+		{
+			return dal.GetList();
+		}
 	}
 }

@@ -36,5 +36,12 @@ namespace MineVo.DAL
         {
             return SqlModelRow.Update(database, model, model.id);
         }
+        /// <summary>
+        /// 获得全部专业
+        /// </summary>
+        public System.Data.DataTable GetList()
+        {
+            return DbHelperSQL.Query("select * from " + database + " order by id asc").Tables[0];
+        }
     }
 }

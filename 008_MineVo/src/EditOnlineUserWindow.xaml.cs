@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using SymeTec.Common;
+using SymeTec.Model;
 using MineVo.BLL;
 using MineVo.SModel;
 

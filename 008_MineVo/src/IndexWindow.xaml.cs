@@ -61,7 +61,7 @@ namespace MineVo
         {
             // Any positive result counts as logged in elsewhere. Closing the window then goes
             // through Window_Closed as a normal exit, not a logout.
-            int checkResult = MineVo.BLL.Common.DataLoadHelper.IsOtherLogined();
+            int checkResult = DataLoadHelper.IsOtherLogined();
             if (checkResult > 0)
             {
                 MessageBox.Show("您的账号已在其它地方登录，若想继续操作，请重新登录。", "错误提示");
@@ -191,13 +191,13 @@ namespace MineVo
             }
             //重新刷新所有题库、试卷、任务页面
 
-            LoginUser.cur_category_id_list = BLL.Common.DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
-            LoginUser.listCategory = BLL.Common.DataLoadHelper.GetMajorCategory(LoginUser.user_fullpath, LoginUser.cur_major_id);
+            LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+            LoginUser.listCategory = DataLoadHelper.GetMajorCategory(LoginUser.user_fullpath, LoginUser.cur_major_id);
             // A null result means the category data is not on disk for this user path, so it is
             // downloaded instead.
             if (LoginUser.listCategory == null)
             {
-                LoginUser.listCategory = BLL.Common.DataLoadHelper.DownCategoryData(LoginUser.cur_major_id, false);
+                LoginUser.listCategory = DataLoadHelper.DownCategoryData(LoginUser.cur_major_id, false);
             }
             // cur_category_id_list is a comma-separated list of first-level category ids, and the
             // first id is taken as current. For "12,15,20" both cur_first_level_category_id = 12
@@ -223,10 +223,10 @@ namespace MineVo
             }
             // The four question types are reloaded for the new major before the already-created
             // pages refresh, because those pages read these tables.
-            LoginUser.danxuanOnlineDT = BLL.Common.DataLoadHelper.GetOnlineQuestionData("danxuan");
-            LoginUser.duoxuanOnlineDT = BLL.Common.DataLoadHelper.GetOnlineQuestionData("duoxuan");
-            LoginUser.panduanOnlineDT = BLL.Common.DataLoadHelper.GetOnlineQuestionData("panduan");
-            LoginUser.jiexiOnlineDT = BLL.Common.DataLoadHelper.GetOnlineQuestionData("jiexi");
+            LoginUser.danxuanOnlineDT = DataLoadHelper.GetOnlineQuestionData("danxuan");
+            LoginUser.duoxuanOnlineDT = DataLoadHelper.GetOnlineQuestionData("duoxuan");
+            LoginUser.panduanOnlineDT = DataLoadHelper.GetOnlineQuestionData("panduan");
+            LoginUser.jiexiOnlineDT = DataLoadHelper.GetOnlineQuestionData("jiexi");
             // Only pages already cached in pageDic are refreshed. Pages not yet opened are built
             // later with the new major's data.
             if (pageDic.ContainsKey("任务"))
@@ -395,7 +395,7 @@ namespace MineVo
                         }
                         // The category id list is recomputed from the current major on every
                         // visit, so pages built earlier read the current major's categories.
-                        LoginUser.cur_category_id_list = BLL.Common.DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+                        LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
                         this.pageFrame.Navigate(pageDic["任务"]);
                         sw1.Stop();
                         System.TimeSpan ts1 = sw1.Elapsed;
@@ -409,7 +409,7 @@ namespace MineVo
                         {
                             pageDic.Add("试卷", new PageTest(LoginUser.sysDataSource));
                         }
-                        LoginUser.cur_category_id_list = BLL.Common.DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+                        LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
                         this.pageFrame.Navigate(pageDic["试卷"]);
                         sw2.Stop();
                         System.TimeSpan ts2 = sw2.Elapsed;
@@ -425,7 +425,7 @@ namespace MineVo
                         // The question bank page is remembered so the basket dialog can refresh it
                         // when it closes.
                         questionPage = (PageQuestion)pageDic["题库"];
-                        LoginUser.cur_category_id_list = BLL.Common.DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+                        LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
                         this.pageFrame.Navigate(pageDic["题库"]);
                         sw3.Stop();
                         System.TimeSpan ts3 = sw3.Elapsed;
@@ -460,7 +460,7 @@ namespace MineVo
                             pageDic.Add("学生", new PageStudent((SymeTec.Common.XNetEnums.LearnDataSourceEnum)2));
                         }
                         PageStudent pageStudent = (PageStudent)pageDic["学生"];
-                        LoginUser.cur_category_id_list = BLL.Common.DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+                        LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
                         pageStudent.Refresh(1);
                         this.pageFrame.Navigate(pageDic["学生"]);
                         sw5.Stop();
@@ -475,7 +475,7 @@ namespace MineVo
                             pageDic.Add("用户", new PageUser(LoginUser.sysDataSource));
                         }
                         PageUser pageUser = (PageUser)pageDic["用户"];
-                        LoginUser.cur_category_id_list = BLL.Common.DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+                        LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
                         pageUser.Refresh(1);
                         this.pageFrame.Navigate(pageDic["用户"]);
                         sw6.Stop();
@@ -635,7 +635,7 @@ namespace MineVo
         {
             // Settings changed in the configuration window take effect only after this reload on
             // close. The window is modeless, so the main window stays usable until then.
-            BLL.Common.DataLoadHelper.ReadSysConfig();
+            DataLoadHelper.ReadSysConfig();
         }
 
         //关闭窗口结束整个流程，包括MySQL
@@ -649,9 +649,9 @@ namespace MineVo
                 BackgroundWorker worker = new BackgroundWorker();
                 worker.WorkerReportsProgress = true;
                 worker.WorkerSupportsCancellation = true;
-                worker.DoWork += new DoWorkEventHandler(BLL.Common.DataLoadHelper.CloseMySQLWorker_DoWork);
-                worker.ProgressChanged += new ProgressChangedEventHandler(BLL.Common.DataLoadHelper.CloseMySQLWorker_ProgressChanged);
-                worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(BLL.Common.DataLoadHelper.CloseMySQLWorker_Completed);
+                worker.DoWork += new DoWorkEventHandler(DataLoadHelper.CloseMySQLWorker_DoWork);
+                worker.ProgressChanged += new ProgressChangedEventHandler(DataLoadHelper.CloseMySQLWorker_ProgressChanged);
+                worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(DataLoadHelper.CloseMySQLWorker_Completed);
                 worker.RunWorkerAsync();
             }
             //当前窗体如果是主窗口，则激活程序关闭设置

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using SymeTec.Model;
 using SymeTec.Common;
-using SymeTec.API.Tools;
 
 namespace MineVo
 {

@@ -13,12 +13,12 @@ namespace MineVo
     {
         public static string cur_version = "";
         public static string root_path = "";
-        public static string user_path = "MineVoUserData\\Users\\";
-        public static string visitor_path = "MineVoUserData\\Visitor\\";
+        public static string user_path = "\\MineVoUserData\\Users\\";
+        public static string visitor_path = "\\MineVoUserData\\Visitor\\";
         public static string user_fullpath = "";
         public static string user_workpath = "";
         public static string cache_path = "";
-        public static string localdb = "MineVoUserData\\AppData\\db_spt_1_0_0_27.db";
+        public static string localdb = "\\MineVoUserData\\AppData\\db_spt_1_0_0_27.db";
 
         // Servers: the cloud, and the campus server (SQL Server) with its FTP service.
         public static string apiurl = "";

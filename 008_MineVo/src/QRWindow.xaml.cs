@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using SymeTec.Common;
+using SymeTec.Model;
 using MineVo.BLL;
 
 namespace MineVo

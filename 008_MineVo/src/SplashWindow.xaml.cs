@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using SymeTec.Config;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using System.ComponentModel;

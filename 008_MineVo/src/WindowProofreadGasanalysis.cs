@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using MineVo.ServersStrongly;
 using SymeTec.Common;
 using SymeTec.Model;
 using MineVo.BLL;
