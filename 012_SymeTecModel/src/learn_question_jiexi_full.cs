@@ -93,8 +93,8 @@ namespace SymeTec.Model
             set { _standard_score = value; }
         }
 
-        private int _score;
-        public int score
+        private float _score;
+        public float score
         {
             get { return _score; }
             set { _score = value; }

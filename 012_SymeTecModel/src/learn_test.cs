@@ -36,6 +36,20 @@ namespace SymeTec.Model
             set { _danxuan = value; }
         }
 
+        private string _danxuan_json;
+        public string danxuan_json
+        {
+            get { return _danxuan_json; }
+            set { _danxuan_json = value; }
+        }
+
+        private string _jiexi_json;
+        public string jiexi_json
+        {
+            get { return _jiexi_json; }
+            set { _jiexi_json = value; }
+        }
+
         private DateTime _startTime;
         public DateTime startTime
         {

@@ -120,8 +120,8 @@ namespace SymeTec.Model
             set { _jiexi_json = value; }
         }
 
-        private int _standard_score;
-        public int standard_score
+        private decimal _standard_score;
+        public decimal standard_score
         {
             get { return _standard_score; }
             set { _standard_score = value; }
