@@ -5,12 +5,16 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using MineVo.DBUtility;
 using SymeTec.API.DeepSeek;
 using SymeTec.API.Office;
 using SymeTec.Common;
 using SymeTec.Model;
 using Xunit;
+
+// The data tests share DbHelperSQLite's one connection string, so the test classes take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace MineVo.Tests
 {
@@ -88,7 +92,7 @@ namespace MineVo.Tests
         }
 
         [Fact]
-        public void AiQuestionIsPostedToTheChatServiceAndItsAnswerReturned()
+        public async Task AiQuestionIsPostedToTheChatServiceAndItsAnswerReturned()
         {
             var listener = new HttpListener();
             int port = new Random().Next(20000, 40000);
@@ -109,7 +113,7 @@ namespace MineVo.Tests
             DeepSeekHelper.ApiKey = "test-key";
             try
             {
-                string answer = DeepSeekHelper.CallDeepSeekAPI("如何复制？").Result;
+                string answer = await DeepSeekHelper.CallDeepSeekAPI("如何复制？");
 
                 server.Join();
                 Assert.Equal("按 Ctrl+C 复制。", answer);
@@ -125,13 +129,12 @@ namespace MineVo.Tests
         }
 
         [Fact]
-        public void AiWithoutAKeyAnswersWithTheErrorThePageShows()
+        public async Task AiWithoutAKeyAnswersWithTheErrorThePageShows()
         {
             DeepSeekHelper.ApiUrl = "http://127.0.0.1:9/chat/completions";
             DeepSeekHelper.ApiKey = "";
-            var ex = Assert.Throws<AggregateException>(() => DeepSeekHelper.CallDeepSeekAPI("你好").Result);
-            Assert.IsType<InvalidOperationException>(ex.InnerException);
-            Assert.Contains("DeepSeekApiKey", ex.InnerException.Message);
+            var ex = await Assert.ThrowsAsync<InvalidOperationException>(() => DeepSeekHelper.CallDeepSeekAPI("你好"));
+            Assert.Contains("DeepSeekApiKey", ex.Message);
             DeepSeekHelper.ApiUrl = "";
         }
     }
