@@ -394,7 +394,7 @@ namespace MineVo
             wnd.ShowDialog();
         }
 
-        private async void EditClassWindowClosed()
+        private async void EditClassWindowClosed(object sender, EventArgs e)
         {
             await Task.Run(() => {
                 // Refresh sets control text, so it is marshalled back to the UI thread from the
