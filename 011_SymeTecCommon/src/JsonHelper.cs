@@ -49,6 +49,59 @@ namespace SymeTec.Common
         }
 
         /// <summary>
+        /// The rows as a JSON array of objects, one property per column (DBNull as null); an empty
+        /// table gives "[]".
+        /// </summary>
+        public static string DataTableToJSON(DataTable dt)
+        {
+            List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
+            foreach (DataRow dr in dt.Rows)
+            {
+                Dictionary<string, object> row = new Dictionary<string, object>();
+                foreach (DataColumn dc in dt.Columns)
+                {
+                    row.Add(dc.ColumnName, dr[dc] == DBNull.Value ? null : dr[dc]);
+                }
+                rows.Add(row);
+            }
+            return ObjectToJSON(rows);
+        }
+
+        /// <summary>
+        /// A JSON array of objects as a table: the columns are the first object's properties, typed
+        /// by its values (string where the value is null). Text that is not such an array gives an
+        /// empty table.
+        /// </summary>
+        public static DataTable ToDataTable(string json)
+        {
+            DataTable dt = new DataTable();
+            try
+            {
+                List<Dictionary<string, object>> rows = JSONToObject<List<Dictionary<string, object>>>(json);
+                foreach (Dictionary<string, object> row in rows)
+                {
+                    if (dt.Columns.Count == 0)
+                    {
+                        foreach (KeyValuePair<string, object> pair in row)
+                        {
+                            dt.Columns.Add(pair.Key, pair.Value == null ? typeof(string) : pair.Value.GetType());
+                        }
+                    }
+                    DataRow dr = dt.NewRow();
+                    foreach (KeyValuePair<string, object> pair in row)
+                    {
+                        dr[pair.Key] = pair.Value ?? DBNull.Value;
+                    }
+                    dt.Rows.Add(dr);
+                }
+            }
+            catch
+            {
+            }
+            return dt;
+        }
+
+        /// <summary>
         /// One table with a column for each public property of T and a row for each item.
         /// </summary>
         public static DataSet ListToDataSet<T>(List<T> list)
