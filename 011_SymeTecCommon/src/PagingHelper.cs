@@ -1,3 +1,6 @@
+using System;
+using System.Data;
+
 namespace SymeTec.Common
 {
     /// <summary>
@@ -27,6 +30,21 @@ namespace SymeTec.Common
         public static string CreatePagingSqlite(int recordCount, int pageSize, int pageIndex, string sql, string orderField)
         {
             return "select * from (" + sql + ") as T order by " + orderField + " limit " + pageSize + " offset " + (pageIndex - 1) * pageSize;
+        }
+
+        /// <summary>
+        /// Page pageIndex of the table's rows, pageSize rows a page, as a new table of the same
+        /// columns; empty past the last page.
+        /// </summary>
+        public static DataTable CreatePagingTable(DataTable dt, int pageSize, int pageIndex)
+        {
+            DataTable page = dt.Clone();
+            int last = Math.Min(pageIndex * pageSize, dt.Rows.Count);
+            for (int i = (pageIndex - 1) * pageSize; i < last; i++)
+            {
+                page.ImportRow(dt.Rows[i]);
+            }
+            return page;
         }
     }
 }
