@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using SymeTec.Common;
-using SymeTec.Common.XNetEnums;
+using static SymeTec.Common.XNetEnums;
 using MineVo.BLL;
 
 namespace MineVo
@@ -140,8 +140,8 @@ namespace MineVo
                     }
 
 
-                    // Each CreateTest call fills its id list and question count through ref. The
-                    // counts feed standard_score and the id lists feed UpdateDone.
+                    // Each CreateTest call fills its id list and the type's total score. The
+                    // scores feed standard_score and the id lists feed UpdateDone.
                     string danxuan_idlist = string.Empty, duoxuan_idlist = string.Empty, panduan_idlist = string.Empty, jiexi_idlist = string.Empty;
                     string danxuan_json = string.Empty, duoxuan_json = string.Empty, panduan_json = string.Empty, jiexi_json = string.Empty;
                     int danxuan = 0, duoxuan = 0, panduan = 0, jiexi = 0;
@@ -221,9 +221,9 @@ namespace MineVo
                     learnTestModel.panduan_json = panduan_json;
                     learnTestModel.jiexi_json = jiexi_json;
                     // Only single-choice, multiple-choice and judgment questions count toward the
-                    // score; analysis questions add nothing. For example, 20 single at 2 + 10
-                    // multiple at 3 + 10 judgment at 1 gives 80.
-                    learnTestModel.standard_score = danxuan * tnTestConfigModel.danxuan_score + duoxuan * tnTestConfigModel.duoxuan_score + panduan * tnTestConfigModel.panduan_score;
+                    // score; analysis questions add nothing. CreateTest returns each type's total
+                    // score, for example 20 single at 2 + 10 multiple at 3 + 10 judgment at 1 gives 80.
+                    learnTestModel.standard_score = danxuan + duoxuan + panduan;
                     learnTestModel.startTime = System.DateTime.Now;
                     // The paper stays open for six months from creation.
                     learnTestModel.endTime = System.DateTime.Now.AddMonths(6);
@@ -328,7 +328,7 @@ namespace MineVo
                     sqlite_learn_question_xuan bllTest1 = new sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
 
 
-                    modelDanxuan = bllTest1.CreateTest(tnTestConfigModel, file_id_where, ref danxuan_idlist, ref danxuan);
+                    modelDanxuan = bllTest1.CreateTest(tnTestConfigModel, file_id_where, out danxuan_idlist, out danxuan);
                     //获取单选ID
                     for (int i = 0; i < modelDanxuan.Rows.Count; i++)
                     {
@@ -338,7 +338,7 @@ namespace MineVo
 
 
                     sqlite_learn_question_xuan bllTest2 = new sqlite_learn_question_xuan("spt_", "learn_question_duoxuan");
-                    modelDuoxuan = bllTest2.CreateTest(tnTestConfigModel, file_id_where, ref duoxuan_idlist, ref duoxuan);
+                    modelDuoxuan = bllTest2.CreateTest(tnTestConfigModel, file_id_where, out duoxuan_idlist, out duoxuan);
                     //获取多选ID
                     for (int i = 0; i < modelDuoxuan.Rows.Count; i++)
                     {
@@ -349,7 +349,7 @@ namespace MineVo
 
 
                     sqlite_learn_question_xuan bllTest3 = new sqlite_learn_question_xuan("spt_", "learn_question_panduan");
-                    modelPanduan = bllTest3.CreateTest(tnTestConfigModel, file_id_where, ref panduan_idlist, ref panduan);
+                    modelPanduan = bllTest3.CreateTest(tnTestConfigModel, file_id_where, out panduan_idlist, out panduan);
                     //获取判断ID
                     for (int i = 0; i < modelPanduan.Rows.Count; i++)
                     {
@@ -360,7 +360,7 @@ namespace MineVo
 
 
                     sqlite_learn_question_jiexi bllTest4 = new sqlite_learn_question_jiexi("spt_");
-                    modelJiexi = bllTest4.CreateTest(tnTestConfigModel, file_id_where, ref jiexi_idlist, ref jiexi);
+                    modelJiexi = bllTest4.CreateTest(tnTestConfigModel, file_id_where, out jiexi_idlist, out jiexi);
                     //获取解析ID
                     for (int i = 0; i < modelJiexi.Rows.Count; i++)
                     {
@@ -407,7 +407,7 @@ namespace MineVo
                     learnTestModel.duoxuan_json = duoxuan_json;
                     learnTestModel.panduan_json = panduan_json;
                     learnTestModel.jiexi_json = jiexi_json;
-                    learnTestModel.standard_score = danxuan * tnTestConfigModel.danxuan_score + duoxuan * tnTestConfigModel.duoxuan_score + panduan * tnTestConfigModel.panduan_score;
+                    learnTestModel.standard_score = danxuan + duoxuan + panduan;
                     learnTestModel.startTime = System.DateTime.Now;
                     learnTestModel.endTime = System.DateTime.Now.AddMonths(6);
                     learnTestModel.time_limit = tnTestConfigModel.time_limit;

@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using SymeTec.Model;
 using SymeTec.Common;
-using MineVo.ServersStrongly;
 using MineVo.BLL;
 using System.IO;
 

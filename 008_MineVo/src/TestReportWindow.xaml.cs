@@ -4,12 +4,10 @@ using System.Data;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Data;
-using SymeTec.Config;
 using SymeTec.Model;
 using SymeTec.API.Office;
 using System.Windows.Controls;
 using System.ComponentModel;
-using SymeTec.API.Tools;
 using SymeTec.Common;
 using MineVo.UI;
 
