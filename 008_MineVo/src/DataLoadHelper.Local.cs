@@ -142,22 +142,22 @@ namespace MineVo
             return OrgNodes(PostLearn("app_test_org_list", "txtOrgList=" + orglist));
         }
 
-        /// <summary>The papers shared with a cloud class (test_no, title ...), or null without an answer.</summary>
+        /// <summary>The papers shared with a cloud class (test_no, title ...), empty without an answer.</summary>
         public static DataTable GetOnlineOrgTestData(int orgId)
         {
-            return CloudTable(PostLearn("app_org_test_list", "txtOrgId=" + orgId));
+            return JsonHelper.ToDataTable(PostLearn("app_org_test_list", "txtOrgId=" + orgId));
         }
 
-        /// <summary>The students of a cloud class (id, name, user_name ...), or null without an answer.</summary>
+        /// <summary>The students of a cloud class (id, name, user_name ...), empty without an answer.</summary>
         public static DataTable GetOnlineStudentData(int orgId)
         {
-            return CloudTable(PostLearn("app_org_student_list", "txtOrgId=" + orgId));
+            return JsonHelper.ToDataTable(PostLearn("app_org_student_list", "txtOrgId=" + orgId));
         }
 
-        /// <summary>The scores of a class's students in a paper (name, sex, score_danxuan ... score_total), or null without an answer.</summary>
+        /// <summary>The scores of a class's students in a paper (name, sex, score_danxuan ... score_total), empty without an answer.</summary>
         public static DataTable GetOnlineTestResultData(string testNo, int orgId)
         {
-            return CloudTable(PostLearn("app_org_testresult_list", "txtTestNo=" + testNo + "&txtOrgId=" + orgId));
+            return JsonHelper.ToDataTable(PostLearn("app_org_testresult_list", "txtTestNo=" + testNo + "&txtOrgId=" + orgId));
         }
 
         private static string PostLearn(string action, string formData)
@@ -173,11 +173,6 @@ namespace MineVo
                 item.display_name = item.title;
             }
             return list;
-        }
-
-        private static DataTable CloudTable(string reply)
-        {
-            return reply == "" ? null : JsonHelper.ToDataTable(reply);
         }
         #endregion
     }

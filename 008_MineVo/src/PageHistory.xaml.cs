@@ -50,7 +50,7 @@ namespace MineVo
         //查看答卷
         private void btnShowResult_Click(object sender, RoutedEventArgs e)
         {
-            SymeTec.Model.learn_test_result model = new BLL.sqlite_learn_test_result("spt_").GetModel(((Button)sender).Tag.ToString());
+            SymeTec.Model.learn_test_result model = new BLL.sqlite_learn_test_result("spt_").GetModel(int.Parse(((Button)sender).Tag.ToString()));
             if (model != null)
             {
                 ResultWindow wnd = new ResultWindow(model);

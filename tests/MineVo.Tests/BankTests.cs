@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -42,6 +44,27 @@ namespace MineVo.Tests
         {
             SQLiteConnection.ClearAllPools();
             Directory.Delete(dir, true);
+        }
+
+
+        private static learn_question_xuan_full Question(int id, int category, string content, string type = "MultiRadio")
+        {
+            var options = new List<option_keys> { new option_keys { o_i = 0, q_i = id, t = "对", i_c = 1 }, new option_keys { o_i = 1, q_i = id, t = "错" } };
+            return new learn_question_xuan_full
+            {
+                id = id, category_id = category, class_list = ",1," + category + ",", element_type = type, content = DESEncrypt.Encrypt(content),
+                options_json = DESEncrypt.Encrypt(JsonHelper.ObjectToJSON(options)), standard_answer = DESEncrypt.Encrypt("0"), details = DESEncrypt.Encrypt(""),
+                img_url = "", answer = "", user_name = "", admin_name = "", category_title = "", add_time = DateTime.Now, update_time = DateTime.Now
+            };
+        }
+
+        private static learn_test_full Paper(string testNo, string title)
+        {
+            return new learn_test_full
+            {
+                test_no = testNo, title = title, major_id = 3, class_list = ",1,40,", danxuan = "", duoxuan = "", panduan = "", jiexi = "", danxuan_json = "",
+                duoxuan_json = "", panduan_json = "", jiexi_json = "", orglist = "", is_show = 268435492, user_id = 7, add_time = DateTime.Now, update_time = DateTime.Now
+            };
         }
 
         [Fact]
@@ -89,6 +112,352 @@ namespace MineVo.Tests
             Assert.Equal(18f, paras[1].Format.LineSpacing);
             Assert.Equal("全景学练考·自动组卷系统", word.Doc.Sections[0].HeadersFooters.Footer.Paragraphs[0].Text);
             word.Close();
+        }
+
+        [Fact]
+        public void LocalAndPrivateQuestionsAreListedApartAndDeleted()
+        {
+            // PageQuestion: the local source lists ids up to 1000000000, the private source the ones above.
+            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
+            xuan.Add(Question(7, 40, "公共题"));
+            xuan.Add(Question(1000000007, 40, "私有题"));
+
+            int total;
+            DataTable local = xuan.GetListFull(40, 20, 1, "id<=1000000000", "update_time desc,id desc", out total);
+            DataTable mine = xuan.GetListFull(40, 20, 1, "id>1000000000", "id desc", out total);
+
+            Assert.Equal(7, Convert.ToInt32(local.Rows[0]["id"]));
+            Assert.Equal("私有题", DESEncrypt.Decrypt(mine.Rows[0]["content"].ToString()));
+            Assert.True(xuan.Delete(1000000007));
+            Assert.Equal(0, xuan.GetListFull(40, 20, 1, "id>1000000000", "id desc", out total).Rows.Count);
+        }
+
+        [Fact]
+        public void BasketBecomesAPaperThatOpensAgainForEditing()
+        {
+            // PageQuestion decrypts the listed rows and puts ticked ones in the basket with a score;
+            // TestPreviewWindow stores the basket as the paper's JSON and rebuilds its tables from it.
+            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
+            xuan.Add(Question(1, 40, "第一题"));
+            xuan.Add(Question(2, 40, "第二题"));
+            int total;
+            var list = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(JsonHelper.DataTableToJSON(xuan.GetListFull(40, 20, 1, "id<=1000000000", "id asc", out total)));
+            foreach (var q in list)
+            {
+                q.content = DESEncrypt.Decrypt(q.content);
+                q.options_json = DESEncrypt.Decrypt(q.options_json);
+            }
+            DataTable basket = JsonHelper.ListToDataSet(list).Tables[0];
+            foreach (DataRow row in basket.Rows)
+            {
+                row["standard_score"] = 3;
+            }
+            var paper = Paper("M1", "小测");
+            paper.danxuan = "1,2";
+            paper.danxuan_json = JsonHelper.DataTableToJSON(basket);
+            paper.standard_score = 6;
+            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
+            Assert.True(bll.Add(paper) > 0);
+
+            learn_test_full saved = bll.GetModel("M1");
+            DataTable reopened = JsonHelper.ListToDataSet(JsonHelper.JSONToObject<List<learn_question_xuan_full>>(saved.danxuan_json)).Tables[0];
+            Assert.Equal(2, reopened.Rows.Count);
+            Assert.Equal("第二题", reopened.Rows[1]["content"].ToString());
+            Assert.Equal(3, Convert.ToInt32(reopened.Rows[0]["standard_score"]));
+            Assert.Equal(1, JsonHelper.JSONToObject<List<option_keys>>(reopened.Rows[0]["options_json"].ToString())[1].o_i);
+            Assert.Equal(6m, saved.standard_score);
+        }
+
+        [Fact]
+        public void BasketSwapPicksAQuestionOfTheCategoryNotYetInThePaper()
+        {
+            // PageBasket's 换一题: the paper's ids go in quoted (",'1','2',"), one question comes back.
+            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
+            xuan.Add(Question(1, 40, "第一题"));
+            xuan.Add(Question(2, 40, "第二题"));
+            xuan.Add(Question(3, 40, "第三题"));
+            xuan.Add(Question(4, 50, "别科题"));
+
+            DataTable dt = xuan.GetRndList(40, ",'1','2',", "", 1, "id<=1000000000", 0).Tables[0];
+
+            Assert.Single(dt.Rows);
+            Assert.Equal("第三题", DESEncrypt.Decrypt(dt.Rows[0]["content"].ToString()));
+        }
+
+        [Fact]
+        public void PrivateQuestionIsEditedInPlace()
+        {
+            // EditXuanWindow on a private single-choice question: new stem, the second option made the answer.
+            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
+            var q = Question(1000000001, 40, "");
+            q.content = "原题";
+            q.options_json = JsonHelper.ObjectToJSON(new List<option_keys> { new option_keys { o_i = 0, q_i = q.id, t = "甲", i_c = 1 }, new option_keys { o_i = 1, q_i = q.id, t = "乙" } });
+            xuan.Add(q);
+
+            learn_question_xuan_full model = xuan.GetModel(1000000001);
+            List<option_keys> options = JsonHelper.JSONToObject<List<option_keys>>(model.options_json);
+            options[0].i_c = 0;
+            options[1].i_c = 1;
+            model.standard_answer = "1";
+            model.content = "新题";
+            model.options_json = JsonHelper.ObjectToJSON(options);
+            Assert.True(xuan.Update(model));
+
+            learn_question_xuan_full saved = xuan.GetModel(1000000001);
+            Assert.Equal("新题", saved.content);
+            Assert.Equal("1", saved.standard_answer);
+            Assert.Equal(1, JsonHelper.JSONToObject<List<option_keys>>(saved.options_json)[1].i_c);
+        }
+
+        [Fact]
+        public void QuestionsImportedFromAWorkbookGetPrivateIds()
+        {
+            // ImportXuanWindow: the first sheet's rows (序号, 题型, 选项A..F, 标准答案 ...) become private questions.
+            var src = new DataTable("试题");
+            foreach (string c in new[] { "序号", "分类", "题型", "题干", "选项A", "选项B", "选项C", "选项D", "选项E", "选项F", "标准答案", "详细解析", "难度系数" })
+            {
+                src.Columns.Add(c);
+            }
+            src.Rows.Add("1", "章节一", "单选题", "1+1=?", "1", "2", "3", "", "", "", "B", "", "1");
+            src.Rows.Add("2", "章节一", "多选题", "偶数有", "2", "3", "4", "", "", "", "AC", "", "2");
+            string path = Path.Combine(dir, "import.xlsx");
+            SpireXlsHelper.ExportDTtoExcel(src, "", path);
+
+            XSpireXls xls = new XSpireXls();
+            xls.Open(path);
+            DataTable dt = xls.GetExcel();
+            var tables = new Dictionary<string, string> { { "单选题", "learn_question_danxuan" }, { "多选题", "learn_question_duoxuan" } };
+            foreach (DataRow dr in dt.Rows)
+            {
+                var bll = new MineVo.BLL.sqlite_learn_question_xuan("spt_", tables[dr["题型"].ToString()]);
+                var xv = new learn_question_xuan_full { content = dr["题干"].ToString(), details = "", difficulty = int.Parse(dr["难度系数"].ToString()), add_time = DateTime.Now, update_time = DateTime.Now };
+                var ko = new List<option_keys>();
+                char[] ro = { 'A', 'B', 'C', 'D', 'E', 'F' };
+                for (int j = 0; j < 6 && dr["选项" + ro[j]].ToString() != ""; j++)
+                {
+                    bool right = dr["标准答案"].ToString().Contains(ro[j]);
+                    ko.Add(new option_keys { o_i = j, q_i = 99999999, t = dr["选项" + ro[j]].ToString(), i_c = right ? 1 : 0 });
+                    xv.standard_answer += right ? j + "," : "";
+                }
+                xv.standard_answer = Utils.DelLastComma(xv.standard_answer);
+                long max = bll.PrivateMaxId();
+                xv.id = (int)(max > 0 ? max + 1 : 1000000001);
+                xv.options_json = JsonHelper.ObjectToJSON(ko).Replace("99999999", xv.id.ToString());
+                Assert.True(bll.Add(xv) > 0);
+            }
+
+            var duoxuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_duoxuan").GetModel(1000000001);
+            Assert.Equal("偶数有", duoxuan.content);
+            Assert.Equal("0,2", duoxuan.standard_answer);
+            Assert.Equal(1000000001, JsonHelper.JSONToObject<List<option_keys>>(duoxuan.options_json)[2].q_i);
+            Assert.Equal(1000000001, new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan").PrivateMaxId());
+        }
+
+        [Fact]
+        public void PlansFromTheServerAreStoredOnceForTheUser()
+        {
+            // TestPlanWindow merges the server's plans for user 7: another user's plan becomes the user's own copy.
+            var plans = new MineVo.BLL.sqlite_learn_test_config();
+            var fromServer = new List<learn_test_config>
+            {
+                new learn_test_config { id = 5, plan_no = "P5", user_id = 7, major_id = 3, title = "我的方案", config_json = "[]", danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now },
+                new learn_test_config { id = 6, plan_no = "P6", user_id = 9, major_id = 3, title = "系统方案", config_json = "[]", danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now }
+            };
+            for (int round = 0; round < 2; round++)
+            {
+                foreach (var p in JsonHelper.JSONToObject<List<learn_test_config>>(JsonHelper.ObjectToJSON(fromServer)))
+                {
+                    if (!plans.Exists(p.id, 7))
+                    {
+                        if (p.plan_no.Trim() == string.Empty || p.user_id != 7)
+                        {
+                            p.plan_no = "P" + Utils.GetDateNumber(17);
+                            p.user_id = 7;
+                        }
+                        plans.Add(p);
+                    }
+                }
+            }
+
+            DataTable dt = plans.GetList("major_id=3 and user_id=7").Tables[0];
+            Assert.Equal(2, dt.Rows.Count);
+            Assert.True(plans.Delete(7, "P5"));
+            Assert.Equal("系统方案", plans.GetList("major_id=3 and user_id=7").Tables[0].Rows[0]["title"].ToString());
+        }
+
+        [Fact]
+        public void AutoCreatedPaperTotalsTheScoresOfItsTypes()
+        {
+            // AutoCreateTestSetupWindow: CreateTest gives each type's total score, the paper's total is their sum.
+            var danxuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
+            var panduan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_panduan");
+            for (int i = 1; i <= 3; i++)
+            {
+                danxuan.Add(Question(i, 40, "单选" + i));
+                panduan.Add(Question(i, 40, "判断" + i, "BoolRadio"));
+            }
+            var tx = new List<learn_test_config_tx> { new learn_test_config_tx { category_id = 40, danxuan_total = 2, danxuan_standard_score = 5, panduan_total = 3, panduan_standard_score = 2 } };
+            var plans = new MineVo.BLL.sqlite_learn_test_config();
+            plans.Add(new learn_test_config { plan_no = "P1", title = "方案", config_json = JsonHelper.ObjectToJSON(tx), is_from = 2, danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now });
+            learn_test_config plan = plans.GetModel("P1");
+
+            string danxuanIds, duoxuanIds, panduanIds, jiexiIds;
+            int d, du, p, j;
+            DataTable dd = danxuan.CreateTest(plan, "id<=1000000000", out danxuanIds, out d);
+            new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_duoxuan").CreateTest(plan, "id<=1000000000", out duoxuanIds, out du);
+            DataTable pd = panduan.CreateTest(plan, "id<=1000000000", out panduanIds, out p);
+            new MineVo.BLL.sqlite_learn_question_jiexi("spt_").CreateTest(plan, "id<=1000000000", out jiexiIds, out j);
+            var paper = Paper("M2", "自动组卷");
+            paper.danxuan = danxuanIds;
+            paper.panduan = panduanIds;
+            paper.danxuan_json = JsonHelper.DataTableToJSON(dd);
+            paper.panduan_json = JsonHelper.DataTableToJSON(pd);
+            paper.standard_score = d + du + p;
+            Assert.True(new MineVo.BLL.sqlite_learn_test("spt_").Add(paper) > 0);
+
+            Assert.Equal(16m, new MineVo.BLL.sqlite_learn_test("spt_").GetModel("M2").standard_score);
+            Assert.Equal(2, danxuanIds.Split(',').Length);
+            Assert.Equal(3, pd.Rows.Count);
+        }
+
+        [Fact]
+        public void PaperIsRenamed()
+        {
+            // TestRenameWindow on a paper of the local file.
+            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
+            bll.Add(Paper("M9", "旧名"));
+            learn_test_full model = bll.GetModel("M9");
+            model.title = " 新名 ".Trim();
+            Assert.True(bll.Update(model));
+            Assert.Equal("新名", bll.GetModel("M9").title);
+        }
+
+        [Fact]
+        public void PaperSharedWithAClassIsListedForItsStudents()
+        {
+            // TestShareWindow stores the classes and marks the paper shared (128); PageTest then lists it
+            // for a student of one of them (class 34), and not for a student of another class.
+            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
+            bll.Add(Paper("M8", "分享卷"));
+            learn_test_full model = bll.GetModel("M8");
+            model.orglist = ",12,34,";
+            model.is_show = (model.is_show & 0x7FFFFF0F) + 128;
+            Assert.True(bll.Update(model));
+
+            int total;
+            string student34 = "(is_show&0x00000010)=0x00000010 or orglist like '%,34,%' or (major_id=3 and user_id=20)";
+            string student35 = "(is_show&0x00000010)=0x00000010 or orglist like '%,35,%' or (major_id=3 and user_id=21)";
+            Assert.Equal("M8", bll.GetList(40, 20, 1, student34, "update_time desc", out total).Tables[0].Rows[0]["test_no"].ToString());
+            bll.GetList(40, 20, 1, student35, "update_time desc", out total);
+            Assert.Equal(0, total);
+            Assert.Equal(128, bll.GetModel("M8").is_show & 0xF0);
+        }
+
+        [Fact]
+        public void SharePackageIsExportedAndImportedAgain()
+        {
+            // PageTest's 导出分享包 (the paper as <major>_<test_no>.t beside its files, zipped) and
+            // ImportTestShareWindow (find the .t entry, unzip into the paper's folder, add the paper).
+            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
+            var paper = Paper("M77", "分享包试卷");
+            paper.danxuan = "1";
+            paper.danxuan_json = "[{\"id\":1,\"content\":\"第一题\"}]";
+            bll.Add(paper);
+            string folder = Path.Combine(dir, "test", "M77");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "1_pic.png"), "png");
+            File.WriteAllText(Path.Combine(folder, "3_M77.t"), JsonHelper.ObjectToJSON(bll.GetModel("M77")));
+            string package = Path.Combine(dir, "全景学练考试卷包_M77_分享包试卷.tzip");
+            ZipHelper.CreateZipFile(folder, package, "ZIP_PASSWORD_PLACEHOLDER");
+            bll.Delete("M77");
+            Directory.Delete(folder, true);
+
+            List<string> entries = ZipHelper.Find(package, "*.t", "ZIP_PASSWORD_PLACEHOLDER");
+            string entryName = Path.GetFileNameWithoutExtension(entries[0]);
+            Assert.Equal(new[] { "3", "M77" }, entryName.Split('_'));
+            Assert.False(bll.Exists("M77"));
+            Assert.True(ZipHelper.UnZip(package, folder, "ZIP_PASSWORD_PLACEHOLDER"));
+            learn_test_full imported = JsonHelper.JSONToObject<learn_test_full>(FileHelper.GetTxtFile(Path.Combine(folder, entryName + ".t")));
+            Assert.True(bll.Add(imported) > 0);
+
+            Assert.Equal("分享包试卷", bll.GetModel("M77").title);
+            Assert.Equal(paper.danxuan_json, bll.GetModel("M77").danxuan_json);
+            Assert.Equal("png", File.ReadAllText(Path.Combine(folder, "1_pic.png")));
+        }
+
+        [Fact]
+        public void ClassReportIsExportedToExcel()
+        {
+            // TestReportWindow's 导出: the scores, named after the paper, in a workbook.
+            var dt = new DataTable();
+            foreach (string c in new[] { "id", "name", "sex", "score_danxuan", "score_total" })
+            {
+                dt.Columns.Add(c, c == "name" || c == "sex" ? typeof(string) : typeof(int));
+            }
+            dt.Rows.Add(1, "张三", "男", 30, 88);
+            dt.Rows.Add(2, "李四", "女", 28, 91);
+            dt.TableName = "M77";
+            string path = Path.Combine(dir, "report.xlsx");
+
+            SpireXlsHelper.ExportDTtoExcel(dt, "", path);
+
+            XSpireXls xls = new XSpireXls();
+            xls.Open(path);
+            DataTable back = xls.GetExcel();
+            Assert.Equal("M77", back.TableName);
+            Assert.Equal(2, back.Rows.Count);
+            Assert.Equal("李四", back.Rows[1]["name"].ToString());
+            Assert.Equal("91", back.Rows[1]["score_total"].ToString());
+        }
+
+        [Fact]
+        public void CloudUpdateStoresTheQuestionAndRewritesTheListCache()
+        {
+            // CheckAndUpdateWindow: question_content's answer is added (or updated) in the local file, and
+            // the type's cloud list is written to <tx>.xc, which the question page reads back.
+            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
+            string content = JsonHelper.ObjectToJSON(new List<learn_question_xuan_full> { Question(5, 40, "云端题") });
+            for (int round = 0; round < 2; round++)
+            {
+                List<learn_question_xuan_full> list = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(content);
+                if (xuan.Exists(list[0].id))
+                {
+                    Assert.True(xuan.Update(list[0]));
+                }
+                else
+                {
+                    Assert.True(xuan.Add(list[0]) > 0);
+                }
+            }
+            DataTable online = JsonHelper.ToDataTable("[" + JsonHelper.ObjectToJSON(new { id = 5, class_list = ",1,40,", is_show = 0 }) + "]");
+            string xc = Path.Combine(dir, "danxuan.xc");
+            File.WriteAllText(xc, JsonHelper.DataTableToJSON(online));
+
+            DataTable cached = JsonHelper.ToDataTable(FileHelper.GetTxtFile(xc));
+            Assert.Equal("云端题", DESEncrypt.Decrypt(xuan.GetModel(5).content));
+            Assert.Single(cached.Select("class_list like '%,40,%'"));
+        }
+
+        [Fact]
+        public void AnswerSheetsAreListedPageByPage()
+        {
+            // PageHistory: the user's results with their paper's title, newest first, 20 a page.
+            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
+            int testId = bll.Add(Paper("M5", "期中测验"));
+            var results = new MineVo.BLL.sqlite_learn_test_result("spt_");
+            for (int i = 0; i < 23; i++)
+            {
+                results.Add(new learn_test_result { result_no = "R" + i, test_id = testId, test_no = "M5", user_id = 7, score_total = i, add_time = DateTime.Now.AddMinutes(i) });
+            }
+            results.Add(new learn_test_result { result_no = "X", test_id = testId, test_no = "M5", user_id = 8, add_time = DateTime.Now });
+
+            DataTable all = results.GetList(7, "A.add_time desc").Tables[0];
+            DataTable page2 = PagingHelper.CreatePagingTable(all, 20, 2);
+
+            Assert.Equal(23, all.Rows.Count);
+            Assert.Equal("期中测验", all.Rows[0]["title"].ToString());
+            Assert.Equal(3, page2.Rows.Count);
+            Assert.Equal("R0", results.GetModel(Convert.ToInt32(page2.Rows[2]["id"])).result_no);
         }
 
         [Fact]
