@@ -11,8 +11,9 @@ namespace MineVo
     {
         #region 题库与试卷列表
         /// <summary>
-        /// Readies question rows for the lists and the basket, in place: pro_bar is 100 when the
-        /// question's files (its picture, or an operation question's folder) are in the cache, else 0.
+        /// Readies question rows of the current type for the lists and the basket, in place: pro_bar is
+        /// 100 when the question's files (its picture, or an operation question's folder) are in the
+        /// cache, else 0.
         /// </summary>
         public static DataTable ReDoQuestionData(DataTable dt)
         {
@@ -22,35 +23,12 @@ namespace MineVo
             }
             foreach (DataRow dr in dt.Rows)
             {
-                string folder = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + QuestionType(dr) + "\\" + dr["id"].ToString() + "\\";
-                bool done;
-                if (dt.Columns.Contains("img_url"))
-                {
-                    string img = dr["img_url"].ToString();
-                    done = img == "" || File.Exists(folder + FileHelper.GetFileName(img));
-                }
-                else
-                {
-                    done = Directory.Exists(folder);
-                }
+                string folder = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + LoginUser.cur_tx + "\\" + dr["id"].ToString() + "\\";
+                string img = dt.Columns.Contains("img_url") ? dr["img_url"].ToString() : "";
+                bool done = LoginUser.cur_tx == "jiexi" ? Directory.Exists(folder) : img == "" || File.Exists(folder + FileHelper.GetFileName(img));
                 dr["pro_bar"] = done ? 100 : 0;
             }
             return dt;
-        }
-
-        /// <summary>The cache folder of a question's type: its element type, else the current type.</summary>
-        private static string QuestionType(DataRow dr)
-        {
-            switch (dr.Table.Columns.Contains("element_type") ? dr["element_type"].ToString() : "")
-            {
-                case "MultiRadio":
-                    return "danxuan";
-                case "MultiCheckbox":
-                    return "duoxuan";
-                case "BoolRadio":
-                    return "panduan";
-            }
-            return dr.Table.Columns.Contains("img_url") ? LoginUser.cur_tx : "jiexi";
         }
 
         /// <summary>

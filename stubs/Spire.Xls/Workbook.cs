@@ -1,6 +1,7 @@
 // Stand-in for Spire.Xls: a small replacement of the Spire.Xls API, written from the calls that
 // MineVo.DBUtility's XSpireXls makes. A workbook is read from an .xlsx file through ClosedXML, with
-// DocumentFormat.OpenXml for the parts ClosedXML does not keep (charts, pivot tables, style names).
+// DocumentFormat.OpenXml for the parts ClosedXML does not keep (charts, pivot tables, style names);
+// MineVo's SpireXlsHelper writes tables into a new one.
 using System;
 using System.Collections.Generic;
 using System.Data;
