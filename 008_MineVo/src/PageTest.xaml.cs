@@ -613,10 +613,10 @@ namespace MineVo
                                                     string newFile = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + test_no + "\\" + lqf.id + "_" + attachFileNameOnly;
                                                     arr.Add(newFile + "|" + oldFile);
                                                 }
+                                                i++;
                                             }
                                             testFull.danxuan_json = JsonHelper.ObjectToJSON(listQuestion);
                                             testFull.standard_score = sumScore;
-                                            i++;
                                         }
                                         if (testFull.duoxuan != string.Empty)
                                         {
@@ -666,10 +666,10 @@ namespace MineVo
                                                     string newFile = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + test_no + "\\" + lqf.id + "_" + attachFileNameOnly;
                                                     arr.Add(newFile + "|" + oldFile);
                                                 }
+                                                i++;
                                             }
                                             testFull.duoxuan_json = JsonHelper.ObjectToJSON(listQuestion);
                                             testFull.standard_score = sumScore;
-                                            i++;
                                         }
                                         if (testFull.panduan != string.Empty)
                                         {
@@ -719,10 +719,10 @@ namespace MineVo
                                                     string newFile = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + test_no + "\\" + lqf.id + "_" + attachFileNameOnly;
                                                     arr.Add(newFile + "|" + oldFile);
                                                 }
+                                                i++;
                                             }
                                             testFull.panduan_json = JsonHelper.ObjectToJSON(listQuestion);
                                             testFull.standard_score = sumScore;
-                                            i++;
                                         }
                                         //试题多了解析子文档
                                         if (testFull.jiexi != string.Empty)
@@ -753,10 +753,10 @@ namespace MineVo
                                                 }
                                                 sumScore += lqf.standard_score;
                                                 arrJiexi.Add(lqf.id + "|" + test_path + @"jiexi\" + lqf.id + @"\");
+                                                i++;
                                             }
                                             testFull.jiexi_json = JsonHelper.ObjectToJSON(listQuestion);
                                             testFull.standard_score = sumScore;
-                                            i++;
                                         }
 
                                         testFull.update_time = DateTime.Now;
