@@ -61,17 +61,8 @@ namespace MineVo
         /// </summary>
         public static void UpdateCheck(string infoUrl, string dataUrl, Window login)
         {
-            app_upgrade upgrade = null;
-            try
-            {
-                upgrade = JsonHelper.JSONToObject<app_upgrade>(XNetRequest.PostUrl(infoUrl, ""));
-            }
-            catch (Exception ex)
-            {
-                AppConfigModel.AppLog.Log("检查更新失败：" + ex.Message);
-            }
-            Version offered, current;
-            if (upgrade != null && Version.TryParse(upgrade.version, out offered) && Version.TryParse(LoginUser.cur_version, out current) && offered > current)
+            app_upgrade upgrade = GetNewerVersion(infoUrl);
+            if (upgrade != null)
             {
                 AppConfigModel.AppLog.Log("发现新版本：" + upgrade.version + "，更新包：" + dataUrl + upgrade.url);
                 string args = IsCampus ? "LanUser " + LoginUser.lanip : "";
@@ -81,6 +72,27 @@ namespace MineVo
             }
             Application.Current.MainWindow = login;
             login.Show();
+        }
+
+        /// <summary>The upgrade the server describes at infoUrl when its version is newer than this program's, else null.</summary>
+        internal static app_upgrade GetNewerVersion(string infoUrl)
+        {
+            app_upgrade upgrade = null;
+            try
+            {
+                string result = XNetRequest.PostUrl(infoUrl, "");
+                upgrade = result == "" ? null : JsonHelper.JSONToObject<app_upgrade>(result);
+            }
+            catch (Exception ex)
+            {
+                AppConfigModel.AppLog.Log("检查更新失败：" + ex.Message);
+            }
+            Version offered, current;
+            if (upgrade != null && Version.TryParse(upgrade.version, out offered) && Version.TryParse(LoginUser.cur_version, out current) && offered > current)
+            {
+                return upgrade;
+            }
+            return null;
         }
 
         /// <summary>

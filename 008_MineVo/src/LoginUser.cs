@@ -59,7 +59,8 @@ namespace MineVo
         public static List<XNodeItem> listBook;
         /// <summary>1 while a test is being taken.</summary>
         public static int status;
-        public static IndexWindow IndexWindow;
+        /// <summary>The home window (IndexWindow); kept as object so that this state loads where WPF is absent.</summary>
+        public static object IndexWindow;
 
         // Question and paper lists, cached per source, and the question basket.
         public static DataTable danxuanOnlineDT, duoxuanOnlineDT, panduanOnlineDT, jiexiOnlineDT, questionOnlineDT, testOnlineDT;
