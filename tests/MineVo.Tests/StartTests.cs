@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Data.SQLite;
+using System.IO;
+using MineVo.Common;
+using MineVo.DBUtility;
+using SymeTec.Common;
+using SymeTec.Model;
+using Xunit;
+using static SymeTec.Common.XNetEnums;
+
+// The jobs share the program's static state (LoginUser, the database helpers' connection strings).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MineVo.Tests
+{
+    /// <summary>
+    /// MineVo's start and login through DataLoadHelper, on a SQLite file made from the shipped schema
+    /// and a program folder in the temp folder.
+    /// </summary>
+    public class StartTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "minevo-start-" + Guid.NewGuid().ToString("N"));
+
+        public StartTests()
+        {
+            Directory.CreateDirectory(root);
+            AppConfigModel.AppLog = new Logging(Path.Combine(root, "applog.txt"));
+            LoginUser.root_path = root;
+            LoginUser.cache_path = root + "\\MineVoUserData\\Cache\\";
+            DbHelperSQLite.connectionString = "Data Source=" + Path.Combine(root, "db.db");
+            using (var conn = new SQLiteConnection(DbHelperSQLite.connectionString))
+            {
+                conn.Open();
+                new SQLiteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")), conn).ExecuteNonQuery();
+                new SQLiteCommand("insert into spt_learn_major (id, category_id, title, call_index, package_list) values (5, 0, 'WPS', 'wps', ',11,12,'), (6, 3, 'NCRE', 'ncre', ',14,');"
+                    + "insert into spt_learn_category (id, title, call_index, parent_id, class_list, class_layer) values (11, 'Word', 'word', 0, ',11,', 1),"
+                    + " (12, 'Excel', 'excel', 0, ',12,', 1), (13, 'Tables', 'tables', 11, ',11,13,', 2), (14, 'Basics', 'basics', 0, ',14,', 1);", conn).ExecuteNonQuery();
+            }
+        }
+
+        public void Dispose()
+        {
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void OnlineLoginAnswerSetsTheUserAndLoadsTheMajor()
+        {
+            string answer = "{\"status\":1,\"msg\":\"\",\"modelUser\":{\"id\":9,\"identity_id\":2,\"user_name\":\"zhang\",\"salt\":\"ab12\"},"
+                + "\"listOrderMajor\":[{\"major_id\":5,\"major_title\":\"WPS\",\"major_call_index\":\"wps\"}]}";
+            Msg msg = JsonHelper.JSONToObject<Msg>(answer);
+            LoginUser.sysUserType = LearnUserTypeEnum.Open;
+            LoginUser.modelUser = msg.modelUser;
+            LoginUser.listOrderMajor = msg.listOrderMajor;
+            LoginUser.cur_major_id = 5;
+            LoginUser.cur_major_callindex = "wps";
+
+            DataLoadHelper.UserInfoProc(new BackgroundWorker { WorkerReportsProgress = true });
+
+            Assert.Equal(LearnUserIdentityEnum.Teacher, LoginUser.sysUseIdentity);
+            Assert.Equal(root + "\\MineVoUserData\\Users\\zhang\\", LoginUser.user_fullpath);
+            Assert.True(Directory.Exists(LoginUser.user_fullpath));
+            Assert.Equal("11,12", LoginUser.cur_category_id_list);
+            Assert.Equal("11", LoginUser.cur_category_id);
+            Assert.Equal(new[] { "Word", "Excel" }, LoginUser.listCategory.ConvertAll(p => p.display_name));
+            Assert.Equal(13, LoginUser.listCategory[0].children[0].id);
+            // The saved tree is what the next selection of this major reads.
+            Assert.Equal(2, DataLoadHelper.GetMajorCategory(LoginUser.user_fullpath, 5).Count);
+
+            // The login then reads the question lists that the cloud download saved for the major.
+            Assert.Null(DataLoadHelper.GetOnlineQuestionData("danxuan"));
+            DataTable dt = new DataTable();
+            dt.Columns.Add("id", typeof(int));
+            dt.Rows.Add(3);
+            File.WriteAllText(LoginUser.cache_path + "wps\\danxuan.xc", JsonHelper.DataTableToJSON(dt));
+            Assert.Equal(1, DataLoadHelper.GetOnlineQuestionData("danxuan").Rows.Count);
+        }
+
+        [Fact]
+        public void OfflineLoginChecksTheSavedUserAndSaltedPassword()
+        {
+            Msg online = new Msg { status = 1, modelUser = new users { user_name = "zhang", salt = "ab12", password = DESEncrypt.Encrypt("pw", "ab12") } };
+            string license = Path.Combine(root, "license.json");
+            File.WriteAllText(license, JsonHelper.ObjectToJSON(online));
+
+            Msg saved = JsonHelper.JSONToObject<Msg>(FileHelper.GetTxtFile(license));
+
+            Assert.Equal(1, saved.status);
+            Assert.Equal("zhang", saved.modelUser.user_name);
+            Assert.Equal(saved.modelUser.password, DESEncrypt.Encrypt("pw", saved.modelUser.salt));
+            Assert.NotEqual(saved.modelUser.password, DESEncrypt.Encrypt("wrong", saved.modelUser.salt));
+        }
+
+        [Fact]
+        public void UpdateIsStartedOnlyForANewerVersion()
+        {
+            using (var server = new LocalHttpServer())
+            {
+                server.Add("/updates/incrementupgrade/incrementupgrade.json", "{\"url\":\"MineVo_2.0.0.2.zip\",\"version\":\"2.0.0.2\",\"content\":\"MineVo.exe\"}");
+                server.Add("/broken.json", "<html>");
+                string info = "http://" + server.Host + "/updates/incrementupgrade/incrementupgrade.json";
+
+                LoginUser.cur_version = "2.0.0.1";
+                Assert.Equal("MineVo_2.0.0.2.zip", DataLoadHelper.GetNewerVersion(info).url);
+                LoginUser.cur_version = "2.0.0.2";
+                Assert.Null(DataLoadHelper.GetNewerVersion(info));
+                LoginUser.cur_version = "1.0.0.0";
+                Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/broken.json"));
+                Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/missing.json"));
+            }
+        }
+
+        [Fact]
+        public void LoginTypesAreTheOnesTheWindowsTest()
+        {
+            // The personal logins (account, QR code) and the start reach IndexWindow's personal branch.
+            Assert.Equal(LearnUserTypeEnum.User, LearnUserTypeEnum.Open);
+            Assert.Equal(LearnUserTypeEnum.User, LearnUserTypeEnum.Online);
+            Assert.Equal(LearnUserTypeEnum.User, LearnUserTypeEnum.Person);
+            // The campus login and the LAN login reach its campus branch.
+            Assert.Equal(LearnUserTypeEnum.Client, LearnUserTypeEnum.Student);
+            Assert.Equal(LearnUserTypeEnum.Client, LearnUserTypeEnum.Major);
+            Assert.NotEqual(LearnUserTypeEnum.User, LearnUserTypeEnum.Client);
+            Assert.Equal(LearnDataSourceEnum.MySQL, LearnDataSourceEnum.MySql);
+        }
+
+        [Fact]
+        public void SelectWindowListsNcreMajorsApart()
+        {
+            LoginUser.sysUserType = LearnUserTypeEnum.Person;
+
+            Assert.Equal(new[] { "wps" }, DataLoadHelper.GetMajorList().ConvertAll(p => p.call_index));
+            Assert.Equal(new[] { "ncre" }, DataLoadHelper.GetNCREMajorList().ConvertAll(p => p.call_index));
+            Assert.Equal("", DataLoadHelper.GetFirstLevelCategoryIdList(99));
+        }
+
+        [Fact]
+        public void CampusSettingsPointTheServerHelper()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SysConfig.json");
+            var saved = new List<ConfigItem>
+            {
+                new ConfigItem { Name = "txtLanIP", Tag = "Lan>局域网设置>", Text = "127.0.0.1" },
+                new ConfigItem { Name = "txtDatabase", Tag = "Lan>局域网设置>", Text = "db_test" },
+                new ConfigItem { Name = "txtUserID", Tag = "Lan>局域网设置>", Text = "teacher" },
+                new ConfigItem { Name = "txtPwd", Tag = "Lan>局域网设置>", Text = "secret" },
+                new ConfigItem { Name = "txtMySQLPwd", Tag = "Software>软件设置>", Text = "root1" },
+            };
+            File.WriteAllText(file, JsonHelper.ObjectToJSON(saved));
+            try
+            {
+                DataLoadHelper.ReadSysConfig();
+                DataLoadHelper.UpDateConnectionStrings();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            Assert.Equal("127.0.0.1", LoginUser.lanip);
+            Assert.Equal("root1", LoginUser.mysqlpwd);
+            Assert.Equal("Data Source=127.0.0.1;Initial Catalog=db_test;User ID=teacher;Password=secret;", DbHelperSQL.connectionString);
+        }
+    }
+}
