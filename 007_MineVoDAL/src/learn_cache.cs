@@ -1,11 +1,11 @@
 using System.Data;
-using System.Data.SQLite;
+using System.Data.SqlClient;
 using MineVo.DBUtility;
 
 namespace MineVo.DAL
 {
     /// <summary>
-    /// 数据访问类:learn_cache (键值缓存, 如 item "license")
+    /// 数据访问类:learn_cache (校园服务器;键值缓存, 如 item "license")
     /// </summary>
     public class learn_cache
     {
@@ -20,7 +20,7 @@ namespace MineVo.DAL
         /// </summary>
         public MineVo.SModel.learn_cache GetModel(string item)
         {
-            DataTable dt = DbHelperSQLite.Query("select id,item,content from " + database + " where item=@item limit 1", new SQLiteParameter("@item", item)).Tables[0];
+            DataTable dt = DbHelperSQL.Query("select top 1 id,item,content from " + database + " where item=@item", new SqlParameter("@item", item)).Tables[0];
             if (dt.Rows.Count == 0)
             {
                 return null;

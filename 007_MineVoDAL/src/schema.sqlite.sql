@@ -1,10 +1,5 @@
--- Tables of the personal edition's SQLite file (MineVoUserData\AppData\db_spt_1_0_0_27.db), as the sqlite_* classes,
--- learn_users, learn_cache and sys_attach of MineVo.DAL read and write them. Prefix spt_ (attachments: net_).
-create table spt_learn_users (id integer primary key autoincrement, identity_id integer default 0, major_id integer default 0,
-  class_id integer default 0, candidate_no nvarchar(50), name nvarchar(50), sex nvarchar(10), email nvarchar(100),
-  salt nvarchar(20), password nvarchar(100), user_id integer default 0, default_major_id integer default 0,
-  reg_ip nvarchar(50) default '', add_time datetime default (datetime('now','localtime')));
-create table spt_learn_cache (id integer primary key autoincrement, item nvarchar(50), content ntext);
+-- Tables of the personal edition's SQLite file (MineVoUserData\AppData\db_spt_1_0_0_27.db), as the sqlite_* classes
+-- and sys_attach of MineVo.DAL read and write them. Prefix spt_ (attachments: net_).
 create table spt_learn_class (id integer primary key autoincrement, channel_id integer default 0, title nvarchar(100),
   call_index nvarchar(50) default '', parent_id integer default 0, class_list nvarchar(500) default '', class_layer integer default 1);
 create table spt_learn_class_role (role_id integer, category_id integer);

@@ -276,3 +276,21 @@ create table spt_learn_cache (
     item nvarchar(50) not null,
     content nvarchar(max)
 );
+
+create table spt_learn_users (
+    id int identity(1,1) primary key,
+    identity_id int not null default 0,
+    major_id int not null default 0,
+    class_id int not null default 0,
+    candidate_no nvarchar(50),
+    name nvarchar(50),
+    sex nvarchar(10),
+    email nvarchar(100),
+    salt nvarchar(20),
+    password nvarchar(100),
+    user_id int not null default 0,
+    default_major_id int not null default 0,
+    reg_ip nvarchar(50),
+    add_time datetime not null default getdate(),
+    update_time datetime
+);

@@ -29,6 +29,12 @@ namespace Spire.Xls {
         public List<Worksheet> Worksheets { get; private set; } = new List<Worksheet>();
         public List<INamedRange> NameRanges { get; private set; } = new List<INamedRange>();
 
+        /// <summary>A new workbook holds one empty sheet, so a file that did not load reads as an empty table.</summary>
+        public Workbook() {
+            Book = new XLWorkbook();
+            Worksheets.Add(new Worksheet(this, Book.AddWorksheet("Sheet1")));
+        }
+
         /// <summary>Reads the whole file into memory, so the file is not held open; throws if it is not an .xlsx workbook.</summary>
         public void LoadFromFile(string fileName) {
             byte[] data = File.ReadAllBytes(fileName);

@@ -46,29 +46,6 @@ namespace MineVo.Tests
         }
 
         [Fact]
-        public void UserIsAddedFoundAndLogsIn()
-        {
-            var bll = new MineVo.BLL.learn_users("spt_");
-            int id = bll.Add(new MineVo.SModel.learn_users { candidate_no = "2026001", name = "Li", password = "pw", add_time = DateTime.Now });
-
-            Assert.True(id > 0);
-            Assert.True(bll.Exists("2026001"));
-            Assert.False(bll.Exists("2026002"));
-            Assert.Equal("Li", bll.GetModel("2026001", "pw", false).name);
-            Assert.Null(bll.GetModel("2026001", "wrong", false));
-        }
-
-        [Fact]
-        public void LoginWithEncryptionComparesTheSaltedPassword()
-        {
-            var bll = new MineVo.BLL.learn_users("spt_");
-            bll.Add(new MineVo.SModel.learn_users { candidate_no = "s1", salt = "ab12", password = DESEncrypt.Encrypt("pw", "ab12"), add_time = DateTime.Now });
-
-            Assert.NotNull(bll.GetModel("s1", "pw"));
-            Assert.Null(bll.GetModel("s1", "pw", false));
-        }
-
-        [Fact]
         public void ChoiceQuestionsAreStoredListedAndPicked()
         {
             var bll = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
@@ -234,17 +211,6 @@ namespace MineVo.Tests
                 Assert.False(bll.DownAttach("http://127.0.0.1:1", ",1,", dir));
             }
             Directory.Delete(dir, true);
-        }
-
-        [Fact]
-        public void LicenceRowIsRead()
-        {
-            DbHelperSQLite.ExecuteSql("insert into spt_learn_cache(item,content) values ('license',@content)",
-                new SQLiteParameter("@content", "{\"status\":1,\"listOrderMajor\":[]}"));
-            var bll = new MineVo.BLL.learn_cache("spt_");
-
-            Assert.Contains("\"status\":1", bll.GetModel("license").content);
-            Assert.Null(bll.GetModel("other"));
         }
     }
 }
