@@ -61,6 +61,7 @@ namespace MineVo
 
                 if (new MineVo.BLL.learn_users("spt_").UpdateField(LoginUser.stuModel.id, "password='"+ MySql.Data.MySqlClient.MySqlHelper.EscapeString(newpassword)+"'") > 0)
                 {
+                    LoginUser.stuModel.password = newpassword;
                     ClientSelectWindow wnd = new ClientSelectWindow();
                     wnd.Show();
                     this.Close();

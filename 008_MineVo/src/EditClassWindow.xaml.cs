@@ -110,6 +110,7 @@ namespace MineVo
             {
                 if (caBLL.Add(this.model) > 0)
                 {
+                    ChangeTextEvent?.Invoke(this, e);
                     this.Close();
                 }
             }
@@ -117,6 +118,7 @@ namespace MineVo
             {
                 if (caBLL.Update(this.model))
                 {
+                    ChangeTextEvent?.Invoke(this, e);
                     this.Close();
                 }
             }

@@ -46,6 +46,7 @@ namespace MineVo
                 }
 
                 this.txtPassword.Text = modelUser.password;
+                this.cbIdentityId.SelectedIndex = modelUser.identity_id - 1;
             }
 
             //班级类别初始化

@@ -16,7 +16,7 @@ using SymeTec.Common;
 using SymeTec.Model;
 using MineVo.UI;
 using MineVo.WinForms;
-using SymeTec.Common.XNetEnums;
+using static SymeTec.Common.XNetEnums;
 
 
 namespace MineVo
@@ -371,7 +371,7 @@ namespace MineVo
         #region 按钮及右键菜单等逻辑
         private void btnQuery_Click(object sender, RoutedEventArgs e)
         {
-            this.DataBind(DataGrid_TaskList, LoginUser.cur_category_id_list, 1, txtKeywords.Text.ToString());
+            this.DataBind(DataGrid_TaskList, "1", 1, txtKeywords.Text.ToString());
         }
 
         private void tv_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -399,7 +399,7 @@ namespace MineVo
 
         private void btnAddLearnTask_Click(object sender, RoutedEventArgs e)
         {
-            EditTaskWindow p = new EditTaskWindow((IndexWindow)Window.GetWindow(this), "learntask", "Add", null);
+            EditTaskWindow p = new EditTaskWindow((IndexWindow)Window.GetWindow(this), "worktask", "Add", null);
             Application.Current.MainWindow = p;
             p.ShowDialog();
         }

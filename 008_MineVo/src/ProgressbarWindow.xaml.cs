@@ -11,7 +11,7 @@ namespace MineVo
     /// <summary>
     /// ProgressbarWindow.xaml 的交互逻辑
     /// </summary>
-    public partial class ProgressbarWindow : Window
+    public partial class ProgressbarWindow : Window, INotifyPropertyChanged
     {
         private double _progress;
         public long max;

@@ -42,6 +42,7 @@ namespace MineVo
             worker.RunWorkerCompleted += Worker_Completed;
             worker.RunWorkerAsync();
 
+            this.proWin.max = 100;
             this.proWin.ShowDialog();
         }
 
@@ -132,7 +133,7 @@ namespace MineVo
             learn_test_full testModel = new learn_test_full();
             string testNo = ((Button)sender).Tag.ToString();
 
-            if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.Lan)
+            if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.Student)
             {
                 testModel = DataLoadHelper.EnterLanTest(this.category_id, this.task_id, testNo, true);
                 if (testModel != null)

@@ -43,7 +43,6 @@ namespace MineVo
         /// </summary>
         public void RefreshIndexWindows()
         {
-            var user_name = LoginUser.modelUser.user_name;
             txtMajorTitle.Text = LoginUser.cur_major_title;
         }
 
@@ -97,6 +96,7 @@ namespace MineVo
             switch (LoginUser.sysDataSource)
             {
                 case XNetEnums.LearnDataSourceEnum.Main:
+                default:
                     //查询本地
                     if (strUserSource == "Student")
                     {
@@ -126,10 +126,7 @@ namespace MineVo
                         }
                     }
                     break;
-                default:
-                    break;
             }
-            // If the data source is not Main, dt stays an empty table and the grid shows no rows.
             DataView dv = new DataView(dt);
             if (dt != null)
             {
@@ -209,9 +206,7 @@ namespace MineVo
 
         private void btnQuery_Click(object sender, RoutedEventArgs e)
         {
-            // Query passes LoginUser.cur_category_id_list, which may be a comma list, while tree
-            // clicks and Refresh pass only the single selected node id.
-            DataBind(DataGrid_TaskList, LoginUser.cur_category_id_list, 1, this.txtKeywords.Text.ToString());
+            Refresh(1);
         }
 
         private void tv_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -333,7 +328,7 @@ namespace MineVo
             }
         }
 
-        private async void EditClassWindowClosed()
+        private async void EditClassWindowClosed(object sender, EventArgs e)
         {
             // The reload runs through the dispatcher because tv belongs to the UI thread; the
             // Task.Run only queues that call.
