@@ -133,7 +133,7 @@ namespace MineVo
             learn_test_full testModel = new learn_test_full();
             string testNo = ((Button)sender).Tag.ToString();
 
-            if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.Student)
+            if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.Lan)
             {
                 testModel = DataLoadHelper.EnterLanTest(this.category_id, this.task_id, testNo, true);
                 if (testModel != null)
