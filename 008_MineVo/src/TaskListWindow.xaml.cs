@@ -42,6 +42,7 @@ namespace MineVo
             worker.RunWorkerCompleted += Worker_Completed;
             worker.RunWorkerAsync();
 
+            this.proWin.max = 100;
             this.proWin.ShowDialog();
         }
 
