@@ -231,7 +231,7 @@ namespace MineVo
                 {
                     if (LoginUser.stuModel.identity_id == 1)
                     {
-                        LoginUser.sysUseIdentity = LearnUserIdentityEnum.Admin;
+                        LoginUser.sysUseIdentity = LearnUserIdentityEnum.Stu;
                     }
                     if (LoginUser.stuModel.identity_id == 2)
                     {
