@@ -65,11 +65,11 @@ namespace MineVo
                 string Remarks = string.Empty;
                 if (mt.ClassName.ToLower() == "document")
                 {
-                    val = word.GetDocumentPro(mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetDocumentPro(mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "pagesetup")
                 {
-                    val = word.GetPageSetup(mt.PropertyName.ToLower(), mt.ObjectName.ToLower(), ref Remarks);
+                    val = word.GetPageSetup(mt.PropertyName.ToLower(), mt.ObjectName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "mm1_field")
                 {
@@ -91,7 +91,7 @@ namespace MineVo
                 {
                     if (mm2word.Count > 0)
                     {
-                        val = mm2word.GetPageSetup(mt.PropertyName.ToLower(), mt.ObjectName.ToLower(), ref Remarks);
+                        val = mm2word.GetPageSetup(mt.PropertyName.ToLower(), mt.ObjectName.ToLower(), out Remarks);
                     }
                 }
                 else if (mt.ClassName.ToLower() == "range")
@@ -120,19 +120,19 @@ namespace MineVo
                 }
                 else if (mt.ClassName.ToLower() == "watermark")
                 {
-                    val = word.GetWaterMark(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetWaterMark(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "bookmark")
                 {
-                    val = word.GetBookMark(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetBookMark(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "footnote")
                 {
-                    val = word.GetFootNote(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetFootNote(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "endnote")
                 {
-                    val = word.GetEndNote(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetEndNote(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower().Contains("table"))
                 {
@@ -140,11 +140,11 @@ namespace MineVo
                 }
                 else if (mt.ClassName.ToLower() == "style")
                 {
-                    val = word.GetStyle(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetStyle(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "contents")
                 {
-                    val = word.GetContents(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), ref Remarks);
+                    val = word.GetContents(mt.ObjectName.ToLower(), mt.FieldName.ToLower(), mt.PropertyName.ToLower(), out Remarks);
                 }
                 else if (mt.ClassName.ToLower() == "file" && mt.PropertyName.ToLower() == "exists")
                 {
@@ -232,7 +232,7 @@ namespace MineVo
                         switch (temp)
                         {
                             case "workbook":
-                                val = excel.GetWorkBookPro(mt.ClassName, mt.ObjectName, mt.FieldName, mt.PropertyName, ref Remarks);
+                                val = excel.GetWorkBookPro(mt.ClassName, mt.ObjectName, mt.FieldName, mt.PropertyName, out Remarks);
                                 break;
 
                             case "sheets":
@@ -342,15 +342,15 @@ namespace MineVo
                     }
                     else if (mt.ClassName.ToLower() == "document")
                     {
-                        val = ppt.GetDocumentPro(mt.ClassName, mt.PropertyName, ref Remarks);
+                        val = ppt.GetDocumentPro(mt.ClassName, mt.PropertyName, out Remarks);
                     }
                     else if (mt.ClassName.ToLower() == "show")
                     {
-                        val = ppt.GetShowPro(mt.ClassName, mt.PropertyName, ref Remarks);
+                        val = ppt.GetShowPro(mt.ClassName, mt.PropertyName, out Remarks);
                     }
                     else if (mt.ClassName.ToLower().Contains("masters[") && mt.ObjectName == string.Empty)
                     {
-                        val = ppt.GetMasterSlidePro(mt.ClassName, mt.FieldName, mt.PropertyName, ref Remarks);
+                        val = ppt.GetMasterSlidePro(mt.ClassName, mt.FieldName, mt.PropertyName, out Remarks);
                     }
                     else if (mt.ClassName.ToLower().Contains("slides[") && mt.ObjectName == string.Empty)
                     {
@@ -408,18 +408,18 @@ namespace MineVo
                     match_table mt = listMT[i];
                     if (mt.ClassName.ToLower() == "psdfile")
                     {
-                        val = psd.GetSetup(mt.PropertyName, ref Remarks);
+                        val = psd.GetSetup(mt.PropertyName, out Remarks);
                     }
                     else if (mt.ClassName.ToLower() == "layer")
                     {
                         // A rule asking for "rgb" is read through the layer property "Color".
                         if (mt.PropertyName.ToLower() == "rgb")
                         {
-                            val = psd.GetLayerValue(mt.ObjectName, mt.FieldName, "Color", ref Remarks);
+                            val = psd.GetLayerValue(mt.ObjectName, mt.FieldName, "Color", out Remarks);
                         }
                         else
                         {
-                            val = psd.GetLayerValue(mt.ObjectName, mt.FieldName, mt.PropertyName, ref Remarks);
+                            val = psd.GetLayerValue(mt.ObjectName, mt.FieldName, mt.PropertyName, out Remarks);
                         }
                     }
                     if (IsUser)

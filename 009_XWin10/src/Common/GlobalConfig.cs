@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -83,7 +84,9 @@ namespace XWin10.Common
 
             model.Text = JsonHelper.ObjectToJSON(eventArgs);
             string json = JsonHelper.ObjectToJSON(listConfig);
-            json = json.Replace(@"\u003e", ">");
+            // Only an escape that is not itself escaped turns back into ">". In a nested value (a grid's
+            // JSON text) it stands as "\\u003e" and stays so, or the file would no longer be JSON.
+            json = Regex.Replace(json, @"(?<!\\)((?:\\\\)*)\\u003e", "$1>");
             // CreateText overwrites the whole file with the full list each time, not just the
             // changed entry.
             System.IO.StreamWriter sw = System.IO.File.CreateText(argInfo.fullFileName);
@@ -116,7 +119,7 @@ namespace XWin10.Common
             model.Text = JsonHelper.ObjectToJSON(eventArgs);
 
             string json = JsonHelper.ObjectToJSON(listConfig);
-            json = json.Replace(@"\u003e", ">");
+            json = Regex.Replace(json, @"(?<!\\)((?:\\\\)*)\\u003e", "$1>");
             System.IO.StreamWriter sw = System.IO.File.CreateText(argInfo.fullFileName);
             sw.WriteLine(json);
             sw.Flush();
@@ -153,7 +156,7 @@ namespace XWin10.Common
             }
 
             string json = JsonHelper.ObjectToJSON(listConfig);
-            json = json.Replace(@"\u003e", ">");
+            json = Regex.Replace(json, @"(?<!\\)((?:\\\\)*)\\u003e", "$1>");
             System.IO.StreamWriter sw = System.IO.File.CreateText(argInfo.fullFileName);
             sw.WriteLine(json);
             sw.Flush();
@@ -222,7 +225,7 @@ namespace XWin10.Common
                 model.Text = ((ListBox)sender).SelectedIndex.ToString();
 
             string json = JsonHelper.ObjectToJSON(listConfig);
-            json = json.Replace(@"\u003e", ">");
+            json = Regex.Replace(json, @"(?<!\\)((?:\\\\)*)\\u003e", "$1>");
             System.IO.StreamWriter sw = System.IO.File.CreateText(argInfo.fullFileName);
             sw.WriteLine(json);
             sw.Flush();
@@ -324,7 +327,7 @@ namespace XWin10.Common
             if (!is_default)
             {
                 string json = JsonHelper.ObjectToJSON(listConfig);
-                json = json.Replace(@"\u003e", ">");
+                json = Regex.Replace(json, @"(?<!\\)((?:\\\\)*)\\u003e", "$1>");
                 System.IO.StreamWriter sw = System.IO.File.CreateText(argInfo.fullFileName);
                 sw.WriteLine(json);
                 sw.Flush();
