@@ -327,6 +327,16 @@ namespace MineVo.DAL
             {
                 model.add_time = DateTime.Parse(row["add_time"].ToString());
             }
+            if (row["time_limit"].ToString() != "")
+            {
+                model.time_limit = int.Parse(row["time_limit"].ToString());
+            }
+            model.task_no = row["task_no"].ToString();
+            model.task_title = row["task_title"].ToString();
+            if (row["update_time"].ToString() != "")
+            {
+                model.update_time = DateTime.Parse(row["update_time"].ToString());
+            }
             return model;
         }
 
