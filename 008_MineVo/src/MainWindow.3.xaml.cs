@@ -196,7 +196,7 @@ namespace MineVo
             // this window stays open.
             if (!(e.Cancelled) && e.Error == null)
             {
-                learn_test_result results = new learn_test_result();
+                SymeTec.Model.learn_test_result results = new SymeTec.Model.learn_test_result();
                 if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.局域网用户)
                 {
                     // A positive task_id means a result for this task already exists, so it is

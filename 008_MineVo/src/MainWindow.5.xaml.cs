@@ -28,7 +28,6 @@ using System.ServiceProcess;
 using Microsoft.Web.WebView2.Core;
 using MaterialDesignThemes.Wpf;
 using MineVo.SModel;
-using MineVo.UI.Pages;
 using SymeTec.API;
 using MineVo.Common;
 using Spire.Doc;

@@ -11,7 +11,7 @@ using SymeTec.Common;
 using SymeTec.Model;
 using MineVo.BLL;
 using MineVo.DBUtility;
-using WRichText = System.Windows.Documents.RichTextBox;
+using WRichText = System.Windows.Controls.RichTextBox;
 using learn_test_result = SymeTec.Model.learn_test_result;
 using match_table = SymeTec.Model.match_table;
 

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
@@ -12,6 +14,8 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using System.Windows.Threading;
+using ICSharpCode.SharpZipLib.Zip;
 using Spire.Doc;
 using SymeTec.Common;
 using SymeTec.Model;
@@ -20,6 +24,7 @@ using MineVo.Common;
 using MineVo.DBUtility;
 using MineVo.UI;
 using MineVo.UI.Controls;
+using MineVo.WinForms;
 namespace MineVo
 {
     /// <summary>
@@ -27,6 +32,313 @@ namespace MineVo
     /// </summary>
     public partial class MainWindow : Window
     {
+        #region 试卷
+        public int result_id = 0;
+        int task_id = 0;
+        string task_no = string.Empty;
+        string task_title = string.Empty;
+        learn_test_full testModel = new learn_test_full();
+        public string test_no = string.Empty;
+        int test_id = 0;
+        /// <summary>
+        /// 答卷文件夹: user_fullpath\专业\user_workpath\, each hands-on task in jiexi\题目id\.
+        /// </summary>
+        string test_path = string.Empty;
+        public int testIsShow = 0;
+        public string sucaia_path = string.Empty;
+        public int curquestion_id = 0;
+        public string curStandardAnswer = string.Empty;
+        public string file_ext = string.Empty;
+        /// <summary>
+        /// The db_*.sql files (FileInfo) whose databases were made for MySQL tasks; the recycle
+        /// worker writes them back and drops the databases.
+        /// </summary>
+        public ArrayList mysqlDbNameList = new ArrayList();
+
+        List<learn_test_treeview> listLtt = new List<learn_test_treeview>();
+        learn_test_treeview curQuestion;
+        learn_test_treeview preQuestion;
+        learn_test_treeview nextQuestion;
+        Button curQuestionNavButton;
+        TreeViewItem treeValue;
+        List<learn_question_xuan_full> listDanxuan = new List<learn_question_xuan_full>();
+        List<learn_question_xuan_full> listDuoxuan = new List<learn_question_xuan_full>();
+        List<learn_question_xuan_full> listPanduan = new List<learn_question_xuan_full>();
+        List<learn_question_jiexi_full> listJiexi = new List<learn_question_jiexi_full>();
+        List<string> listyzPath = new List<string>();
+        int count_danxuan = 0, count_duoxuan = 0, count_panduan = 0, count_jiexi = 0;
+        decimal total_score_danxuan = 0, total_score_duoxuan = 0, total_score_panduan = 0, total_score_jiexi = 0;
+        int total_yes = 0, total_no = 0, total_mark = 0;
+        float score_danxuan = 0, score_duoxuan = 0, score_panduan = 0, score_jiexi = 0, score_total = 0;
+        #endregion
+
+        #region 计时与评分
+        /// <summary>
+        /// 剩余时间: counts down from the test's time_limit (seconds); the saved results keep what
+        /// is left, so a resumed test goes on from there.
+        /// </summary>
+        TimeSpan timeSpan = TimeSpan.Zero;
+        DispatcherTimer ShowTimer = new DispatcherTimer();
+        AlertForm alert;
+        BackgroundWorker backgroundWorker_button = new BackgroundWorker() { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+        BackgroundWorker backgroundWorker_recycle = new BackgroundWorker();
+        BackgroundWorker backgroundWorker_uploadToLanServer = new BackgroundWorker();
+        XSpireDoc word = new XSpireDoc();
+        XSpireDoc mm1word = new XSpireDoc();
+        XSpireDoc mm2word = new XSpireDoc();
+        XSpirePpt ppt = new XSpirePpt();
+        VelnoRexPSDHelper psd = new VelnoRexPSDHelper();
+        DbHelperDao daoDb = new DbHelperDao();
+        #endregion
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            ConnectLayout();
+            excel = new XSpireXls();
+            backgroundWorker_button.DoWork += backgroundWorker_button_DoWork;
+            backgroundWorker_button.ProgressChanged += backgroundWorker_button_ProgressChanged;
+            backgroundWorker_button.RunWorkerCompleted += backgroundWorker_button_RunWorkerCompleted;
+            backgroundWorker_recycle.DoWork += backgroundWorker_recycle_DoWork;
+            backgroundWorker_uploadToLanServer.DoWork += backgroundWorker_uploadToLanServer_DoWork;
+            ShowTimer.Interval = TimeSpan.FromSeconds(1);
+            ShowTimer.Tick += ShowTimer_Tick;
+        }
+
+        /// <summary>
+        /// 载入试卷: the questions of the four *_json lists (a resumed result carries the answers
+        /// in them), their buttons and tree, the counts and totals, and the work folder with each
+        /// hands-on task's materials (copied once, so a resumed test keeps the work done).
+        /// </summary>
+        public void Bind(learn_test_full testModel, int task_id, string task_no, string task_title)
+        {
+            this.testModel = testModel;
+            this.task_id = task_id;
+            this.task_no = task_no;
+            this.task_title = task_title;
+            test_id = testModel.id;
+            test_no = testModel.test_no;
+            testIsShow = testModel.is_show;
+            timeSpan = TimeSpan.FromSeconds(testModel.time_limit);
+            Title = testModel.title;
+            // The scorers read the reference files from cache\专业\<cur_test_source>\试卷编号\, where
+            // the tests' files are kept.
+            LoginUser.cur_test_source = "test";
+            test_path = LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\";
+
+            listDanxuan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.danxuan_json) ?? listDanxuan;
+            listDuoxuan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.duoxuan_json) ?? listDuoxuan;
+            listPanduan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.panduan_json) ?? listPanduan;
+            listJiexi = JsonHelper.JSONToObject<List<learn_question_jiexi_full>>(testModel.jiexi_json) ?? listJiexi;
+            count_danxuan = listDanxuan.Count;
+            count_duoxuan = listDuoxuan.Count;
+            count_panduan = listPanduan.Count;
+            count_jiexi = listJiexi.Count;
+
+            BindGroup("danxuan", "单选题", listDanxuan, ref total_score_danxuan);
+            BindGroup("duoxuan", "多选题", listDuoxuan, ref total_score_duoxuan);
+            BindGroup("panduan", "判断题", listPanduan, ref total_score_panduan);
+            TreeViewItem node = new TreeViewItem() { Header = "操作题（" + count_jiexi + "题）", IsExpanded = true };
+            foreach (learn_question_jiexi_full q in listJiexi)
+            {
+                total_score_jiexi += q.standard_score;
+                WrapPanel panel = wpWindows;
+                switch (q.software.ToUpper())
+                {
+                    case "WIN10NET":
+                    case "EDGE":
+                        panel = wpNetwork;
+                        break;
+                    case "WINWORD":
+                    case "EXCEL":
+                    case "POWERPNT":
+                    case "WPSDOC":
+                    case "WPSXLS":
+                    case "WPSPPT":
+                        panel = wpWPS;
+                        break;
+                    case "MSDEV":
+                    case "PYTHON":
+                        panel = wpC;
+                        break;
+                    case "MYSQL":
+                    case "MSACCESS":
+                        panel = wpMySQL;
+                        break;
+                    case "PHOTOSHOP":
+                        panel = wpPhotoshop;
+                        break;
+                }
+                node.Items.Add(AddQuestion("jiexi", q.software, q, false, panel));
+                if (!Directory.Exists(test_path + "jiexi\\" + q.id.ToString() + "\\"))
+                {
+                    CopySucai(q.id);
+                }
+            }
+            if (count_jiexi > 0)
+            {
+                testTree.Items.Add(node);
+            }
+            TotalAnswerStatus();
+        }
+
+        private void BindGroup(string group, string title, List<learn_question_xuan_full> list, ref decimal total_score)
+        {
+            WrapPanel panel = group == "danxuan" ? wpDanxuan : (group == "duoxuan" ? wpDuoxuan : wpPanduan);
+            TreeViewItem node = new TreeViewItem() { Header = title + "（" + list.Count + "题）", IsExpanded = true };
+            foreach (learn_question_xuan_full q in list)
+            {
+                total_score += q.standard_score;
+                node.Items.Add(AddQuestion(group, string.Empty, q, !string.IsNullOrEmpty(q.answer), panel));
+            }
+            if (list.Count > 0)
+            {
+                testTree.Items.Add(node);
+            }
+        }
+
+        /// <summary>
+        /// Adds the question to listLtt (m its number in the group, n in the test) with its button,
+        /// and returns its tree item; both carry it in Tag.
+        /// </summary>
+        private TreeViewItem AddQuestion(string group, string software, object data, bool answered, WrapPanel panel)
+        {
+            learn_test_treeview ltt = new learn_test_treeview();
+            ltt.group = group;
+            ltt.software = software;
+            ltt.data = data;
+            ltt.m = listLtt.FindAll(p => p.group == group).Count + 1;
+            ltt.n = listLtt.Count + 1;
+            ltt.parent_no = test_no;
+            ltt.tag = test_no;
+            ltt.status = answered ? 1 : 0;
+            listLtt.Add(ltt);
+
+            Button btn = new Button();
+            btn.Content = ltt.n.ToString();
+            btn.Tag = ltt;
+            btn.Width = 36;
+            btn.Height = 30;
+            btn.Margin = new Thickness(2);
+            if (answered)
+            {
+                btn.Background = new SolidColorBrush(Color.FromRgb(50, 205, 50));
+            }
+            btn.Click += btnQuestion_Click;
+            panel.Children.Add(btn);
+            return new TreeViewItem() { Header = "第" + ltt.m + "题", Tag = ltt };
+        }
+
+        /// <summary>
+        /// 复制素材: the files cache\专业\test\试卷编号\<id>_sucaia_<name> into the task's work
+        /// folder as <name>; samp1.zip is unpacked, and a C task gets its project template.
+        /// </summary>
+        private void CopySucai(int id)
+        {
+            string path = test_path + "jiexi\\" + id.ToString() + "\\";
+            Directory.CreateDirectory(path);
+            DirectoryInfo di = new DirectoryInfo(LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + test_no + "\\");
+            if (!di.Exists)
+            {
+                return;
+            }
+            string prefix = id.ToString() + "_sucaia_";
+            foreach (FileInfo fi in di.GetFiles(prefix + "*.*"))
+            {
+                File.Copy(fi.FullName, path + fi.Name.Substring(prefix.Length), true);
+            }
+            FastZip fastZip = new FastZip();
+            if (File.Exists(path + "samp1.zip"))
+            {
+                fastZip.ExtractZip(path + "samp1.zip", path, "");
+                File.Delete(path + "samp1.zip");
+            }
+            if (File.Exists(path + "samp1.c") && (LoginUser.cplatform == "0" || LoginUser.cplatform == "1"))
+            {
+                fastZip.ExtractZip(Environment.CurrentDirectory + (LoginUser.cplatform == "0" ? "\\Templates\\devc.zip" : "\\Templates\\c.zip"), path, "");
+            }
+        }
+
+        /// <summary>
+        /// 开始答题: shows the window with the first question and starts the time limit; while it
+        /// is open LoginUser.status is 1 (考试进行中).
+        /// </summary>
+        public void ShowEx()
+        {
+            LoginUser.status = 1;
+            WindowState = WindowState.Maximized;
+            Show();
+            if (listLtt.Count > 0)
+            {
+                nextQuestion = listLtt[0];
+                btnNext_Click(btnNext, null);
+            }
+            if (testModel.time_limit > 0)
+            {
+                ShowTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// 结束答题
+        /// </summary>
+        private void CloseEx()
+        {
+            ShowTimer.Stop();
+            LoginUser.status = 0;
+            Close();
+        }
+
+        /// <summary>
+        /// One second less; the title shows the time left, and at 0 the test is handed in as by
+        /// 交卷.
+        /// </summary>
+        private void ShowTimer_Tick(object sender, EventArgs e)
+        {
+            timeSpan = timeSpan.Subtract(TimeSpan.FromSeconds(1));
+            Title = testModel.title + " - 剩余时间 " + timeSpan.ToString(@"hh\:mm\:ss");
+            if (timeSpan.TotalSeconds <= 0)
+            {
+                ShowTimer.Stop();
+                alert = new AlertForm();
+                alert.Canceled += new EventHandler<EventArgs>(this.buttonCancel_button_Click);
+                alert.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+                alert.Show();
+                backgroundWorker_button.RunWorkerAsync();
+            }
+        }
+
+        /// <summary>
+        /// 显示题干
+        /// </summary>
+        private void ShowPara(RichTextBox rtb, string text)
+        {
+            Paragraph para = new Paragraph();
+            para.Inlines.Add(new Run(text));
+            rtb.Document.Blocks.Clear();
+            rtb.Document.Blocks.Add(para);
+        }
+
+        private void btnQuestion_Click(object sender, RoutedEventArgs e)
+        {
+            // Going to a question by its button works as 下一题 to that question.
+            nextQuestion = (learn_test_treeview)((Button)sender).Tag;
+            btnNext_Click(sender, e);
+        }
+
+        private void testTree_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            // Moving by button selects the question's item too; that question already shows.
+            TreeViewItem tvi = e.NewValue as TreeViewItem;
+            if (tvi != null && tvi.Tag is learn_test_treeview && tvi.Tag != curQuestion)
+            {
+                treeValue = tvi;
+                curQuestion = (learn_test_treeview)tvi.Tag;
+                ShowQuestion();
+                FocusQuestionNavButton();
+            }
+        }
+
         /// <summary>
         /// 当前题型内容赋值
         /// </summary>

@@ -17,7 +17,7 @@ namespace MineVo
         /// Replaced by the constructor argument, so this may end up null; every handler checks it
         /// before use.
         /// </summary>
-        private learn_test_result modelLTR = new learn_test_result();
+        private SymeTec.Model.learn_test_result modelLTR = new SymeTec.Model.learn_test_result();
 
         /// <summary>
         /// A null model still opens the window, showing an error text in place of the score.
@@ -138,7 +138,7 @@ namespace MineVo
                 }
                 else if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.智学端)
                 {
-                    learn_test blt = new learn_test("spt_");
+                    MineVo.BLL.learn_test blt = new MineVo.BLL.learn_test("spt_");
                     modelLTF = blt.GetModel(modelLTR.test_no);
                 }
 
