@@ -464,8 +464,8 @@ namespace MineVo
                 string path = sucaia_path;
                 DirectoryInfo di = new DirectoryInfo(LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + test_no + "\\");
                 // Material files are named "id_sucaia_file". Splitting on "_" gives the question
-                // id at index 0 and the target file name at index 2, so a file name that itself
-                // contains "_" is cut short.
+                // id at index 0; the target file name is all that follows "id_sucaia_", so a name
+                // such as db_school.sql keeps its own "_".
                 FileInfo[] fis = di.GetFiles(curquestion_id.ToString() + "_sucaia_*.*");
                 if (fis.Length > 0)
                 {
@@ -485,7 +485,7 @@ namespace MineVo
                     }
                     // Overwrites the candidate's copy with the original material, which is what
                     // resets the task.
-                    File.Copy(filepath, LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\jiexi\\" + name[0] + "\\" + name[2], true);
+                    File.Copy(filepath, LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\jiexi\\" + name[0] + "\\" + filename.Substring(name[0].Length + 8), true);
 
                     // 解压文件夹中的压缩文档
                     string zippath = LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\jiexi\\" + name[0] + "\\";
@@ -656,7 +656,7 @@ namespace MineVo
                 // is provisional, because Value may still hold the text from the score-point JSON.
                 listMTResult = GetAccdb(modelList, fiUsers, true);
                 //调取标准答案的文件并获取相应的值
-                DirectoryInfo dirResult = new DirectoryInfo(Directory.GetCurrentDirectory() + "\\" + LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + LoginUser.cur_test_source + "\\" + ltt.parent_no + "\\");
+                DirectoryInfo dirResult = new DirectoryInfo(LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + LoginUser.cur_test_source + "\\" + ltt.parent_no + "\\");
                 FileInfo[] fiResults = dirResult.GetFiles(model.id.ToString() + "_sucaib_samp1.accdb");
                 // A missing reference file also only warns. The list returned by the first pass is
                 // then replaced by an empty one.

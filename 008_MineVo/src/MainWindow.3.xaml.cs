@@ -225,7 +225,7 @@ namespace MineVo
                 ScoreWindow mainwindow = new ScoreWindow(results);
                 Application.Current.MainWindow = mainwindow;
                 mainwindow.Show();
-                this.Close();
+                CloseEx();
             }
         }
 
@@ -350,8 +350,8 @@ namespace MineVo
                 #endregion
 
                 #region 标准答案
-                string standPath = Directory.GetCurrentDirectory() + "\\AppData\\" + LoginUser.cur_major_callindex + "\\test\\" + ltt.parent_no + "\\";
-                string standCachePath = Directory.GetCurrentDirectory() + "\\AppData\\" + LoginUser.cur_major_callindex + "\\test\\" + ltt.parent_no + "\\cache\\";
+                string standPath = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + ltt.parent_no + "\\";
+                string standCachePath = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\test\\" + ltt.parent_no + "\\cache\\";
                 DirectoryInfo standDir = new DirectoryInfo(standPath);
                 FileInfo[] standFiles = standDir.GetFiles(q.id.ToString() + "_sucaib_samp1.accdb");
                 listMTResult = GetAccdbEx(listMTResult, standFiles, false, standCachePath, q.id);

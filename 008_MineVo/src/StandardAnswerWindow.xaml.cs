@@ -25,7 +25,7 @@ namespace MineVo
         {
             InitializeComponent();
             // content is put straight into the URL path without encoding.
-            url = "http://answers.example/answer/show-" + content + ".html";
+            url = LoginUser.apiurl + "/answer/show-" + content + ".html";
             SetPath();
         }
 
