@@ -46,7 +46,6 @@ using System.Security.Policy;
 using MineVo.Common;
 using MineVo.UI;
 using System.Web.UI;
-using MineVo.UI.Controls;
 using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace MineVo

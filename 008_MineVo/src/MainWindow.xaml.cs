@@ -23,7 +23,6 @@ using MineVo.BLL;
 using MineVo.Common;
 using MineVo.DBUtility;
 using MineVo.UI;
-using MineVo.UI.Controls;
 using MineVo.WinForms;
 namespace MineVo
 {
