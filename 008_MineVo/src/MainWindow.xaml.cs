@@ -125,10 +125,23 @@ namespace MineVo
             LoginUser.cur_test_source = "test";
             test_path = LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\";
 
-            listDanxuan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.danxuan_json) ?? listDanxuan;
-            listDuoxuan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.duoxuan_json) ?? listDuoxuan;
-            listPanduan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.panduan_json) ?? listPanduan;
-            listJiexi = JsonHelper.JSONToObject<List<learn_question_jiexi_full>>(testModel.jiexi_json) ?? listJiexi;
+            // A saved result leaves out the lists of types the test does not have.
+            if (!string.IsNullOrEmpty(testModel.danxuan_json))
+            {
+                listDanxuan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.danxuan_json);
+            }
+            if (!string.IsNullOrEmpty(testModel.duoxuan_json))
+            {
+                listDuoxuan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.duoxuan_json);
+            }
+            if (!string.IsNullOrEmpty(testModel.panduan_json))
+            {
+                listPanduan = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(testModel.panduan_json);
+            }
+            if (!string.IsNullOrEmpty(testModel.jiexi_json))
+            {
+                listJiexi = JsonHelper.JSONToObject<List<learn_question_jiexi_full>>(testModel.jiexi_json);
+            }
             count_danxuan = listDanxuan.Count;
             count_duoxuan = listDuoxuan.Count;
             count_panduan = listPanduan.Count;
