@@ -107,6 +107,26 @@ namespace MineVo
         }
         #endregion
 
+        #region 用户级别
+        /// <summary>
+        /// Re-reads from the cloud the majors a personal user has bought (VIP), as BuyWindow lists them,
+        /// so that the lists' VIP rules follow a purchase made since the login; without an answer
+        /// LoginUser.listOrderMajor stays as it is. Campus users keep their school's licence.
+        /// </summary>
+        public static void ChkUserLevel()
+        {
+            if (IsCampus)
+            {
+                return;
+            }
+            string reply = XNetRequest.PostUrl(LoginUser.apiurl + "/tools/app_ajax.ashx?action=mypackagelist&identity_id=1&user_id=" + LoginUser.modelUser.id, "");
+            if (reply != "")
+            {
+                LoginUser.listOrderMajor = JsonHelper.JSONToObject<List<learn_order_major>>(reply);
+            }
+        }
+        #endregion
+
         #region 云端班级
         /// <summary>The cloud classes (organisations) the user keeps, as tree nodes named by their title.</summary>
         public static List<XNodeItem> GetOnlineOrgData(int userId)

@@ -14,9 +14,7 @@ using SymeTec.API.Office;
 using SymeTec.Common;
 using SymeTec.Model;
 using Xunit;
-
-// The data tests share DbHelperSQLite's one connection string, so the test classes take turns.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+using static SymeTec.Common.XNetEnums;
 
 namespace MineVo.Tests
 {
@@ -81,6 +79,10 @@ namespace MineVo.Tests
 
             Assert.Equal(1, total);
             Assert.Equal("M40", dt.Rows[0]["test_no"].ToString());
+            LoginUser.sysDataSource = LearnDataSourceEnum.Mine;
+            DataLoadHelper.ReDoTestData(dt);
+            Assert.Equal(dt.Rows[0]["id"] + "#M40#local", dt.Rows[0]["tag"].ToString());
+            Assert.Equal("公开", dt.Rows[0]["UserIndetityList"].ToString());
         }
 
         [Fact]
@@ -119,7 +121,9 @@ namespace MineVo.Tests
         {
             // PageQuestion: the local source lists ids up to 1000000000, the private source the ones above.
             var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
-            xuan.Add(Question(7, 40, "公共题"));
+            var q = Question(7, 40, "公共题");
+            q.img_url = "/upload/201803/19/a.png";
+            xuan.Add(q);
             xuan.Add(Question(1000000007, 40, "私有题"));
 
             int total;
@@ -127,6 +131,14 @@ namespace MineVo.Tests
             DataTable mine = xuan.GetListFull(40, 20, 1, "id>1000000000", "id desc", out total);
 
             Assert.Equal(7, Convert.ToInt32(local.Rows[0]["id"]));
+            // pro_bar: 100 once the question's picture is in the cache (the reload button then waits for a newer copy).
+            LoginUser.cache_path = dir + Path.DirectorySeparatorChar;
+            LoginUser.cur_major_callindex = "wps";
+            LoginUser.cur_tx = "danxuan";
+            Assert.Equal(0, DataLoadHelper.ReDoQuestionData(local).Rows[0]["pro_bar"]);
+            File.WriteAllText(LoginUser.cache_path + "wps\\danxuan\\7\\a.png", "png");
+            Assert.Equal(100, DataLoadHelper.ReDoQuestionData(local).Rows[0]["pro_bar"]);
+            Assert.Equal(100, DataLoadHelper.ReDoQuestionData(mine).Rows[0]["pro_bar"]);
             Assert.Equal("私有题", DESEncrypt.Decrypt(mine.Rows[0]["content"].ToString()));
             Assert.True(xuan.Delete(1000000007));
             Assert.Equal(0, xuan.GetListFull(40, 20, 1, "id>1000000000", "id desc", out total).Rows.Count);
@@ -451,13 +463,33 @@ namespace MineVo.Tests
             }
             results.Add(new learn_test_result { result_no = "X", test_id = testId, test_no = "M5", user_id = 8, add_time = DateTime.Now });
 
-            DataTable all = results.GetList(7, "A.add_time desc").Tables[0];
+            LoginUser.modelUser = new users { id = 7 };
+            DataTable all = DataLoadHelper.GetLocalTestResultData();
             DataTable page2 = PagingHelper.CreatePagingTable(all, 20, 2);
 
             Assert.Equal(23, all.Rows.Count);
             Assert.Equal("期中测验", all.Rows[0]["title"].ToString());
             Assert.Equal(3, page2.Rows.Count);
             Assert.Equal("R0", results.GetModel(Convert.ToInt32(page2.Rows[2]["id"])).result_no);
+        }
+
+        [Fact]
+        public void BoughtMajorsAreReadAgainFromTheCloud()
+        {
+            // PageTest and PageQuestion refresh through ChkUserLevel; their VIP rules look the current major up in the answer.
+            using (var server = new LocalHttpServer())
+            {
+                server.Add("/tools/app_ajax.ashx", "[{\"major_id\":5,\"major_title\":\"WPS\"}]");
+                LoginUser.apiurl = "http://" + server.Host;
+                LoginUser.sysUserType = LearnUserTypeEnum.Open;
+                LoginUser.modelUser = new users { id = 7 };
+                LoginUser.listOrderMajor = new List<learn_order_major>();
+
+                DataLoadHelper.ChkUserLevel();
+
+                Assert.NotNull(LoginUser.listOrderMajor.Find(p => p.major_id == 5));
+                Assert.Null(LoginUser.listOrderMajor.Find(p => p.major_id == 6));
+            }
         }
 
         [Fact]
