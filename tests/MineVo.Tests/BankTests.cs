@@ -44,7 +44,6 @@ namespace MineVo.Tests
             Directory.Delete(dir, true);
         }
 
-
         private static learn_question_xuan_full Question(int id, int category, string content, string type = "MultiRadio")
         {
             var options = new List<option_keys> { new option_keys { o_i = 0, q_i = id, t = "对", i_c = 1 }, new option_keys { o_i = 1, q_i = id, t = "错" } };
@@ -495,8 +494,11 @@ namespace MineVo.Tests
         [Fact]
         public async Task AiQuestionIsPostedToTheChatServiceAndItsAnswerReturned()
         {
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             var listener = new HttpListener();
-            int port = new Random().Next(20000, 40000);
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             string body = null, auth = null;

@@ -34,8 +34,7 @@ namespace SymeTec.API.Office
             {
                 Paragraph para = section.HeadersFooters.Footer.AddParagraph();
                 para.Format.HorizontalAlignment = HorizontalAlignment.Center;
-                TextRange range = para.AppendText(text);
-                range.CharacterFormat.FontSize = 9;
+                para.AppendText(text);
             }
         }
 
