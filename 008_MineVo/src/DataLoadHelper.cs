@@ -75,7 +75,7 @@ namespace MineVo
         }
 
         /// <summary>The upgrade the server describes at infoUrl when its version is newer than this program's, else null.</summary>
-        internal static app_upgrade GetNewerVersion(string infoUrl)
+        public static app_upgrade GetNewerVersion(string infoUrl)
         {
             app_upgrade upgrade = null;
             try
@@ -219,36 +219,40 @@ namespace MineVo
         /// <summary>
         /// Builds the category tree of a major from the category table (campus server or local file):
         /// the first-level categories of its package list with their child categories, and saves it in
-        /// the user's folder.
+        /// the user's folder; a refresh also makes it the current tree.
         /// </summary>
-        public static List<XNodeItem> DownCategoryData(int majorId, bool isExpanded)
+        public static List<XNodeItem> DownCategoryData(int majorId, bool refresh)
         {
             List<XNodeItem> list = new List<XNodeItem>();
             foreach (string id in Utils.SplitString(GetFirstLevelCategoryIdList(majorId), ","))
             {
-                XNodeItem node = CategoryNode(IsCampus ? new BLL.sys_category("spt_", "learn_category").GetModel(int.Parse(id))
-                    : new BLL.sqlite_sys_category("spt_", "learn_category").GetModel(int.Parse(id)), isExpanded);
-                if (node == null)
+                sys_category model = IsCampus ? new BLL.sys_category("spt_", "learn_category").GetModel(int.Parse(id))
+                    : new BLL.sqlite_sys_category("spt_", "learn_category").GetModel(int.Parse(id));
+                if (model != null)
                 {
-                    continue;
+                    list.Add(CategoryNode(model.id, model.parent_id, model.title, model.call_index, model.class_list));
                 }
-                DataTable children = IsCampus ? new BLL.sys_category("spt_", "learn_category").GetChildList(node.id, 0)
-                    : new BLL.sqlite_sys_category("spt_", "learn_category").GetChildList(node.id, 0);
-                foreach (DataRow dr in children.Rows)
-                {
-                    node.children.Add(new XNodeItem { id = Convert.ToInt32(dr["id"]), parent_id = node.id, name = dr["title"].ToString(),
-                        display_name = dr["title"].ToString(), call_index = dr["call_index"].ToString(), class_list = dr["class_list"].ToString(), is_expanded = isExpanded });
-                }
-                list.Add(node);
             }
             File.WriteAllText(LoginUser.user_fullpath + "category_" + majorId + ".xc", JsonHelper.ObjectToJSON(list));
+            if (refresh)
+            {
+                LoginUser.listCategory = list;
+            }
             return list;
         }
 
-        private static XNodeItem CategoryNode(sys_category model, bool isExpanded)
+        /// <summary>A category with its child categories, all levels down.</summary>
+        private static XNodeItem CategoryNode(int id, int parentId, string title, string callIndex, string classList)
         {
-            return model == null ? null : new XNodeItem { id = model.id, parent_id = model.parent_id, name = model.title, display_name = model.title,
-                call_index = model.call_index, class_list = model.class_list, is_expanded = isExpanded, children = new List<XNodeItem>() };
+            XNodeItem node = new XNodeItem { id = id, parent_id = parentId, title = title, name = title, display_name = title,
+                call_index = callIndex, class_list = classList, children = new List<XNodeItem>() };
+            DataTable children = IsCampus ? new BLL.sys_category("spt_", "learn_category").GetChildList(id, 0)
+                : new BLL.sqlite_sys_category("spt_", "learn_category").GetChildList(id, 0);
+            foreach (DataRow dr in children.Rows)
+            {
+                node.children.Add(CategoryNode(Convert.ToInt32(dr["id"]), id, dr["title"].ToString(), dr["call_index"].ToString(), dr["class_list"].ToString()));
+            }
+            return node;
         }
         #endregion
 
