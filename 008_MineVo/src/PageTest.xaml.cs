@@ -19,7 +19,6 @@ using MineVo.UI;
 using SymeTec.API;
 using SymeTec.API.Office;
 using MineVo.WinForms;
-using StringHelper = SymeTec.Common.StringHelper;
 using MessageBox = System.Windows.MessageBox;
 
 namespace MineVo
