@@ -257,7 +257,10 @@ namespace MineVo
         #endregion
 
         #region 云端题库与试卷缓存
-        /// <summary>The questions of one type (danxuan, duoxuan, panduan, jiexi) of the current major, as CheckAndUpdateWindow saved them.</summary>
+        /// <summary>
+        /// The questions of one type (danxuan, duoxuan, panduan, jiexi) of the current major, as the
+        /// cloud download saved them; an empty table before the first download.
+        /// </summary>
         public static DataTable GetOnlineQuestionData(string tx)
         {
             return ReadCache(tx);
@@ -272,7 +275,7 @@ namespace MineVo
         private static DataTable ReadCache(string name)
         {
             string file = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + name + ".xc";
-            return File.Exists(file) ? JsonHelper.ToDataTable(FileHelper.GetTxtFile(file)) : null;
+            return File.Exists(file) ? JsonHelper.ToDataTable(FileHelper.GetTxtFile(file)) : new DataTable();
         }
         #endregion
 

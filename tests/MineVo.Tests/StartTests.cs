@@ -72,12 +72,28 @@ namespace MineVo.Tests
             Assert.Equal(2, DataLoadHelper.GetMajorCategory(LoginUser.user_fullpath, 5).Count);
 
             // The login then reads the question lists that the cloud download saved for the major.
-            Assert.Null(DataLoadHelper.GetOnlineQuestionData("danxuan"));
+            Assert.Equal(0, DataLoadHelper.GetOnlineQuestionData("danxuan").Rows.Count);
             DataTable dt = new DataTable();
             dt.Columns.Add("id", typeof(int));
             dt.Rows.Add(3);
             File.WriteAllText(LoginUser.cache_path + "wps\\danxuan.xc", JsonHelper.DataTableToJSON(dt));
             Assert.Equal(1, DataLoadHelper.GetOnlineQuestionData("danxuan").Rows.Count);
+        }
+
+        [Fact]
+        public void StartMigratesAnOldDatabase()
+        {
+            // App.Init's steps on a file of an older version: a missing column is added with its default.
+            DbHelperSQLite.ExecuteSql("create table spt_old_result (id integer primary key, score integer)");
+            DbHelperSQLite.ExecuteSql("insert into spt_old_result (id, score) values (1, 80)");
+            Assert.False(DbHelperSQLite.ColumnExists("spt_old_result", "time_limit"));
+
+            DbHelperSQLite.ColumnAdd("spt_old_result", "time_limit", "integer", 120);
+
+            Assert.True(DbHelperSQLite.ColumnExists("spt_old_result", "time_limit"));
+            Assert.Equal(120L, DbHelperSQLite.GetSingle("select time_limit from spt_old_result where id=1"));
+            Assert.True(DbHelperSQLite.TableExists("spt_learn_test_config"));
+            Assert.False(DbHelperSQLite.TableExists("spt_old_config"));
         }
 
         [Fact]
