@@ -659,13 +659,16 @@ namespace MineVo
             {
                 Application.Current.Shutdown(0);
             }
-            // This queued Shutdown runs whether or not the check above matched, and whether or not
-            // this was a logout. At Background priority it runs only after pending dispatcher
-            // work, including the Closed handlers, has been processed.
-            Dispatcher.BeginInvoke(new Action(() =>
+            // On any close but a logout this queued Shutdown runs whether or not the check above
+            // matched; a logout leaves the login window it opened running. At Background priority it
+            // runs only after pending dispatcher work, including the Closed handlers, has been processed.
+            if (!this.IsLogout)
             {
-                Application.Current.Shutdown(0);
-            }), System.Windows.Threading.DispatcherPriority.Background);
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    Application.Current.Shutdown(0);
+                }), System.Windows.Threading.DispatcherPriority.Background);
+            }
         }
 
         //编辑登陆用户信息窗口
