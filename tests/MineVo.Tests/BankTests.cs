@@ -265,6 +265,28 @@ namespace MineVo.Tests
         }
 
         [Fact]
+        public void ShippedImportTemplatesHoldOneExampleQuestion()
+        {
+            // ImportXuanWindow's 下载模板: the .xlsx and .docx in MineVoUserData\Cache\ read as the import reads them.
+            string cache = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MineVoUserData", "Cache", "模板_单选题多选题判断题模板");
+            XSpireXls xls = new XSpireXls();
+            Assert.True(xls.Open(cache + ".xlsx"));
+            XSpireDoc doc = new XSpireDoc();
+            doc.Open(cache + ".docx");
+            foreach (DataTable dt in new[] { xls.GetExcel(), doc.GetExcel() })
+            {
+                Assert.Equal(new[] { "序号", "分类", "题型", "题干", "选项A", "选项B", "选项C", "选项D", "选项E", "选项F", "标准答案", "详细解析", "难度系数" },
+                    dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Single(dt.Rows);
+                DataRow dr = dt.Rows[0];
+                Assert.Equal("1|单选题|1+1等于几？|B|3", dr["序号"] + "|" + dr["题型"] + "|" + dr["题干"] + "|" + dr["标准答案"] + "|" + dr["难度系数"]);
+                Assert.EndsWith("4", dr["选项D"].ToString());
+                Assert.Equal("", dr["选项E"].ToString());
+            }
+            doc.Close();
+        }
+
+        [Fact]
         public void PlansFromTheServerAreStoredOnceForTheUser()
         {
             // TestPlanWindow merges the server's plans for user 7: another user's plan becomes the user's own copy.
