@@ -567,15 +567,20 @@ namespace MineVo
             MessageBoxResult msg_result = XMessageBox.Show(sb.ToString(), "交卷", MessageBoxButton.OKCancel);
             if (msg_result == MessageBoxResult.OK)
             {
-                ShowTimer.Stop();
-                alert = new AlertForm();
-                alert.Canceled += new EventHandler<EventArgs>(this.buttonCancel_button_Click);
-                alert.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-                alert.Show();
-                // Grading and hand-in run on a background worker while the alert form shows
-                // progress and can cancel.
-                backgroundWorker_button.RunWorkerAsync();
+                HandIn();
             }
+        }
+
+        private void HandIn()
+        {
+            ShowTimer.Stop();
+            alert = new AlertForm();
+            alert.Canceled += new EventHandler<EventArgs>(this.buttonCancel_button_Click);
+            alert.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            alert.Show();
+            // Grading and hand-in run on a background worker while the alert form shows
+            // progress and can cancel.
+            backgroundWorker_button.RunWorkerAsync();
         }
         #endregion
 

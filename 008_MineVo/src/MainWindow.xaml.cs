@@ -311,12 +311,7 @@ namespace MineVo
             Title = testModel.title + " - 剩余时间 " + timeSpan.ToString(@"hh\:mm\:ss");
             if (timeSpan.TotalSeconds <= 0)
             {
-                ShowTimer.Stop();
-                alert = new AlertForm();
-                alert.Canceled += new EventHandler<EventArgs>(this.buttonCancel_button_Click);
-                alert.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-                alert.Show();
-                backgroundWorker_button.RunWorkerAsync();
+                HandIn();
             }
         }
 

@@ -30,12 +30,7 @@ namespace MineVo.Tests
         {
             Directory.CreateDirectory(dir);
             DbHelperSQLite.connectionString = "Data Source=" + Path.Combine(dir, "db.db");
-            string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql"));
-            using (var conn = new SQLiteConnection(DbHelperSQLite.connectionString))
-            {
-                conn.Open();
-                new SQLiteCommand(schema, conn).ExecuteNonQuery();
-            }
+            DbHelperSQLite.ExecuteSql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")));
         }
 
         public void Dispose()

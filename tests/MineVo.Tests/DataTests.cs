@@ -20,12 +20,7 @@ namespace MineVo.Tests
         public DataTests()
         {
             DbHelperSQLite.connectionString = "Data Source=" + file;
-            string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql"));
-            using (var conn = new SQLiteConnection(DbHelperSQLite.connectionString))
-            {
-                conn.Open();
-                new SQLiteCommand(schema, conn).ExecuteNonQuery();
-            }
+            DbHelperSQLite.ExecuteSql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")));
         }
 
         public void Dispose()

@@ -31,14 +31,10 @@ namespace MineVo.Tests
             LoginUser.root_path = root;
             LoginUser.cache_path = root + "\\MineVoUserData\\Cache\\";
             DbHelperSQLite.connectionString = "Data Source=" + Path.Combine(root, "db.db");
-            using (var conn = new SQLiteConnection(DbHelperSQLite.connectionString))
-            {
-                conn.Open();
-                new SQLiteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")), conn).ExecuteNonQuery();
-                new SQLiteCommand("insert into spt_learn_major (id, category_id, title, call_index, package_list) values (5, 0, 'WPS', 'wps', ',11,12,'), (6, 3, 'NCRE', 'ncre', ',14,');"
-                    + "insert into spt_learn_category (id, title, call_index, parent_id, class_list, class_layer) values (11, 'Word', 'word', 0, ',11,', 1),"
-                    + " (12, 'Excel', 'excel', 0, ',12,', 1), (13, 'Tables', 'tables', 11, ',11,13,', 2), (14, 'Basics', 'basics', 0, ',14,', 1);", conn).ExecuteNonQuery();
-            }
+            DbHelperSQLite.ExecuteSql(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sqlite.sql")));
+            DbHelperSQLite.ExecuteSql("insert into spt_learn_major (id, category_id, title, call_index, package_list) values (5, 0, 'WPS', 'wps', ',11,12,'), (6, 3, 'NCRE', 'ncre', ',14,');"
+                + "insert into spt_learn_category (id, title, call_index, parent_id, class_list, class_layer) values (11, 'Word', 'word', 0, ',11,', 1),"
+                + " (12, 'Excel', 'excel', 0, ',12,', 1), (13, 'Tables', 'tables', 11, ',11,13,', 2), (14, 'Basics', 'basics', 0, ',14,', 1);");
         }
 
         public void Dispose()
