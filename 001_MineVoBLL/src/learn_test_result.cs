@@ -65,6 +65,13 @@ namespace MineVo.BLL
 			return dal.GetList(Top, strWhere, filedOrder);
 		}
         /// <summary>
+        /// 获得用户的考试列表
+        /// </summary>
+        public DataSet GetList(int user_id, string filedOrder)
+        {
+            return dal.GetList(user_id, filedOrder);
+        }
+        /// <summary>
         /// 成绩状态(无成绩为0)
         /// </summary>
         public int GetStatus(string strWhere)

@@ -74,6 +74,13 @@ namespace MineVo.DAL
             return DbHelperSQL.Query(strSql.ToString());
         }
         /// <summary>
+        /// 获得用户的考试列表 (试卷名称 as title)
+        /// </summary>
+        public DataSet GetList(int user_id, string filedOrder)
+        {
+            return DbHelperSQL.Query("select *, test_title as title from " + database + " where user_id=@user_id order by " + filedOrder, new SqlParameter("@user_id", user_id));
+        }
+        /// <summary>
         /// 成绩状态(无成绩为0)
         /// </summary>
         public int GetStatus(string strWhere)

@@ -168,6 +168,7 @@ namespace MineVo
                                     return;
                                 }
 
+                                LoginUser.user_workpath = "R" + SymeTec.Common.Utils.GetDateNumber(17);
                                 model = DataLoadHelper.EnterLanTest(0, 0, test_no, true);
                                 if (model != null)
                                 {
@@ -182,6 +183,7 @@ namespace MineVo
                         }
                         else
                         {
+                            LoginUser.user_workpath = "R" + SymeTec.Common.Utils.GetDateNumber(17);
                             model = DataLoadHelper.EnterLanTest(0, 0, test_no, true);
                             if (model != null)
                             {
@@ -246,6 +248,7 @@ namespace MineVo
                                     XMessageBox.Show("考试已交卷，不允许重复考试！", "提示");
                                     return;
                                 }
+                                LoginUser.user_workpath = "R" + SymeTec.Common.Utils.GetDateNumber(17);
                                 model = DataLoadHelper.EnterLanTest(0, 0, test_no, true);
                                 if (model != null)
                                 {
@@ -260,6 +263,7 @@ namespace MineVo
                         }
                         else
                         {
+                            LoginUser.user_workpath = "R" + SymeTec.Common.Utils.GetDateNumber(17);
                             model = DataLoadHelper.EnterLanTest(0, 0, test_no, true);
                             if (model != null)
                             {

@@ -33,18 +33,24 @@ namespace MineVo
         }
 
         /// <summary>
-        /// 本机答卷: the signed-in user's results in the local file, newest first.
+        /// 答卷: the signed-in user's results, newest first: a campus user's on the campus server,
+        /// anyone else's in the local file.
         /// </summary>
         public static DataTable GetLocalTestResultData()
         {
+            if (LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.局域网用户)
+            {
+                return new MineVo.BLL.learn_test_result("spt_").GetList(LoginUser.stuModel.id, "add_time desc").Tables[0];
+            }
             return new MineVo.BLL.sqlite_learn_test_result("spt_").GetList(LoginUser.modelUser.id, "A.add_time desc").Tables[0];
         }
 
         /// <summary>
         /// Makes the test's cache folder and fetches into it the pictures (id_文件名, as the exam
         /// window reads them) and the attachments (题目id_文件名: sucaia_ materials, sucaib_ reference
-        /// files, yangzhang samples) that the cloud lists for the test. Without a network the folder
-        /// stays empty, and the exam window tells which files are missing.
+        /// files, yangzhang samples) that the cloud lists for the test. When the cloud does not
+        /// answer, the folder is removed again, so the next entry fetches anew, and the exam window
+        /// tells which files are missing.
         /// </summary>
         private static void DownTestFiles(learn_test_full model)
         {
@@ -54,6 +60,7 @@ namespace MineVo
                 return;
             }
             Directory.CreateDirectory(path);
+            bool fetched = false;
             try
             {
                 string url = LoginUser.apiurl + "/tools/learn_ajax.ashx?action=";
@@ -67,9 +74,14 @@ namespace MineVo
                 {
                     FileHelper.DownFile(LoginUser.apiurl + sa.file_path, path + sa.parent_id.ToString() + "_" + sa.file_name);
                 }
+                fetched = listLQ != null && listSA != null;
             }
             catch
             {
+            }
+            if (!fetched)
+            {
+                Directory.Delete(path, true);
             }
         }
         #endregion

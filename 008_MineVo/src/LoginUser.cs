@@ -52,7 +52,7 @@ namespace MineVo
         public static string cur_category_id = "";
         public static string cur_category_id_list = "";
         public static string cur_tx = "danxuan";
-        public static string cur_test_source = "";
+        public static string cur_test_source = "test";
         public static learn_task cur_task;
         public static XNodeItem cur_xnodeitem;
         public static List<XNodeItem> listCategory;

@@ -452,9 +452,8 @@ namespace MineVo
             learn_test_result model_result = new learn_test_result();//用于返回结果
             MineVo.BLL.learn_test_result bll_resultModel = new MineVo.BLL.learn_test_result("spt_");
             model_result = bll_resultModel.GetModel(LoginUser.user_workpath);
-            // On first save, the status is forced to 1 and the time limit comes from the test, so
-            // the status argument is ignored. On update, both come from the argument and the
-            // elapsed timeSpan.
+            // On first save, the status comes from the argument and the time limit from the test.
+            // On update, both come from the argument and the elapsed timeSpan.
             if (model_result == null)
             {
                 model_result = new learn_test_result();
@@ -492,7 +491,7 @@ namespace MineVo
                 model_result.score_panduan = (int)Utils.Round(score_panduan, 0);
                 model_result.score_jiexi = (int)Utils.Round(score_jiexi, 0);
                 model_result.score_total = (float)Utils.Round(score_total, 0);
-                model_result.status = 1;//考试中，已保存
+                model_result.status = status;
                 model_result.time_limit = testModel.time_limit;
                 model_result.user_id = LoginUser.stuModel.id;
                 model_result.add_time = DateTime.Now;

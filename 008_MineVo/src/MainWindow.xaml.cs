@@ -120,9 +120,6 @@ namespace MineVo
             testIsShow = testModel.is_show;
             timeSpan = TimeSpan.FromSeconds(testModel.time_limit);
             Title = testModel.title;
-            // The scorers read the reference files from cache\专业\<cur_test_source>\试卷编号\, where
-            // the tests' files are kept.
-            LoginUser.cur_test_source = "test";
             test_path = LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\";
 
             // A saved result leaves out the lists of types the test does not have.
@@ -296,9 +293,17 @@ namespace MineVo
         /// </summary>
         private void CloseEx()
         {
+            Close();
+        }
+
+        /// <summary>
+        /// However the window is closed, the time limit stops and LoginUser.status is 0 again.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
             ShowTimer.Stop();
             LoginUser.status = 0;
-            Close();
+            base.OnClosed(e);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using SymeTec.Common;
@@ -6,7 +7,7 @@ using MineVo.UI;
 namespace MineVo
 {
     /// <summary>
-    /// PageHistory.xaml 的交互逻辑：本机答卷列表
+    /// PageHistory.xaml 的交互逻辑：答卷列表
     /// </summary>
     public partial class PageHistory : Page
     {
@@ -50,7 +51,10 @@ namespace MineVo
         //查看答卷
         private void btnShowResult_Click(object sender, RoutedEventArgs e)
         {
-            SymeTec.Model.learn_test_result model = new BLL.sqlite_learn_test_result("spt_").GetModel(int.Parse(((Button)sender).Tag.ToString()));
+            // A campus user's row comes from the campus server, which finds it by its result number.
+            SymeTec.Model.learn_test_result model = LoginUser.sysUserType == XNetEnums.LearnUserTypeEnum.局域网用户
+                ? new BLL.learn_test_result("spt_").GetModel(((DataRowView)((Button)sender).DataContext)["result_no"].ToString())
+                : new BLL.sqlite_learn_test_result("spt_").GetModel(int.Parse(((Button)sender).Tag.ToString()));
             if (model != null)
             {
                 ResultWindow wnd = new ResultWindow(model);

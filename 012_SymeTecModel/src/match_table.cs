@@ -8,49 +8,49 @@ namespace SymeTec.Model
     [Serializable]
     public class match_table
     {
-        private string _ClassName;
+        private string _ClassName = string.Empty;
         public string ClassName
         {
             get { return _ClassName; }
             set { _ClassName = value; }
         }
 
-        private string _ObjectName;
+        private string _ObjectName = string.Empty;
         public string ObjectName
         {
             get { return _ObjectName; }
             set { _ObjectName = value; }
         }
 
-        private string _FieldName;
+        private string _FieldName = string.Empty;
         public string FieldName
         {
             get { return _FieldName; }
             set { _FieldName = value; }
         }
 
-        private string _PropertyName;
+        private string _PropertyName = string.Empty;
         public string PropertyName
         {
             get { return _PropertyName; }
             set { _PropertyName = value; }
         }
 
-        private string _PropertyType;
+        private string _PropertyType = string.Empty;
         public string PropertyType
         {
             get { return _PropertyType; }
             set { _PropertyType = value; }
         }
 
-        private string _Value;
+        private string _Value = string.Empty;
         public string Value
         {
             get { return _Value; }
             set { _Value = value; }
         }
 
-        private string _UserValue;
+        private string _UserValue = string.Empty;
         public string UserValue
         {
             get { return _UserValue; }
@@ -64,14 +64,14 @@ namespace SymeTec.Model
             set { _IsMatch = value; }
         }
 
-        private string _Score;
+        private string _Score = string.Empty;
         public string Score
         {
             get { return _Score; }
             set { _Score = value; }
         }
 
-        private string _Remarks;
+        private string _Remarks = string.Empty;
         public string Remarks
         {
             get { return _Remarks; }
