@@ -3,8 +3,12 @@
 
 create table spt_learn_category (
     id int not null primary key,
+    channel_id int not null default 0,
     title nvarchar(100),
-    class_list nvarchar(500)
+    call_index nvarchar(50),
+    parent_id int not null default 0,
+    class_list nvarchar(500),
+    class_layer int not null default 1
 );
 
 create table spt_learn_question_danxuan (

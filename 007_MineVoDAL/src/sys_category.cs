@@ -25,18 +25,23 @@ namespace MineVo.DAL
         public int Add(SymeTec.Model.sys_category model)
         {
             int id = SqlModelRow.Insert(database, model, false);
-            SymeTec.Model.sys_category parent = GetModel(model.parent_id);
-            DbHelperSQL.ExecuteSql("update " + database + " set class_list=@class_list,class_layer=@class_layer where id=@id",
-                new SqlParameter("@class_list", (parent == null ? "," : parent.class_list) + id + ","),
-                new SqlParameter("@class_layer", parent == null ? 1 : parent.class_layer + 1), new SqlParameter("@id", id));
+            SetClassList(id, model.parent_id);
             return id;
         }
         /// <summary>
-        /// 更新一条数据
+        /// 更新一条数据,所在层次和class_list按(新的)父类重写
         /// </summary>
         public bool Update(SymeTec.Model.sys_category model)
         {
-            return SqlModelRow.Update(database, model, model.id);
+            return SqlModelRow.Update(database, model, model.id) && SetClassList(model.id, model.parent_id);
+        }
+
+        private bool SetClassList(int id, int parent_id)
+        {
+            SymeTec.Model.sys_category parent = GetModel(parent_id);
+            return DbHelperSQL.ExecuteSql("update " + database + " set class_list=@class_list,class_layer=@class_layer where id=@id",
+                new SqlParameter("@class_list", (parent == null ? "," : parent.class_list) + id + ","),
+                new SqlParameter("@class_layer", parent == null ? 1 : parent.class_layer + 1), new SqlParameter("@id", id)) > 0;
         }
         /// <summary>
         /// 得到一个对象实体

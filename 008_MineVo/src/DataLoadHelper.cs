@@ -5,7 +5,9 @@ using System.Configuration;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.ServiceProcess;
+using System.Text;
 using System.Windows;
 using MineVo.Common;
 using MineVo.DBUtility;
@@ -74,23 +76,30 @@ namespace MineVo
             login.Show();
         }
 
-        /// <summary>The upgrade the server describes at infoUrl when its version is newer than this program's, else null.</summary>
+        /// <summary>
+        /// The upgrade the server describes at infoUrl (read with a GET, as MineVo.Updater reads it) when
+        /// its version is newer than that of the program file it names (content), else null.
+        /// </summary>
         public static app_upgrade GetNewerVersion(string infoUrl)
         {
-            app_upgrade upgrade = null;
             try
             {
-                string result = XNetRequest.PostUrl(infoUrl, "");
-                upgrade = result == "" ? null : JsonHelper.JSONToObject<app_upgrade>(result);
+                string result;
+                using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
+                {
+                    result = client.DownloadString(infoUrl);
+                }
+                app_upgrade upgrade = result == "" ? null : JsonHelper.JSONToObject<app_upgrade>(result);
+                Version offered, current;
+                if (upgrade != null && Version.TryParse(upgrade.version, out offered)
+                    && Version.TryParse(FileHelper.GetVersion(Path.Combine(LoginUser.root_path, upgrade.content)), out current) && offered > current)
+                {
+                    return upgrade;
+                }
             }
             catch (Exception ex)
             {
                 AppConfigModel.AppLog.Log("检查更新失败：" + ex.Message);
-            }
-            Version offered, current;
-            if (upgrade != null && Version.TryParse(upgrade.version, out offered) && Version.TryParse(LoginUser.cur_version, out current) && offered > current)
-            {
-                return upgrade;
             }
             return null;
         }
@@ -113,6 +122,7 @@ namespace MineVo
             LoginUser.mysqlpwd = Setting(software, "txtMySQLPwd", LoginUser.mysqlpwd);
             LoginUser.navicatpath = Setting(software, "txtNavicatPath", LoginUser.navicatpath);
             LoginUser.cplatform = Setting(software, "cbCPlatform", LoginUser.cplatform);
+            SoftwareOperator.WpsPath = Setting(software, "txtWPSPath", SoftwareOperator.WpsPath);
         }
 
         private static string Setting(Dictionary<string, string> settings, string name, string value)
@@ -152,6 +162,7 @@ namespace MineVo
             worker.ReportProgress(0, "正在加载专业数据...");
             LoginUser.cur_category_id_list = GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
             LoginUser.listCategory = GetMajorCategory(LoginUser.user_fullpath, LoginUser.cur_major_id) ?? DownCategoryData(LoginUser.cur_major_id, false);
+            LoginUser.listBook = GetBookList();
             string first = LoginUser.cur_category_id_list.Split(',')[0];
             LoginUser.cur_category_id = first;
             if (first != "")
@@ -238,6 +249,24 @@ namespace MineVo
             {
                 LoginUser.listCategory = list;
             }
+            return list;
+        }
+
+        /// <summary>The tutorials of the current major: one node a cache\专业\book\<number>.xps, the number as id.</summary>
+        public static List<XNodeItem> GetBookList()
+        {
+            List<XNodeItem> list = new List<XNodeItem>();
+            string path = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\book\\";
+            foreach (string file in Directory.Exists(path) ? Directory.GetFiles(path, "*.xps") : new string[0])
+            {
+                string name = Path.GetFileNameWithoutExtension(file);
+                int id;
+                if (int.TryParse(name, out id))
+                {
+                    list.Add(new XNodeItem { id = id, name = name, display_name = name });
+                }
+            }
+            list.Sort((a, b) => a.id.CompareTo(b.id));
             return list;
         }
 

@@ -192,6 +192,7 @@ namespace MineVo
             //重新刷新所有题库、试卷、任务页面
 
             LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
+            LoginUser.listBook = DataLoadHelper.GetBookList();
             LoginUser.listCategory = DataLoadHelper.GetMajorCategory(LoginUser.user_fullpath, LoginUser.cur_major_id);
             // A null result means the category data is not on disk for this user path, so it is
             // downloaded instead.

@@ -253,6 +253,7 @@ namespace MineVo
                     worker.ReportProgress(0, "正在加载专业数据...");
                     LoginUser.cur_category_id_list = DataLoadHelper.GetFirstLevelCategoryIdList(LoginUser.cur_major_id);
                     LoginUser.listCategory = DataLoadHelper.DownCategoryData(LoginUser.cur_major_id, false);
+                    LoginUser.listBook = DataLoadHelper.GetBookList();
                     #endregion
                 }
                 e.Result = "登录成功！";

@@ -290,6 +290,7 @@ namespace MineVo
                     standard_score += score;//总分计算
                 }
                 danxuan = Utils.DelLastChar(sb.ToString(), ",");
+                sb.Clear();
             }
             //试题多选
             if (dtDuoxuan != null)
@@ -308,6 +309,7 @@ namespace MineVo
                     standard_score += score;//总分计算
                 }
                 duoxuan = Utils.DelLastChar(sb.ToString(), ",");
+                sb.Clear();
             }
             //试题判断
             if (dtPanduan != null)
@@ -326,6 +328,7 @@ namespace MineVo
                     standard_score += score;//总分计算
                 }
                 panduan = Utils.DelLastChar(sb.ToString(), ",");
+                sb.Clear();
             }
             //试题解析
             if (dtJiexi != null)

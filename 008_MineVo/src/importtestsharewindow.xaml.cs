@@ -108,6 +108,7 @@ namespace MineVo
                             // The entry is read back from the unpacked folder by its original
                             // name, so the name found in the package must match the unpacked file.
                             var test = JsonHelper.JSONToObject<learn_test_full>(FileHelper.GetTxtFile(newpath + entryName + ".t"));
+                            test.id = new sqlite_learn_test("spt_").GetModel(testCode).id;
                             if (new sqlite_learn_test("spt_").Update(test))
                             {
                                 tbMessage.Text += "更新试卷...成功\r\n";
@@ -137,6 +138,7 @@ namespace MineVo
                             return;
                         }
                         var sourcetest = JsonHelper.JSONToObject<learn_test_full>(FileHelper.GetTxtFile(newpath + entryName + ".t"));
+                        sourcetest.id = 0;
                         if (new sqlite_learn_test("spt_").Add(sourcetest) > 0)
                         {
                             tbMessage.Text += "导入试卷...成功\r\n";

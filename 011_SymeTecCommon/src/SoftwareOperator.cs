@@ -14,6 +14,11 @@ namespace SymeTec.Common
         private const string AppPaths = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\";
 
         /// <summary>
+        /// The WPS install folder saved in the settings (txtWPSPath); empty for none.
+        /// </summary>
+        public static string WpsPath = "";
+
+        /// <summary>
         /// Ends every running process of that name (e.g. "EXCEL", "navicat").
         /// </summary>
         public static void KillProcess(string processName)
@@ -27,12 +32,17 @@ namespace SymeTec.Common
         /// <summary>
         /// Full path of the installed program, read from the Windows "App Paths" registry entry of
         /// code + ".exe" (current user first, then the machine). Two codes differ: WPS gives the
-        /// WPS install folder (the one holding office6\), MINEVOMYSQLDATA the my.ini beside MySQL's
-        /// bin folder. path is null and the result false when the program is not registered.
+        /// WPS install folder (the one holding office6\), the saved WpsPath where there is one,
+        /// MINEVOMYSQLDATA the my.ini beside MySQL's bin folder. path is null and the result false
+        /// when the program is not registered.
         /// </summary>
         public static bool TryGetSoftwarePath(string code, out string path)
         {
-            if (code == "WPS")
+            if (code == "WPS" && WpsPath != "")
+            {
+                path = WpsPath.TrimEnd('\\');
+            }
+            else if (code == "WPS")
             {
                 path = GetAppPath("wps.exe");
                 if (path != null)

@@ -110,17 +110,17 @@ namespace MineVo.Tests
         [Fact]
         public void UpdateIsStartedOnlyForANewerVersion()
         {
-            using (var server = new LocalHttpServer())
+            // The test assembly stands in for the program file that the upgrade names.
+            File.Copy(typeof(StartTests).Assembly.Location, Path.Combine(root, "MineVo.exe"));
+            Version own = typeof(StartTests).Assembly.GetName().Version;
+            using (var server = new LocalHttpServer(staticFiles: true))
             {
-                server.Add("/updates/incrementupgrade/incrementupgrade.json", "{\"url\":\"MineVo_2.0.0.2.zip\",\"version\":\"2.0.0.2\",\"content\":\"MineVo.exe\"}");
+                server.Add("/newer.json", "{\"url\":\"MineVo_up.zip\",\"version\":\"" + new Version(own.Major, own.Minor, own.Build, own.Revision + 1) + "\",\"content\":\"MineVo.exe\"}");
+                server.Add("/same.json", "{\"url\":\"MineVo_up.zip\",\"version\":\"" + own + "\",\"content\":\"MineVo.exe\"}");
                 server.Add("/broken.json", "<html>");
-                string info = "http://" + server.Host + "/updates/incrementupgrade/incrementupgrade.json";
 
-                LoginUser.cur_version = "2.0.0.1";
-                Assert.Equal("MineVo_2.0.0.2.zip", DataLoadHelper.GetNewerVersion(info).url);
-                LoginUser.cur_version = "2.0.0.2";
-                Assert.Null(DataLoadHelper.GetNewerVersion(info));
-                LoginUser.cur_version = "1.0.0.0";
+                Assert.Equal("MineVo_up.zip", DataLoadHelper.GetNewerVersion("http://" + server.Host + "/newer.json").url);
+                Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/same.json"));
                 Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/broken.json"));
                 Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/missing.json"));
             }
