@@ -33,15 +33,17 @@ namespace SymeTec.DAL
         public List<SymeTec.Model.sys_attach> GetList(string idList)
         {
             StringBuilder ids = new StringBuilder();
+            List<SqlParameter> pars = new List<SqlParameter>();
             foreach (string id in Utils.SplitString(Utils.DelFLComma(idList), ","))
             {
-                ids.Append(int.Parse(id) + ",");
+                ids.Append("@id" + pars.Count + ",");
+                pars.Add(new SqlParameter("@id" + pars.Count, int.Parse(id)));
             }
             if (ids.Length == 0)
             {
                 return new List<SymeTec.Model.sys_attach>();
             }
-            return ToList(DbHelperSQL.Query("select * from " + database + " where id in (" + ids.ToString().TrimEnd(',') + ") order by id").Tables[0]);
+            return ToList(DbHelperSQL.Query("select * from " + database + " where id in (" + ids.ToString().TrimEnd(',') + ") order by id", pars.ToArray()).Tables[0]);
         }
         /// <summary>
         /// 删除该数据下不在保留列表中的附件及其文件
@@ -49,13 +51,16 @@ namespace SymeTec.DAL
         public void DeleteList(SqlConnection conn, SqlTransaction trans, List<SymeTec.Model.sys_attach> keepList, int parent_id)
         {
             StringBuilder keep = new StringBuilder();
+            List<SqlParameter> pars = new List<SqlParameter>();
+            pars.Add(new SqlParameter("@parent_id", parent_id));
             if (keepList != null)
             {
                 foreach (SymeTec.Model.sys_attach model in keepList)
                 {
                     if (model.id > 0)
                     {
-                        keep.Append(model.id + ",");
+                        keep.Append("@id" + pars.Count + ",");
+                        pars.Add(new SqlParameter("@id" + pars.Count, model.id));
                     }
                 }
             }
@@ -63,12 +68,13 @@ namespace SymeTec.DAL
             List<SymeTec.Model.sys_attach> removed = new List<SymeTec.Model.sys_attach>();
             using (SqlDataAdapter da = new SqlDataAdapter(new SqlCommand("select * from " + database + where, conn, trans)))
             {
-                da.SelectCommand.Parameters.Add(new SqlParameter("@parent_id", parent_id));
+                da.SelectCommand.Parameters.AddRange(pars.ToArray());
                 DataTable dt = new DataTable();
                 da.Fill(dt);
+                da.SelectCommand.Parameters.Clear();
                 removed = ToList(dt);
             }
-            DbHelperSQL.ExecuteSql(conn, trans, "delete from " + database + where, new SqlParameter("@parent_id", parent_id));
+            DbHelperSQL.ExecuteSql(conn, trans, "delete from " + database + where, pars.ToArray());
             DeleteFile(removed);
         }
         /// <summary>

@@ -49,14 +49,14 @@ namespace MineVo.DAL
             StringBuilder strSql = new StringBuilder("select * from " + database + " where 1=1");
             if (category_id > 0)
             {
-                strSql.Append(" and class_list like '%," + category_id + ",%'");
+                strSql.Append(" and class_list like @class_list");
             }
             if (strWhere.Trim() != "")
             {
                 strSql.Append(" and " + strWhere);
             }
-            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
-            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder)).Tables[0];
+            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString()), new SqlParameter("@class_list", "%," + category_id + ",%")));
+            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder), new SqlParameter("@class_list", "%," + category_id + ",%")).Tables[0];
         }
         /// <summary>
         /// 组卷-按组卷方案各分类的解析题数随机取题,返回试题表、试题ID列表和标准分合计
@@ -99,7 +99,7 @@ namespace MineVo.DAL
             strSql.Append(" from " + database + " where id>0");
             if (category_id > 0)
             {
-                strSql.Append(" and class_list like '%," + category_id + ",%'");
+                strSql.Append(" and class_list like @class_list");
             }
             if (from == 0)
             {
@@ -124,14 +124,14 @@ namespace MineVo.DAL
                 strSql.Append(" and (" + where + ")");
             }
             strSql.Append(" order by newid()");
-            return DbHelperSQL.Query(strSql.ToString());
+            return DbHelperSQL.Query(strSql.ToString(), new SqlParameter("@class_list", "%," + category_id + ",%"));
         }
         /// <summary>
         /// 分类下的ID列表
         /// </summary>
         public DataTable GetIdList(int category_id)
         {
-            return DbHelperSQL.Query("select id from " + database + " where class_list like '%," + category_id + ",%'").Tables[0];
+            return DbHelperSQL.Query("select id from " + database + " where class_list like @class_list", new SqlParameter("@class_list", "%," + category_id + ",%")).Tables[0];
         }
 
         private static string SafeIdList(string idlist)

@@ -55,11 +55,11 @@ namespace MineVo.DAL
             StringBuilder strSql = new StringBuilder("select * from " + database + " where 1=1");
             if (category_id > 0)
             {
-                strSql.Append(" and class_list like '%," + category_id + ",%'");
+                strSql.Append(" and class_list like @class_list");
             }
             strSql.Append(strWhere);
-            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
-            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
+            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString()), new SqlParameter("@class_list", "%," + category_id + ",%")));
+            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder), new SqlParameter("@class_list", "%," + category_id + ",%"));
         }
     }
 }

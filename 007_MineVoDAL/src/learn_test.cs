@@ -63,21 +63,21 @@ namespace MineVo.DAL
             StringBuilder strSql = new StringBuilder("select * from " + database + " where 1=1");
             if (category_id > 0)
             {
-                strSql.Append(" and class_list like '%," + category_id + ",%'");
+                strSql.Append(" and class_list like @class_list");
             }
             if (strWhere.Trim() != "")
             {
                 strSql.Append(" and (" + strWhere + ")");
             }
-            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
-            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
+            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString()), new SqlParameter("@class_list", "%," + category_id + ",%")));
+            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder), new SqlParameter("@class_list", "%," + category_id + ",%"));
         }
         /// <summary>
         /// 某分类下的试卷编号
         /// </summary>
         public DataTable GetIdList(int category_id)
         {
-            return DbHelperSQL.Query("select id from " + database + " where class_list like '%," + category_id + ",%'").Tables[0];
+            return DbHelperSQL.Query("select id from " + database + " where class_list like @class_list", new SqlParameter("@class_list", "%," + category_id + ",%")).Tables[0];
         }
         /// <summary>
         /// 任务中的试卷列表(no_list:逗号分隔的试卷编号)

@@ -127,23 +127,23 @@ namespace MineVo.DAL
         /// <summary>
         /// 获得查询分页数据
         /// </summary>
-        public DataSet GetList(int pageSize, int pageIndex, string strWhere, string filedOrder, out int recordCount)
+        public DataSet GetList(int pageSize, int pageIndex, string strWhere, string filedOrder, out int recordCount, params SqlParameter[] parameters)
         {
             StringBuilder strSql = new StringBuilder("select * from (" + Select() + ") as U");
             if (strWhere.Trim() != "")
             {
                 strSql.Append(" where " + strWhere);
             }
-            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
-            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
+            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString()), parameters));
+            return DbHelperSQL.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder), parameters);
         }
         /// <summary>
         /// 获得某机构学生的分页数据
         /// </summary>
         public DataSet GetStuList(int org_id, int pageSize, int pageIndex, string strWhere, string filedOrder, out int recordCount)
         {
-            string where = "identity_id=1 and class_list like '%," + org_id + ",%'";
-            return GetList(pageSize, pageIndex, strWhere.Trim() == "" ? where : where + " and " + strWhere, filedOrder, out recordCount);
+            string where = "identity_id=1 and class_list like @class_list";
+            return GetList(pageSize, pageIndex, strWhere.Trim() == "" ? where : where + " and " + strWhere, filedOrder, out recordCount, new SqlParameter("@class_list", "%," + org_id + ",%"));
         }
         /// <summary>
         /// 修改一列数据

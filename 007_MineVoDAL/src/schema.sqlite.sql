@@ -50,6 +50,8 @@ create table spt_learn_test_config (sptid integer primary key autoincrement, id 
   panduan_done nvarchar default '', jiexi_done nvarchar default '', is_from integer default 0, is_sys integer default 0,
   is_default integer default 0, major_id integer default 0, time_limit integer default 120, update_time datetime,
   add_time datetime default (datetime('now','localtime')));
+create trigger spt_learn_test_config_id after insert on spt_learn_test_config when new.id=0
+  begin update spt_learn_test_config set id=new.sptid where sptid=new.sptid; end;
 create table spt_learn_test_result (id integer primary key autoincrement, result_no nvarchar(50) default '', task_id integer default 0,
   test_id integer default 0, test_no nvarchar(50) default '', test_title nvarchar(100) default '', content ntext default '',
   result_danxuan ntext default '', result_duoxuan ntext default '', result_panduan ntext default '', result_tiankong ntext default '',

@@ -110,7 +110,7 @@ namespace MineVo.DAL
             {
                 strSql.Append(" limit " + Top);
             }
-            return DbHelperSQLite.Query(strSql.ToString());
+            return DbHelperSQLite.Query(strSql.ToString(), new SQLiteParameter("@class_list", "%," + category_id + ",%"));
         }
         /// <summary>
         /// 获得查询分页数据
@@ -118,8 +118,9 @@ namespace MineVo.DAL
         public DataSet GetList(int category_id, int pageSize, int pageIndex, string strWhere, string filedOrder, out int recordCount)
         {
             string strSql = Select(category_id, strWhere);
-            recordCount = Convert.ToInt32(DbHelperSQLite.GetSingle(PagingHelper.CreateCountingSql(strSql)));
-            return DbHelperSQLite.Query(PagingHelper.CreatePagingSqlite(recordCount, pageSize, pageIndex, strSql, filedOrder));
+            SQLiteParameter class_list = new SQLiteParameter("@class_list", "%," + category_id + ",%");
+            recordCount = Convert.ToInt32(DbHelperSQLite.GetSingle(PagingHelper.CreateCountingSql(strSql), class_list));
+            return DbHelperSQLite.Query(PagingHelper.CreatePagingSqlite(recordCount, pageSize, pageIndex, strSql, filedOrder), class_list);
         }
         /// <summary>
         /// 修改一列数据
@@ -169,7 +170,7 @@ namespace MineVo.DAL
         /// </summary>
         public DataTable GetIdList(int category_id)
         {
-            return DbHelperSQLite.Query("select id from " + database + " where class_list like '%," + category_id + ",%'").Tables[0];
+            return DbHelperSQLite.Query("select id from " + database + " where class_list like @class_list", new SQLiteParameter("@class_list", "%," + category_id + ",%")).Tables[0];
         }
         /// <summary>
         /// 更新时间
@@ -191,7 +192,7 @@ namespace MineVo.DAL
             StringBuilder strSql = new StringBuilder("select * from " + database + " where 1=1");
             if (category_id > 0)
             {
-                strSql.Append(" and class_list like '%," + category_id + ",%'");
+                strSql.Append(" and class_list like @class_list");
             }
             if (strWhere.Trim() != "")
             {

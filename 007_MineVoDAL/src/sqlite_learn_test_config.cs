@@ -105,7 +105,7 @@ namespace MineVo.DAL
 
             strSql.Append(strField.ToString().Trim(',') + ") values (");
             strSql.Append(strValue.ToString().Trim(',') + ") ");
-            strSql.Append(";update " + databaseprefix + "learn_test_config set id=sptid where sptid=last_insert_rowid() and id=0;select last_insert_rowid() newid;");
+            strSql.Append(";select last_insert_rowid() newid;");
             object obj = DbHelperSQLite.GetSingle(strSql.ToString(), parameters.ToArray());
             if (obj == null)
             {

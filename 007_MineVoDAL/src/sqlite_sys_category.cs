@@ -43,7 +43,8 @@ namespace MineVo.DAL
             int id = ModelRow.Insert(database, model);
             SymeTec.Model.sys_category parent = GetModel(model.parent_id);
             string class_list = (parent == null ? "," : parent.class_list) + id + ",";
-            UpdateField(id, "class_list='" + class_list + "',class_layer=" + (parent == null ? 1 : parent.class_layer + 1));
+            DbHelperSQLite.ExecuteSql("update " + database + " set class_list=@class_list,class_layer=@class_layer where id=@id", new SQLiteParameter("@class_list", class_list),
+                new SQLiteParameter("@class_layer", parent == null ? 1 : parent.class_layer + 1), new SQLiteParameter("@id", id));
             return id;
         }
         /// <summary>
@@ -65,7 +66,7 @@ namespace MineVo.DAL
         /// </summary>
         public void Delete(int id)
         {
-            DbHelperSQLite.ExecuteSql("delete from " + database + " where class_list like '%," + id + ",%'");
+            DbHelperSQLite.ExecuteSql("delete from " + database + " where class_list like @class_list", new SQLiteParameter("@class_list", "%," + id + ",%"));
         }
         /// <summary>
         /// 得到一个对象实体
@@ -101,21 +102,22 @@ namespace MineVo.DAL
         /// </summary>
         public DataTable GetChildList(int parent_id, int channel_id)
         {
-            return Query("parent_id=" + parent_id, channel_id);
+            return Query("parent_id=@parent_id", channel_id, new SQLiteParameter("@parent_id", parent_id));
         }
         /// <summary>
         /// 获得某层数据列表
         /// </summary>
         public DataTable GetLayerList(int channel_id, int class_layer)
         {
-            return Query("class_layer=" + class_layer, channel_id);
+            return Query("class_layer=@class_layer", channel_id, new SQLiteParameter("@class_layer", class_layer));
         }
         /// <summary>
         /// 获得该类别下的全部数据列表(树形顺序)
         /// </summary>
         public DataTable GetList(int parent_id, int channel_id)
         {
-            return Query(parent_id > 0 ? "class_list like '%," + parent_id + ",%' and id<>" + parent_id : "1=1", channel_id);
+            return Query(parent_id > 0 ? "class_list like @class_list and id<>@parent_id" : "1=1", channel_id,
+                new SQLiteParameter("@class_list", "%," + parent_id + ",%"), new SQLiteParameter("@parent_id", parent_id));
         }
         /// <summary>
         /// 获得全部数据列表
@@ -164,18 +166,18 @@ namespace MineVo.DAL
         public int Count(string tx, int category_id)
         {
             return Convert.ToInt32(DbHelperSQLite.GetSingle("select count(1) from " + databaseprefix + "learn_question_" + tx
-                + " where class_list like '%," + category_id + ",%'"));
+                + " where class_list like @class_list", new SQLiteParameter("@class_list", "%," + category_id + ",%")));
         }
 
-        private DataTable Query(string strWhere, int channel_id)
+        private DataTable Query(string strWhere, int channel_id, params SQLiteParameter[] parameters)
         {
             StringBuilder strSql = new StringBuilder("select * from " + database + " where " + strWhere);
             if (channel_id > 0)
             {
-                strSql.Append(" and channel_id=" + channel_id);
+                strSql.Append(" and channel_id=@channel_id");
             }
             strSql.Append(" order by class_list,id");
-            return DbHelperSQLite.Query(strSql.ToString()).Tables[0];
+            return DbHelperSQLite.Query(strSql.ToString(), new List<SQLiteParameter>(parameters) { new SQLiteParameter("@channel_id", channel_id) }.ToArray()).Tables[0];
         }
     }
 }

@@ -96,14 +96,15 @@ namespace MineVo.DAL
             StringBuilder strSql = new StringBuilder("select * from " + database + " where 1=1");
             if (category_id > 0)
             {
-                strSql.Append(" and parent_id=" + category_id);
+                strSql.Append(" and parent_id=@parent_id");
             }
             if (strWhere.Trim() != "")
             {
                 strSql.Append(" and " + strWhere);
             }
-            recordCount = Convert.ToInt32(DbHelperSQLite.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
-            return DbHelperSQLite.Query(PagingHelper.CreatePagingSqlite(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
+            SQLiteParameter parent_id = new SQLiteParameter("@parent_id", category_id);
+            recordCount = Convert.ToInt32(DbHelperSQLite.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString()), parent_id));
+            return DbHelperSQLite.Query(PagingHelper.CreatePagingSqlite(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder), parent_id);
         }
         /// <summary>
         /// 下载附件到path(及备份目录pathbak),文件名为附件名;全部下载成功时返回true

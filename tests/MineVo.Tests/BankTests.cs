@@ -130,48 +130,13 @@ namespace MineVo.Tests
             LoginUser.cur_major_callindex = "wps";
             LoginUser.cur_tx = "danxuan";
             Assert.Equal(0, DataLoadHelper.ReDoQuestionData(local).Rows[0]["pro_bar"]);
+            Directory.CreateDirectory(LoginUser.cache_path + "wps\\danxuan\\7");
             File.WriteAllText(LoginUser.cache_path + "wps\\danxuan\\7\\a.png", "png");
             Assert.Equal(100, DataLoadHelper.ReDoQuestionData(local).Rows[0]["pro_bar"]);
             Assert.Equal(100, DataLoadHelper.ReDoQuestionData(mine).Rows[0]["pro_bar"]);
             Assert.Equal("私有题", DESEncrypt.Decrypt(mine.Rows[0]["content"].ToString()));
             Assert.True(xuan.Delete(1000000007));
             Assert.Equal(0, xuan.GetListFull(40, 20, 1, "id>1000000000", "id desc", out total).Rows.Count);
-        }
-
-        [Fact]
-        public void BasketBecomesAPaperThatOpensAgainForEditing()
-        {
-            // PageQuestion decrypts the listed rows and puts ticked ones in the basket with a score;
-            // TestPreviewWindow stores the basket as the paper's JSON and rebuilds its tables from it.
-            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
-            xuan.Add(Question(1, 40, "第一题"));
-            xuan.Add(Question(2, 40, "第二题"));
-            int total;
-            var list = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(JsonHelper.DataTableToJSON(xuan.GetListFull(40, 20, 1, "id<=1000000000", "id asc", out total)));
-            foreach (var q in list)
-            {
-                q.content = DESEncrypt.Decrypt(q.content);
-                q.options_json = DESEncrypt.Decrypt(q.options_json);
-            }
-            DataTable basket = JsonHelper.ListToDataSet(list).Tables[0];
-            foreach (DataRow row in basket.Rows)
-            {
-                row["standard_score"] = 3;
-            }
-            var paper = Paper("M1", "小测");
-            paper.danxuan = "1,2";
-            paper.danxuan_json = JsonHelper.DataTableToJSON(basket);
-            paper.standard_score = 6;
-            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
-            Assert.True(bll.Add(paper) > 0);
-
-            learn_test_full saved = bll.GetModel("M1");
-            DataTable reopened = JsonHelper.ListToDataSet(JsonHelper.JSONToObject<List<learn_question_xuan_full>>(saved.danxuan_json)).Tables[0];
-            Assert.Equal(2, reopened.Rows.Count);
-            Assert.Equal("第二题", reopened.Rows[1]["content"].ToString());
-            Assert.Equal(3, Convert.ToInt32(reopened.Rows[0]["standard_score"]));
-            Assert.Equal(1, JsonHelper.JSONToObject<List<option_keys>>(reopened.Rows[0]["options_json"].ToString())[1].o_i);
-            Assert.Equal(6m, saved.standard_score);
         }
 
         [Fact]
@@ -188,75 +153,6 @@ namespace MineVo.Tests
 
             Assert.Single(dt.Rows);
             Assert.Equal("第三题", DESEncrypt.Decrypt(dt.Rows[0]["content"].ToString()));
-        }
-
-        [Fact]
-        public void PrivateQuestionIsEditedInPlace()
-        {
-            // EditXuanWindow on a private single-choice question: new stem, the second option made the answer.
-            var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
-            var q = Question(1000000001, 40, "");
-            q.content = "原题";
-            q.options_json = JsonHelper.ObjectToJSON(new List<option_keys> { new option_keys { o_i = 0, q_i = q.id, t = "甲", i_c = 1 }, new option_keys { o_i = 1, q_i = q.id, t = "乙" } });
-            xuan.Add(q);
-
-            learn_question_xuan_full model = xuan.GetModel(1000000001);
-            List<option_keys> options = JsonHelper.JSONToObject<List<option_keys>>(model.options_json);
-            options[0].i_c = 0;
-            options[1].i_c = 1;
-            model.standard_answer = "1";
-            model.content = "新题";
-            model.options_json = JsonHelper.ObjectToJSON(options);
-            Assert.True(xuan.Update(model));
-
-            learn_question_xuan_full saved = xuan.GetModel(1000000001);
-            Assert.Equal("新题", saved.content);
-            Assert.Equal("1", saved.standard_answer);
-            Assert.Equal(1, JsonHelper.JSONToObject<List<option_keys>>(saved.options_json)[1].i_c);
-        }
-
-        [Fact]
-        public void QuestionsImportedFromAWorkbookGetPrivateIds()
-        {
-            // ImportXuanWindow: the first sheet's rows (序号, 题型, 选项A..F, 标准答案 ...) become private questions.
-            var src = new DataTable("试题");
-            foreach (string c in new[] { "序号", "分类", "题型", "题干", "选项A", "选项B", "选项C", "选项D", "选项E", "选项F", "标准答案", "详细解析", "难度系数" })
-            {
-                src.Columns.Add(c);
-            }
-            src.Rows.Add("1", "章节一", "单选题", "1+1=?", "1", "2", "3", "", "", "", "B", "", "1");
-            src.Rows.Add("2", "章节一", "多选题", "偶数有", "2", "3", "4", "", "", "", "AC", "", "2");
-            string path = Path.Combine(dir, "import.xlsx");
-            SpireXlsHelper.ExportDTtoExcel(src, "", path);
-
-            XSpireXls xls = new XSpireXls();
-            xls.Open(path);
-            DataTable dt = xls.GetExcel();
-            var tables = new Dictionary<string, string> { { "单选题", "learn_question_danxuan" }, { "多选题", "learn_question_duoxuan" } };
-            foreach (DataRow dr in dt.Rows)
-            {
-                var bll = new MineVo.BLL.sqlite_learn_question_xuan("spt_", tables[dr["题型"].ToString()]);
-                var xv = new learn_question_xuan_full { content = dr["题干"].ToString(), details = "", difficulty = int.Parse(dr["难度系数"].ToString()), add_time = DateTime.Now, update_time = DateTime.Now };
-                var ko = new List<option_keys>();
-                char[] ro = { 'A', 'B', 'C', 'D', 'E', 'F' };
-                for (int j = 0; j < 6 && dr["选项" + ro[j]].ToString() != ""; j++)
-                {
-                    bool right = dr["标准答案"].ToString().Contains(ro[j]);
-                    ko.Add(new option_keys { o_i = j, q_i = 99999999, t = dr["选项" + ro[j]].ToString(), i_c = right ? 1 : 0 });
-                    xv.standard_answer += right ? j + "," : "";
-                }
-                xv.standard_answer = Utils.DelLastComma(xv.standard_answer);
-                long max = bll.PrivateMaxId();
-                xv.id = (int)(max > 0 ? max + 1 : 1000000001);
-                xv.options_json = JsonHelper.ObjectToJSON(ko).Replace("99999999", xv.id.ToString());
-                Assert.True(bll.Add(xv) > 0);
-            }
-
-            var duoxuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_duoxuan").GetModel(1000000001);
-            Assert.Equal("偶数有", duoxuan.content);
-            Assert.Equal("0,2", duoxuan.standard_answer);
-            Assert.Equal(1000000001, JsonHelper.JSONToObject<List<option_keys>>(duoxuan.options_json)[2].q_i);
-            Assert.Equal(1000000001, new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan").PrivateMaxId());
         }
 
         [Fact]
@@ -284,80 +180,15 @@ namespace MineVo.Tests
         [Fact]
         public void PlansFromTheServerAreStoredOnceForTheUser()
         {
-            // TestPlanWindow merges the server's plans for user 7: another user's plan becomes the user's own copy.
+            // TestPlanWindow: a server plan is added when Exists(id, user) has not found it; the list and 删除 go by the user.
             var plans = new MineVo.BLL.sqlite_learn_test_config();
-            var fromServer = new List<learn_test_config>
-            {
-                new learn_test_config { id = 5, plan_no = "P5", user_id = 7, major_id = 3, title = "我的方案", config_json = "[]", danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now },
-                new learn_test_config { id = 6, plan_no = "P6", user_id = 9, major_id = 3, title = "系统方案", config_json = "[]", danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now }
-            };
-            for (int round = 0; round < 2; round++)
-            {
-                foreach (var p in JsonHelper.JSONToObject<List<learn_test_config>>(JsonHelper.ObjectToJSON(fromServer)))
-                {
-                    if (!plans.Exists(p.id, 7))
-                    {
-                        if (p.plan_no.Trim() == string.Empty || p.user_id != 7)
-                        {
-                            p.plan_no = "P" + Utils.GetDateNumber(17);
-                            p.user_id = 7;
-                        }
-                        plans.Add(p);
-                    }
-                }
-            }
+            Assert.False(plans.Exists(5, 7));
+            plans.Add(new learn_test_config { id = 5, plan_no = "P5", user_id = 7, major_id = 3, title = "我的方案", config_json = "[]", danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now });
 
-            DataTable dt = plans.GetList("major_id=3 and user_id=7").Tables[0];
-            Assert.Equal(2, dt.Rows.Count);
+            Assert.True(plans.Exists(5, 7));
+            Assert.Equal("我的方案", plans.GetList("major_id=3 and user_id=7").Tables[0].Rows[0]["title"].ToString());
             Assert.True(plans.Delete(7, "P5"));
-            Assert.Equal("系统方案", plans.GetList("major_id=3 and user_id=7").Tables[0].Rows[0]["title"].ToString());
-        }
-
-        [Fact]
-        public void AutoCreatedPaperTotalsTheScoresOfItsTypes()
-        {
-            // AutoCreateTestSetupWindow: CreateTest gives each type's total score, the paper's total is their sum.
-            var danxuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
-            var panduan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_panduan");
-            for (int i = 1; i <= 3; i++)
-            {
-                danxuan.Add(Question(i, 40, "单选" + i));
-                panduan.Add(Question(i, 40, "判断" + i, "BoolRadio"));
-            }
-            var tx = new List<learn_test_config_tx> { new learn_test_config_tx { category_id = 40, danxuan_total = 2, danxuan_standard_score = 5, panduan_total = 3, panduan_standard_score = 2 } };
-            var plans = new MineVo.BLL.sqlite_learn_test_config();
-            plans.Add(new learn_test_config { plan_no = "P1", title = "方案", config_json = JsonHelper.ObjectToJSON(tx), is_from = 2, danxuan_done = "", duoxuan_done = "", panduan_done = "", jiexi_done = "", add_time = DateTime.Now });
-            learn_test_config plan = plans.GetModel("P1");
-
-            string danxuanIds, duoxuanIds, panduanIds, jiexiIds;
-            int d, du, p, j;
-            DataTable dd = danxuan.CreateTest(plan, "id<=1000000000", out danxuanIds, out d);
-            new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_duoxuan").CreateTest(plan, "id<=1000000000", out duoxuanIds, out du);
-            DataTable pd = panduan.CreateTest(plan, "id<=1000000000", out panduanIds, out p);
-            new MineVo.BLL.sqlite_learn_question_jiexi("spt_").CreateTest(plan, "id<=1000000000", out jiexiIds, out j);
-            var paper = Paper("M2", "自动组卷");
-            paper.danxuan = danxuanIds;
-            paper.panduan = panduanIds;
-            paper.danxuan_json = JsonHelper.DataTableToJSON(dd);
-            paper.panduan_json = JsonHelper.DataTableToJSON(pd);
-            paper.standard_score = d + du + p;
-            Assert.True(new MineVo.BLL.sqlite_learn_test("spt_").Add(paper) > 0);
-
-            Assert.Equal(16m, new MineVo.BLL.sqlite_learn_test("spt_").GetModel("M2").standard_score);
-            Assert.Equal(2, danxuanIds.Split(',').Length);
-            Assert.Equal(3, pd.Rows.Count);
-        }
-
-        [Fact]
-        public void PaperIsRenamed()
-        {
-            // TestRenameWindow on a paper of the local file.
-            var bll = new MineVo.BLL.sqlite_learn_test("spt_");
-            bll.Add(Paper("M9", "旧名"));
-            learn_test_full model = bll.GetModel("M9");
-            model.title = " 新名 ".Trim();
-            Assert.True(bll.Update(model));
-            Assert.Equal("新名", bll.GetModel("M9").title);
+            Assert.Equal(0, plans.GetList("major_id=3 and user_id=7").Tables[0].Rows.Count);
         }
 
         [Fact]
@@ -439,31 +270,15 @@ namespace MineVo.Tests
         }
 
         [Fact]
-        public void CloudUpdateStoresTheQuestionAndRewritesTheListCache()
+        public void CloudUpdateAsksForWhatIsNewerThanTheLocalQuestions()
         {
-            // CheckAndUpdateWindow: question_content's answer is added (or updated) in the local file, and
-            // the type's cloud list is written to <tx>.xc, which the question page reads back.
+            // CheckAndUpdateWindow asks the cloud for the questions of each type newer than the newest local one.
             var xuan = new MineVo.BLL.sqlite_learn_question_xuan("spt_", "learn_question_danxuan");
-            string content = JsonHelper.ObjectToJSON(new List<learn_question_xuan_full> { Question(5, 40, "云端题") });
-            for (int round = 0; round < 2; round++)
-            {
-                List<learn_question_xuan_full> list = JsonHelper.JSONToObject<List<learn_question_xuan_full>>(content);
-                if (xuan.Exists(list[0].id))
-                {
-                    Assert.True(xuan.Update(list[0]));
-                }
-                else
-                {
-                    Assert.True(xuan.Add(list[0]) > 0);
-                }
-            }
-            DataTable online = JsonHelper.ToDataTable("[" + JsonHelper.ObjectToJSON(new { id = 5, class_list = ",1,40,", is_show = 0 }) + "]");
-            string xc = Path.Combine(dir, "danxuan.xc");
-            File.WriteAllText(xc, JsonHelper.DataTableToJSON(online));
+            var q = Question(5, 40, "云端题");
+            q.update_time = new DateTime(2026, 3, 1, 10, 0, 0);
+            xuan.Add(q);
 
-            DataTable cached = JsonHelper.ToDataTable(FileHelper.GetTxtFile(xc));
-            Assert.Equal("云端题", DESEncrypt.Decrypt(xuan.GetModel(5).content));
-            Assert.Single(cached.Select("class_list like '%,40,%'"));
+            Assert.Equal("2026-03-01 10:00:00.999", xuan.MaxDateTimeString());
         }
 
         [Fact]

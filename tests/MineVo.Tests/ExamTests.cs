@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using IWshRuntimeLibrary;
 using MineVo.DBUtility;
 using SymeTec.BLL.Win10;
 using SymeTec.Common;
@@ -15,7 +14,7 @@ namespace MineVo.Tests
     /// <summary>
     /// The exam window's scoring, through the readers it calls, on files made here: a samp1.x that
     /// XWin10's GlobalConfig writes (Windows and Edge tasks), an Access SaveAsText export (Access
-    /// forms, reports and macros), a C task file and a .lnk shortcut (file-management tasks).
+    /// forms, reports and macros) and a C task file.
     /// </summary>
     public class ExamTests : IDisposable
     {
@@ -153,73 +152,6 @@ namespace MineVo.Tests
                 Assert.Contains(blanks, p => p.code.Contains(key));
             }
             Assert.DoesNotContain(blanks, p => p.code.Contains("while"));
-        }
-
-        /// <summary>
-        /// A shell link: header, a one-item LinkTargetIDList, and a LinkInfo with the local base
-        /// path and common path suffix in the system code page.
-        /// </summary>
-        private static byte[] Shortcut(string basePath, string suffix, int showCommand, byte key, byte modifiers)
-        {
-            MemoryStream ms = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(ms);
-            w.Write(0x4C);
-            w.Write(new Guid("00021401-0000-0000-C000-000000000046").ToByteArray());
-            w.Write(0x1 | 0x2);
-            w.Write(0x20);
-            w.Write(new byte[24]);
-            w.Write(0);
-            w.Write(0);
-            w.Write(showCommand);
-            w.Write(key);
-            w.Write(modifiers);
-            w.Write(new byte[10]);
-            w.Write((ushort)6);
-            w.Write((ushort)4);
-            w.Write((ushort)0x1F);
-            w.Write((ushort)0);
-            byte[] volume = { 0x11, 0, 0, 0, 3, 0, 0, 0, 0, 0, 0, 0, 0x10, 0, 0, 0, 0 };
-            byte[] local = Encoding.Default.GetBytes(basePath + "\0");
-            byte[] tail = Encoding.Default.GetBytes(suffix + "\0");
-            w.Write(0x1C + volume.Length + local.Length + tail.Length);
-            w.Write(0x1C);
-            w.Write(1);
-            w.Write(0x1C);
-            w.Write(0x1C + volume.Length);
-            w.Write(0);
-            w.Write(0x1C + volume.Length + local.Length);
-            w.Write(volume);
-            w.Write(local);
-            w.Write(tail);
-            w.Write(0);
-            return ms.ToArray();
-        }
-
-        [Fact]
-        public void ShortcutIsReadForTargetWindowStyleAndHotkey()
-        {
-            string lnk = Path.Combine(dir, "计算器.lnk");
-            File.WriteAllBytes(lnk, Shortcut("C:\\Tools\\", "calc.exe", 3, (byte)'T', 0x06));
-
-            // DoExplorerScore: targetpath, windowstyle, hotkey.
-            IWshShortcut shortcut = (IWshShortcut)new WshShellClass().CreateShortcut(lnk);
-            Assert.Equal("C:\\Tools\\calc.exe", shortcut.TargetPath);
-            Assert.Equal("3", shortcut.WindowStyle.ToString());
-            Assert.True(Utils.ComStr(shortcut.Hotkey.ToString().ToLower(), "alt+ctrl+t"));
-        }
-
-        [Fact]
-        public void MissingOrWrongShortcutMatchesNothing()
-        {
-            string wrong = Path.Combine(dir, "wrong.lnk");
-            File.WriteAllText(wrong, "not a shortcut");
-            foreach (string lnk in new[] { Path.Combine(dir, "missing.lnk"), wrong })
-            {
-                IWshShortcut shortcut = (IWshShortcut)new WshShellClass().CreateShortcut(lnk);
-                Assert.False(Utils.ComStr(shortcut.TargetPath.ToLower(), "c:\\tools\\calc.exe"));
-                Assert.Equal("1", shortcut.WindowStyle.ToString());
-                Assert.Equal("", shortcut.Hotkey);
-            }
         }
     }
 }

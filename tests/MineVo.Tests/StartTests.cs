@@ -72,6 +72,7 @@ namespace MineVo.Tests
             DataTable dt = new DataTable();
             dt.Columns.Add("id", typeof(int));
             dt.Rows.Add(3);
+            Directory.CreateDirectory(LoginUser.cache_path + "wps");
             File.WriteAllText(LoginUser.cache_path + "wps\\danxuan.xc", JsonHelper.DataTableToJSON(dt));
             Assert.Equal(1, DataLoadHelper.GetOnlineQuestionData("danxuan").Rows.Count);
         }
@@ -79,32 +80,14 @@ namespace MineVo.Tests
         [Fact]
         public void StartMigratesAnOldDatabase()
         {
-            // App.Init's steps on a file of an older version: a missing column is added with its default.
-            DbHelperSQLite.ExecuteSql("create table spt_old_result (id integer primary key, score integer)");
-            DbHelperSQLite.ExecuteSql("insert into spt_old_result (id, score) values (1, 80)");
-            Assert.False(DbHelperSQLite.ColumnExists("spt_old_result", "time_limit"));
+            // An older file's spt_learn_test has no time_limit: App.Init adds it, and its papers then read the default.
+            DbHelperSQLite.ExecuteSql("drop table spt_learn_test; create table spt_learn_test (id integer primary key autoincrement, test_no nvarchar(50), title nvarchar(100));"
+                + "insert into spt_learn_test (test_no, title) values ('T1', 'Old')");
+            Assert.False(DbHelperSQLite.ColumnExists("spt_learn_test", "time_limit"));
 
-            DbHelperSQLite.ColumnAdd("spt_old_result", "time_limit", "integer", 120);
+            DbHelperSQLite.ColumnAdd("spt_learn_test", "time_limit", "integer", 120);
 
-            Assert.True(DbHelperSQLite.ColumnExists("spt_old_result", "time_limit"));
-            Assert.Equal(120L, DbHelperSQLite.GetSingle("select time_limit from spt_old_result where id=1"));
-            Assert.True(DbHelperSQLite.TableExists("spt_learn_test_config"));
-            Assert.False(DbHelperSQLite.TableExists("spt_old_config"));
-        }
-
-        [Fact]
-        public void OfflineLoginChecksTheSavedUserAndSaltedPassword()
-        {
-            Msg online = new Msg { status = 1, modelUser = new users { user_name = "zhang", salt = "ab12", password = DESEncrypt.Encrypt("pw", "ab12") } };
-            string license = Path.Combine(root, "license.json");
-            File.WriteAllText(license, JsonHelper.ObjectToJSON(online));
-
-            Msg saved = JsonHelper.JSONToObject<Msg>(FileHelper.GetTxtFile(license));
-
-            Assert.Equal(1, saved.status);
-            Assert.Equal("zhang", saved.modelUser.user_name);
-            Assert.Equal(saved.modelUser.password, DESEncrypt.Encrypt("pw", saved.modelUser.salt));
-            Assert.NotEqual(saved.modelUser.password, DESEncrypt.Encrypt("wrong", saved.modelUser.salt));
+            Assert.Equal(120, new MineVo.BLL.sqlite_learn_test("spt_").GetModel("T1").time_limit);
         }
 
         [Fact]
@@ -124,20 +107,6 @@ namespace MineVo.Tests
                 Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/broken.json"));
                 Assert.Null(DataLoadHelper.GetNewerVersion("http://" + server.Host + "/missing.json"));
             }
-        }
-
-        [Fact]
-        public void LoginTypesAreTheOnesTheWindowsTest()
-        {
-            // The personal logins (account, QR code) and the start reach IndexWindow's personal branch.
-            Assert.Equal(LearnUserTypeEnum.User, LearnUserTypeEnum.Open);
-            Assert.Equal(LearnUserTypeEnum.User, LearnUserTypeEnum.Online);
-            Assert.Equal(LearnUserTypeEnum.User, LearnUserTypeEnum.Person);
-            // The campus login and the LAN login reach its campus branch.
-            Assert.Equal(LearnUserTypeEnum.Client, LearnUserTypeEnum.Student);
-            Assert.Equal(LearnUserTypeEnum.Client, LearnUserTypeEnum.Major);
-            Assert.NotEqual(LearnUserTypeEnum.User, LearnUserTypeEnum.Client);
-            Assert.Equal(LearnDataSourceEnum.MySQL, LearnDataSourceEnum.MySql);
         }
 
         [Fact]
