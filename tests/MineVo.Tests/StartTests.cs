@@ -91,6 +91,27 @@ namespace MineVo.Tests
         }
 
         [Fact]
+        public void FirstLoginUnpacksTheShippedDatabase()
+        {
+            // LoginWindow on a new program folder: no database yet, so AppData\AppData.zip is unpacked into MineVoUserData\AppData\.
+            string db = (root + LoginUser.localdb).Replace('\\', Path.DirectorySeparatorChar);
+            Assert.False(File.Exists(db));
+            new ICSharpCode.SharpZipLib.Zip.FastZip().ExtractZip(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AppData", "AppData.zip"), Path.GetDirectoryName(db), "");
+            DbHelperSQLite.connectionString = "Data Source=" + db;
+            LoginUser.sysUserType = LearnUserTypeEnum.Open;
+            LoginUser.modelUser = new users { id = 9, identity_id = 1, user_name = "li" };
+            LoginUser.cur_major_id = 5;
+            LoginUser.cur_major_callindex = "wps";
+
+            DataLoadHelper.UserInfoProc(new BackgroundWorker { WorkerReportsProgress = true });
+
+            Assert.Equal(LearnUserIdentityEnum.Student, LoginUser.sysUseIdentity);
+            Assert.Equal("", LoginUser.cur_category_id_list);
+            Assert.Empty(LoginUser.listCategory);
+            Assert.Empty(DataLoadHelper.GetMajorList());
+        }
+
+        [Fact]
         public void UpdateIsStartedOnlyForANewerVersion()
         {
             // The test assembly stands in for the program file that the upgrade names.
