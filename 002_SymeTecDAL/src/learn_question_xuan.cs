@@ -415,7 +415,7 @@ namespace SymeTec.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select status from  " + database);
-            strSql.Append(" where fuhe_id=0");
+            strSql.Append(" where id=" + id.ToString());
             return int.Parse(DbHelperSQL.GetSingle(strSql.ToString()).ToString());
         }
 
@@ -426,7 +426,7 @@ namespace SymeTec.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select element_type from  " + database);
-            strSql.Append(" where fuhe_id=0");
+            strSql.Append(" where id=" + id.ToString());
             return DbHelperSQL.GetSingle(strSql.ToString()).ToString();
         }
 
@@ -679,13 +679,14 @@ namespace SymeTec.DAL
             }
             strSql.Append(" A.*,B.title as category_title,B.class_list ");
             strSql.Append(" FROM " + database + " as A left outer join " + databaseprefix + "learn_category as B on A.category_id=B.id");
+            strSql.Append(" where 1=1");
             if (category_id > 0)
             {
-                strSql.Append(" and category_id in(select id from " + databaseprefix + "learn_category where class_list like '%," + category_id.ToString() + ",%')");
+                strSql.Append(" and A.category_id in(select id from " + databaseprefix + "learn_category where class_list like '%," + category_id.ToString() + ",%')");
             }
             if (strWhere.Trim() != "")
             {
-                strSql.Append(" where " + strWhere);
+                strSql.Append(" and " + strWhere);
             }
             strSql.Append(" order by " + filedOrder);
             return DbHelperSQL.Query(strSql.ToString()).Tables[0];

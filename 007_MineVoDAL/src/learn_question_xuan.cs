@@ -760,7 +760,10 @@ namespace MineVo.DAL
             {
 
                 model = GetModel(int.Parse(rows[i]));
-                models.Add(model);
+                if (model != null)
+                {
+                    models.Add(model);
+                }
             }
 
             if (models.Count > 0)
