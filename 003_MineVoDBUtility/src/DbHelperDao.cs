@@ -53,6 +53,8 @@ namespace MineVo.DBUtility
         {
             System.Runtime.InteropServices.Marshal.ReleaseComObject(this.DAOWorkspace);
             System.Runtime.InteropServices.Marshal.ReleaseComObject(this.DAODBEngine);
+            this.App.Quit();
+            System.Runtime.InteropServices.Marshal.ReleaseComObject(this.App);
             this.DAOWorkspace = null;
             this.DAODBEngine = null;
             this.App = null;
@@ -94,7 +96,7 @@ namespace MineVo.DBUtility
         }
         public static Microsoft.Office.Interop.Access.Dao.Field GetField(Microsoft.Office.Interop.Access.Dao.TableDef tablename, Microsoft.Office.Interop.Access.Dao.Field fieldname)
         {
-            return tablename.Fields["BirthDay"];
+            return tablename.Fields[fieldname.Name];
         }
         /// <summary>
         /// Returns an empty string, not "-----", when the value is null or can't be read, because

@@ -29,6 +29,11 @@ namespace Microsoft.Office.Interop.Access
             // No database is ever current here, so there is nothing to close.
         }
 
+        public void Quit()
+        {
+            // No Access process is started here, so there is nothing to end.
+        }
+
         public void SaveAsText(AcObjectType ObjectType, string ObjectName, string FileName)
         {
             throw Dao.DBEngine.Error(2489, "The object '" + ObjectName + "' can't be exported: no database is open, Access is not installed on this machine.");
