@@ -776,10 +776,9 @@ namespace MineVo.DBUtility
                 // "paragraphs[abc......xyz]" gives start "abc" and end "xyz".
                 if (objText.Contains("......"))//应用范围内的评分点内容
                 {
-                    string rgeText = objText.ToLower().Replace("paragraphs[", "").Replace("]", "");
+                    string rgeText = Regex.Replace(objText, @"paragraphs\[", "", RegexOptions.IgnoreCase).Replace("]", "");
 
-                    // Both parts come from the lowercased text, so they only match paragraph text
-                    // that is lower case at those spots.
+                    // Both parts keep the case written in the expression.
                     string startStr = rgeText.Substring(0, rgeText.IndexOf("......"));
                     // The 6 skips the six dots of the separator.
                     string endStr = rgeText.Substring(rgeText.LastIndexOf("......") + 6);
@@ -1318,11 +1317,11 @@ namespace MineVo.DBUtility
                     // 下标 plus its text, whatever range was asked about.
                     foreach (Paragraph para in this.Doc.Sections[0].Paragraphs)
                     {
-                        foreach (TextRange range in para.ChildObjects)
+                        foreach (DocumentObject range in para.ChildObjects)
                         {
-                            if (range != null)
+                            if (range is TextRange)
                             {
-                                TextRange textR = range;
+                                TextRange textR = (TextRange)range;
                                 if (textR.CharacterFormat.SubSuperScript == SubSuperScript.SuperScript)
                                 {
                                     reslt = "上标" + textR.Text;
@@ -1658,10 +1657,9 @@ namespace MineVo.DBUtility
                                             strTitle.AppendFormat("[{0}]", objRange1.Text);
                                             break;
                                         case DocumentObjectType.TextBox:
-                                            // For first-page and even headers the text box is
-                                            // always taken from child 0 of the paragraph, while
-                                            // the primary header uses the child at the loop index.
-                                            objTextS = ((TextBox)pt.ChildObjects[0]).ChildObjects[0].Find(new Regex(@"[\s\S]*"));
+                                            // The text box is taken from the child at the loop
+                                            // index, as for the primary header.
+                                            objTextS = ((TextBox)pt.ChildObjects[k]).ChildObjects[0].Find(new Regex(@"[\s\S]*"));
                                             break;
                                         default:
                                             break;
@@ -1724,7 +1722,7 @@ namespace MineVo.DBUtility
                                             strTitle.AppendFormat("[{0}]", objRange1.Text);
                                             break;
                                         case DocumentObjectType.TextBox:
-                                            objTextS2 = ((TextBox)pt.ChildObjects[0]).ChildObjects[0].Find(new Regex(@"[\s\S]*"));
+                                            objTextS2 = ((TextBox)pt.ChildObjects[k]).ChildObjects[0].Find(new Regex(@"[\s\S]*"));
                                             break;
                                         default:
                                             break;
@@ -1795,7 +1793,7 @@ namespace MineVo.DBUtility
                                             strTitle.AppendFormat("[{0}]", objRange1.Text);
                                             break;
                                         case DocumentObjectType.TextBox:
-                                            objTextS2 = ((TextBox)pt.ChildObjects[0]).ChildObjects[0].Find(new Regex(@"[\s\S]*"));
+                                            objTextS2 = ((TextBox)pt.ChildObjects[k]).ChildObjects[0].Find(new Regex(@"[\s\S]*"));
                                             break;
                                         default:
                                             break;
@@ -2283,10 +2281,9 @@ namespace MineVo.DBUtility
                                     if (child.DocumentObjectType == DocumentObjectType.Paragraph)
                                     {
                                         TextSelection tSelection = ((Paragraph)child).Find(new Regex(@"[\s\S]*"));
-                                        // This reads SelectedText without the null check used
-                                        // elsewhere in this method. An empty paragraph in the box
-                                        // may give no selection here.
-                                        if (tSelection.SelectedText != "")
+                                        // An empty paragraph in the box may give no selection
+                                        // here, and it is then skipped.
+                                        if (tSelection != null && tSelection.SelectedText != "")
                                         {
                                             // One bracket for each text run, so a paragraph with
                                             // mixed formatting gives several entries.
@@ -2311,7 +2308,7 @@ namespace MineVo.DBUtility
                                     if (child.DocumentObjectType == DocumentObjectType.Paragraph)
                                     {
                                         TextSelection tSelection = ((Paragraph)child).Find(new Regex(@"[\s\S]*"));
-                                        if (tSelection.SelectedText != "")
+                                        if (tSelection != null && tSelection.SelectedText != "")
                                         {
                                             TextRange[] ranges = tSelection.GetAsRange();
                                             for (int j = 0; j < ranges.Length; j++)
@@ -2332,7 +2329,7 @@ namespace MineVo.DBUtility
                                     if (child.DocumentObjectType == DocumentObjectType.Paragraph)
                                     {
                                         TextSelection tSelection = ((Paragraph)child).Find(new Regex(@"[\s\S]*"));
-                                        if (tSelection.SelectedText != "")
+                                        if (tSelection != null && tSelection.SelectedText != "")
                                         {
                                             TextRange[] ranges = tSelection.GetAsRange();
                                             for (int j = 0; j < ranges.Length; j++)
@@ -2353,7 +2350,7 @@ namespace MineVo.DBUtility
                                     if (child.DocumentObjectType == DocumentObjectType.Paragraph)
                                     {
                                         TextSelection tSelection = ((Paragraph)child).Find(new Regex(@"[\s\S]*"));
-                                        if (tSelection.SelectedText != "")
+                                        if (tSelection != null && tSelection.SelectedText != "")
                                         {
                                             TextRange[] ranges = tSelection.GetAsRange();
                                             for (int j = 0; j < ranges.Length; j++)
@@ -2925,9 +2922,13 @@ namespace MineVo.DBUtility
                                         int j = int.Parse(nums[1]);
                                         // The font comes from the selection over the cell's first
                                         // paragraph. An empty first paragraph gives no selection
-                                        // there.
-                                        TextRange cellRange = objTable[i2, j].Paragraphs[0].Find(new Regex(@"[\s\S]*")).GetAsOneRange();
-                                        strTable.AppendFormat("[{0},{1},{2}]", cellRange.CharacterFormat.Font.Name.ToString(), cellRange.CharacterFormat.Font.Size.ToString(), cellRange.CharacterFormat.Font.Bold.ToString());
+                                        // there, and then no entry.
+                                        TextSelection cellSelection = objTable[i2, j].Paragraphs[0].Find(new Regex(@"[\s\S]*"));
+                                        if (cellSelection != null)
+                                        {
+                                            TextRange cellRange = cellSelection.GetAsOneRange();
+                                            strTable.AppendFormat("[{0},{1},{2}]", cellRange.CharacterFormat.Font.Name.ToString(), cellRange.CharacterFormat.Font.Size.ToString(), cellRange.CharacterFormat.Font.Bold.ToString());
+                                        }
                                     }
                                 }
                                 else if (objText.ToLower().Contains("row"))
@@ -2963,8 +2964,12 @@ namespace MineVo.DBUtility
                                     {
                                         foreach (TableCell cell in ((TableRow)obj).Cells)
                                         {
-                                            TextRange range = cell.Paragraphs[0].Find(new Regex(@"[\s\S]*")).GetAsOneRange();
-                                            strTable.AppendFormat("[{0},{1},{2}]", range.CharacterFormat.Font.Name.ToString(), range.CharacterFormat.Font.Size.ToString(), range.CharacterFormat.Font.Bold.ToString());
+                                            TextSelection cellSelection = cell.Paragraphs[0].Find(new Regex(@"[\s\S]*"));
+                                            if (cellSelection != null)
+                                            {
+                                                TextRange range = cellSelection.GetAsOneRange();
+                                                strTable.AppendFormat("[{0},{1},{2}]", range.CharacterFormat.Font.Name.ToString(), range.CharacterFormat.Font.Size.ToString(), range.CharacterFormat.Font.Bold.ToString());
+                                            }
                                         }
                                     }
                                     strTable.Append("\n");
