@@ -171,10 +171,8 @@ namespace MineVo.DBUtility
                             // the catch below swallows it and an empty string is returned.
                             if (currentLayout.GetDependingSlides().Length != 0)//如果该"标题幻灯片"被使用过
                             {
-                                // Casting a layout to IMasterSlide and then to ISlide throws
-                                // unless the runtime object implements both; any failure is
-                                // swallowed by the catch and leaves txt empty.
-                                txt = ((ISlide)(IMasterSlide)currentLayout).ShowMasterShape.ToString();
+                                // Reads the layout's own flag for showing the master's shapes.
+                                txt = currentLayout.ShowMasterShapes.ToString();
                             }
                             #endregion
                             break;
@@ -182,9 +180,12 @@ namespace MineVo.DBUtility
                             #region 页脚
                             if (proName.ToLower() == "text")
                             {
-                                // Returns the ToString of the section list object, not the text of
-                                // any footer shape.
-                                txt = Pre.SectionList.ToString();
+                                // Returns the text of the first footer placeholder on the master.
+                                AutoShape footerShape = LocateMasterShape(slide, PlaceholderType.Footer) as AutoShape;
+                                if (footerShape != null)
+                                {
+                                    txt = footerShape.TextFrame.Text;
+                                }
                             }
                             cpro = "幻灯片母版页脚";
                             #endregion
@@ -476,9 +477,9 @@ namespace MineVo.DBUtility
                                 switch (proName.ToLower())
                                 {
                                     case "size":
-                                        // FontMinSize is reported as the size, unlike the slide
-                                        // version, which reads FontHeight.
-                                        proValue = ft.FontMinSize.ToString();
+                                        // FontHeight is reported as the size, as in the slide
+                                        // version.
+                                        proValue = ft.FontHeight.ToString();
                                         cpro = "字体大小";
                                         break;
                                     case "bold":
@@ -494,9 +495,9 @@ namespace MineVo.DBUtility
                                         cpro = "字体名称";
                                         break;
                                     case "spacing":
-                                        // Reports LineSpacing of the text range under the
+                                        // Reports CharacterSpacing of the text range under the
                                         // character-spacing label.
-                                        proValue = ft.LineSpacing.ToString();
+                                        proValue = ft.CharacterSpacing.ToString();
                                         cpro = "字间距";
                                         break;
                                 }
@@ -544,11 +545,11 @@ namespace MineVo.DBUtility
                             {
                                 case "hyperlink":
                                     #region
-                                    // The as-cast to IEmbedImage gives null for other shape kinds,
-                                    // and the following .Click then throws.
-                                    if ((shape as IEmbedImage).Click != null && (shape as IEmbedImage).Click.ActionType == HyperlinkActionType.HyperlinkSlide)
+                                    // The click action is read from the shape itself, so any shape
+                                    // kind is accepted.
+                                    if (shape.Click != null && shape.Click.ActionType == HyperlinkActionType.HyperlinkSlide)
                                     {
-                                        proValue = (shape as IEmbedImage).Click.TargetSlide.SlideID.ToString();
+                                        proValue = shape.Click.TargetSlide.SlideID.ToString();
                                     }
 
                                     cpro = "超级链接";
@@ -1496,9 +1497,9 @@ namespace MineVo.DBUtility
                                         cpro = "字体斜体";
                                         break;
                                     case "spacing":
-                                        // As in the master method, LineSpacing is reported under
-                                        // the character-spacing label.
-                                        proValue = textRange.LineSpacing.ToString();
+                                        // As in the master method, CharacterSpacing is reported
+                                        // under the character-spacing label.
+                                        proValue = textRange.CharacterSpacing.ToString();
                                         cpro = "字间距";
                                         break;
                                     case "color":
@@ -2283,9 +2284,12 @@ namespace MineVo.DBUtility
                                     else
                                     {
                                         // Non-picture shapes report the click action's text, while
-                                        // named pictures report the target slide ID; this throws
-                                        // when Click is null.
-                                        txt = shape.Click.Action.ToString();
+                                        // named pictures report the target slide ID; no click
+                                        // action gives an empty string.
+                                        if (shape.Click != null)
+                                        {
+                                            txt = shape.Click.Action.ToString();
+                                        }
                                     }
                                     cpro = "图片超级链接";
                                 }

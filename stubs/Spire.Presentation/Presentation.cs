@@ -132,6 +132,8 @@ namespace Spire.Presentation
     public interface ILayout
     {
         string Name { get; }
+        /// <summary>Whether the layout shows the master's shapes (its background graphics).</summary>
+        bool ShowMasterShapes { get; }
         ISlide[] GetDependingSlides();
     }
 
@@ -160,6 +162,7 @@ namespace Spire.Presentation
         public ILayout Layout => Parent;
         public IList<ILayout> Layouts { get; internal set; } = new ILayout[0];
         public bool ShowMasterShape => Xml.Flag(Root.Attr("showMasterSp"), true);
+        public bool ShowMasterShapes => ShowMasterShape;
         public Theme Theme => new Theme { Name = ThemeRoot.Attr("name") };
 
         public IList<IShape> Shapes => shapes ?? (shapes = Root.Child("cSld").Child("spTree").ChildElements

@@ -173,6 +173,8 @@ namespace Spire.Presentation
         public bool IsBold => Xml.Flag(Attr("b"), false);
         public bool IsItalic => Xml.Flag(Attr("i"), false);
         public float LineSpacing => Para?.LineSpacing ?? 100;
+        /// <summary>The space added between characters (spc, in hundredths of a point), in points.</summary>
+        public float CharacterSpacing => Xml.Long(Attr("spc")) / 100f;
 
         /// <summary>The run's own Latin font, or null.</summary>
         public TextFont LatinFont => RPr.Child("latin") == null ? null : new TextFont { FontName = FontName(RPr.Child("latin")) };

@@ -35,7 +35,7 @@ namespace MineVo.Tests
         /// <summary>
         /// Two slides on one "标题幻灯片" layout, whose background and title are filled with a picture.
         /// Slide 1: a bold Arial title that fades in. Slide 2: a red background, a 24 pt text box
-        /// "Hello" and a push transition written for PowerPoint 2010.
+        /// "Hello" with characters 3 pt apart and a push transition written for PowerPoint 2010.
         /// </summary>
         string MakePresentation()
         {
@@ -86,7 +86,7 @@ namespace MineVo.Tests
                     $"<p:sld {Ns}{Mc}><p:cSld><p:bg><p:bgPr><a:solidFill><a:srgbClr val=\"FF0000\"/></a:solidFill><a:effectLst/></p:bgPr></p:bg><p:spTree>{Group}" +
                     "<p:sp><p:nvSpPr><p:cNvPr id=\"3\" name=\"文本框 2\"/><p:cNvSpPr txBox=\"1\"/><p:nvPr/></p:nvSpPr><p:spPr>" +
                     "<a:xfrm><a:off x=\"0\" y=\"0\"/><a:ext cx=\"1270000\" cy=\"635000\"/></a:xfrm><a:prstGeom prst=\"rect\"><a:avLst/></a:prstGeom></p:spPr>" +
-                    "<p:txBody><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang=\"en-US\" sz=\"2400\"/><a:t>Hello</a:t></a:r></a:p></p:txBody></p:sp>" +
+                    "<p:txBody><a:bodyPr/><a:lstStyle/><a:p><a:r><a:rPr lang=\"en-US\" sz=\"2400\" spc=\"300\"/><a:t>Hello</a:t></a:r></a:p></p:txBody></p:sp>" +
                     "</p:spTree></p:cSld><mc:AlternateContent><mc:Choice Requires=\"p14\"><p:transition spd=\"slow\" p14:dur=\"2000\" advTm=\"3000\"><p:push dir=\"u\"/></p:transition></mc:Choice>" +
                     "<mc:Fallback><p:transition spd=\"slow\" advTm=\"3000\"><p:push dir=\"u\"/></p:transition></mc:Fallback></mc:AlternateContent></p:sld>");
 
@@ -144,6 +144,8 @@ namespace MineVo.Tests
             // A text box found by its text: no font of its own, so the theme's body font, in text colour 1.
             Assert.Equal("Calibri", ppt.GetSlideChildPro("slides[2]", "text[Hello]", "font", "name", out remarks));
             Assert.Equal("24", ppt.GetSlideChildPro("slides[2]", "text[Hello]", "font", "size", out remarks));
+            // Characters 3 pt apart, read as character spacing, not the paragraph's line spacing.
+            Assert.Equal("3", ppt.GetSlideChildPro("slides[2]", "text[Hello]", "font", "spacing", out remarks));
             Assert.Equal("Color [A=255, R=0, G=0, B=0]", ppt.GetSlideChildPro("slides[2]", "text[Hello]", "font", "color", out remarks));
             Assert.Equal("100*50", ppt.GetSlideChildPro("slides[2]", "shapes[1]", "", "size", out remarks));
         }
