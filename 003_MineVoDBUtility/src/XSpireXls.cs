@@ -803,14 +803,13 @@ namespace MineVo.DBUtility {
                                         }
                                     }
 
-                                    // For a single cell the answer is the cell's text, not its
-                                    // fill color; only ranges of two or more cells return joined
-                                    // colors.
+                                    // A single cell returns its own fill color; ranges of two or
+                                    // more cells return joined colors.
                                     if (vaers.Length > 1) {
                                         s = string.Join(",", vaers);
                                     }
                                     else {
-                                        s = r.Text.ToString();
+                                        s = vaers[0];
                                     }
                                     sRemarks = "填充色";
                                     break;
@@ -863,9 +862,8 @@ namespace MineVo.DBUtility {
                             int fRows = r.Rows.Length;
                             int fCols = r.Columns.Length;
                             string[] fs = new string[r.Count];
-                            // iMax advances only after a cell whose Formula is not null. Text
-                            // written for a cell without a formula stays in that slot until the
-                            // next cell overwrites it.
+                            // iMax advances after every cell, so each slot matches one cell. A
+                            // cell without a formula is marked ":false".
                             int iMax = 0;
 
                             for (int rr = fRow; rr < fRow + fRows; rr++) {
@@ -878,13 +876,14 @@ namespace MineVo.DBUtility {
                                         else {
                                             fs[iMax] += ":false";
                                         }
-
-                                        iMax ++;
                                     }
+                                    else {
+                                        fs[iMax] += ":false";
+                                    }
+
+                                    iMax ++;
                                 }
                             }
-                            // Slots that were never filled stay null, and string.Join writes them
-                            // as empty strings between the commas.
                             if (fs.Length > 1) {
                                 s = string.Join(",", fs);
                             }
@@ -1007,10 +1006,10 @@ namespace MineVo.DBUtility {
                                     s = string.Empty;
                                     for (int conformat = 0; conformat < r.ConditionalFormats.Count; conformat++) {
                                         if (r.ConditionalFormats[conformat].FormatType == ConditionalFormatType.Average) {
-                                            // Average rules are reported through their TopBottom
-                                            // settings, in the same layout as the top/bottom case.
-                                            s += r.ConditionalFormats[conformat].TopBottom.Type.ToString();
-                                            s += r.ConditionalFormats[conformat].TopBottom.Rank.ToString();
+                                            // Average rules are reported through their Average
+                                            // settings, followed by the same color lines as the
+                                            // top/bottom case.
+                                            s += r.ConditionalFormats[conformat].Average.Type.ToString();
                                             s += System.Environment.NewLine + "背景颜色：" + r.ConditionalFormats[conformat].BackColor.ToString();
                                             s += System.Environment.NewLine + "字体颜色：" + r.ConditionalFormats[conformat].FontColor.ToString();
                                             s = s + System.Environment.NewLine;
@@ -1026,9 +1025,9 @@ namespace MineVo.DBUtility {
                                             s = conditional.Address.ToString();
                                             foreach (XlsConditionalFormat condition in conditional) {
                                                 // The blanks query matches rules of type
-                                                // SpecificText, and the non-blanks query below
-                                                // matches NotSpecificText.
-                                                if (condition.FormatType == ConditionalFormatType.SpecificText) {
+                                                // ContainsBlanks, and the non-blanks query below
+                                                // matches NotContainsBlanks.
+                                                if (condition.FormatType == ConditionalFormatType.ContainsBlanks) {
                                                     s += System.Environment.NewLine + condition.Operator.ToString();
                                                     s += System.Environment.NewLine + condition.FirstFormula.ToString();
                                                     s += System.Environment.NewLine + condition.BackColor.ToString();
@@ -1052,7 +1051,7 @@ namespace MineVo.DBUtility {
                                         if (conditional.Address == strCell) {
                                             s = conditional.Address.ToString();
                                             foreach (XlsConditionalFormat condition in conditional) {
-                                                if (condition.FormatType == ConditionalFormatType.NotSpecificText) {
+                                                if (condition.FormatType == ConditionalFormatType.NotContainsBlanks) {
                                                     s += System.Environment.NewLine + condition.Operator.ToString();
                                                     s += System.Environment.NewLine + condition.FirstFormula.ToString();
                                                     s += System.Environment.NewLine + condition.BackColor.ToString();
@@ -1290,9 +1289,8 @@ namespace MineVo.DBUtility {
                             sRemarks = "透视表是否显示行标题";
                             break;
                         case "colheader":
-                            // The column-header query reads the same ShowRowHeaderStyle flag as
-                            // the row-header query.
-                            s = pt.ShowRowHeaderStyle.ToString();
+                            // The column-header query reads the ShowColHeaderStyle flag.
+                            s = pt.ShowColHeaderStyle.ToString();
                             sRemarks = "透视表是否显示列标题";
                             break;
                         case "subtotal":

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Xml.Linq;
 using ClosedXML.Excel;
 using Spire.Xls.Core.Spreadsheet;
 using Spire.Xls.Core.Spreadsheet.Collections;
@@ -78,11 +79,10 @@ namespace Spire.Xls {
 
     public enum BordersLineType { EdgeLeft, EdgeTop, EdgeBottom, EdgeRight }
 
-    /// <summary>Kinds of conditional-format rule; blank and non-blank rules are the SpecificText and
-    /// NotSpecificText kinds.</summary>
+    /// <summary>Kinds of conditional-format rule, in the order of ClosedXML's XLConditionalFormatType.</summary>
     public enum ConditionalFormatType {
         Formula, CellValue, ColorScale, DataBar, IconSet, TopBottom, UniqueValues, DuplicateValues, ContainsText,
-        NotContainsText, BeginsWith, EndsWith, SpecificText, NotSpecificText, ContainsErrors, NotContainsErrors,
+        NotContainsText, BeginsWith, EndsWith, ContainsBlanks, NotContainsBlanks, ContainsErrors, NotContainsErrors,
         TimePeriod, Average
     }
 }
@@ -163,6 +163,31 @@ namespace Spire.Xls.Core.Spreadsheet {
             Type = (cf.Bottom ? "Bottom" : "Top") + (cf.Percent ? "Percent" : ""),
             Rank = int.TryParse(FirstFormula, out int rank) ? rank : 0
         };
+
+        /// <summary>
+        /// The "above/below average" setting of a rule. ClosedXML keeps none of it, so it is read from the
+        /// sheet's n-th average rule (cfRule type="aboveAverage"), n being this rule's place among the
+        /// sheet's average rules as ClosedXML loaded them, in file order.
+        /// </summary>
+        public Average Average {
+            get {
+                var sheet = book.Worksheets.First(w => w.Sheet == cf.Ranges.First().Worksheet);
+                int n = sheet.Sheet.ConditionalFormats.Where(c => c.ConditionalFormatType == XLConditionalFormatType.AboveAverage)
+                    .ToList().IndexOf(cf);
+                var rule = sheet.Root.Elements(Workbook.S + "conditionalFormatting").Elements(Workbook.S + "cfRule")
+                    .Where(e => (string)e.Attribute("type") == "aboveAverage").ElementAtOrDefault(n);
+                string above = (string)rule?.Attribute("aboveAverage") == "0" || (string)rule?.Attribute("aboveAverage") == "false" ? "Below" : "Above";
+                string equal = (string)rule?.Attribute("equalAverage") == "1" || (string)rule?.Attribute("equalAverage") == "true" ? "Equal" : "";
+                int stdDev = (int?)rule?.Attribute("stdDev") ?? 0;
+                return new Average { Type = stdDev > 0 ? above + "StdDev" : equal + above };
+            }
+        }
+    }
+
+    /// <summary>The "above/below average" setting of a rule: Above, Below, EqualAbove, EqualBelow,
+    /// AboveStdDev or BelowStdDev.</summary>
+    public class Average {
+        public string Type { get; internal set; }
     }
 
     /// <summary>The "top/bottom n (percent)" setting of a rule.</summary>

@@ -26,6 +26,7 @@ namespace Spire.Xls.Core.Spreadsheet.PivotTables {
             ?? new List<PivotDataField>();
         public string CustomTableStyleName => (string)style?.Attribute("name") ?? "";
         public bool ShowRowHeaderStyle => Flag(style, "showRowHeaders", false);
+        public bool ShowColHeaderStyle => Flag(style, "showColHeaders", false);
         public bool IsRowGrand => Flag(def, "rowGrandTotals", true);
         public bool IsColumnGrand => Flag(def, "colGrandTotals", true);
         /// <summary>Subtotals are on when a row or column field shows them; Top when all of those put them at the top.</summary>

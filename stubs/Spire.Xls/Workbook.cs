@@ -194,6 +194,9 @@ namespace Spire.Xls {
             }
         }
 
+        /// <summary>The sheet's XML (the worksheet element).</summary>
+        internal XElement Root => xml ?? (xml = Workbook.Xml(Part));
+
         /// <summary>The name of the cell style (Normal, Good, Heading 1 ...) the cell is formatted with.</summary>
         internal string StyleName(IXLCell cell) {
             xml = xml ?? Workbook.Xml(Part);

@@ -115,11 +115,32 @@ namespace MineVo.Tests
             Assert.Equal("分数", excel.GetSheetPro("sheets[Data]", "range[C1:C3]", "", "name", out remarks));
             Assert.Equal("Color [A=255, R=255, G=0, B=0],Color [Transparent]",
                 excel.GetSheetPro("sheets[Data]", "range[D1:D2]", "fill", "color", out remarks));
+            Assert.Equal("Color [A=255, R=255, G=0, B=0]", excel.GetSheetPro("sheets[Data]", "range[D1]", "fill", "color", out remarks));
             string rule = excel.GetSheetPro("sheets[Data]", "range[C1:C3]", "conditionalformats", "cellvalue", out remarks);
             Assert.Equal(new[] { "C1:C3", "操作：GreaterThan", "公式：60", "粗体：True" }, rule.Split(new[] { Environment.NewLine }, StringSplitOptions.None).Take(4));
             Assert.EndsWith("填充颜色：Color [A=255, R=0, G=255, B=0]", rule);
             // The group address must match the asked address exactly.
             Assert.Equal("", excel.GetSheetPro("sheets[Data]", "range[C1:C2]", "conditionalformats", "cellvalue", out remarks));
+        }
+
+        [Fact]
+        public void PivotTableHeaderFlagsAreReadApart()
+        {
+            var wb = new XLWorkbook();
+            var ws = wb.AddWorksheet("成绩");
+            ws.Cell("A1").Value = "班级"; ws.Cell("B1").Value = "分数";
+            ws.Cell("A2").Value = "一班"; ws.Cell("B2").Value = 90;
+            var pt = ws.PivotTables.Add("透视表1", ws.Cell("D1"), ws.Range("A1:B2"));
+            pt.RowLabels.Add("班级");
+            pt.Values.Add("分数");
+            pt.ShowRowHeaders = true;
+            pt.ShowColumnHeaders = false;
+            var excel = new XSpireXls();
+            string remarks;
+
+            Assert.True(excel.Open(Save(wb, "pivot.xlsx")));
+            Assert.Equal("True", excel.GetPivotTablePro("sheets[成绩]", "pivottables[1]", "", "rowheader", out remarks));
+            Assert.Equal("False", excel.GetPivotTablePro("sheets[成绩]", "pivottables[1]", "", "colheader", out remarks));
         }
 
         [Fact]
