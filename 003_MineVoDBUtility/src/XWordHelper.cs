@@ -97,7 +97,7 @@ namespace MineVo.DBUtility
         public string GetRangePro(string objText,string objField,string objPro)
         {
             string ret = string.Empty;
-            int startInt = 0, endInt = 0;
+            object startInt = 0, endInt = 0;
             Range range = null;
             bool ok = false;
             // For paragraph selectors the range is still null here, so ok stays false until the
@@ -363,12 +363,12 @@ namespace MineVo.DBUtility
             if (IsHeader)
             {
                 HeaderFooter headerRng = Doc.Sections.First.Headers[WdHeaderFooterIndex.wdHeaderFooterPrimary];
-                HeaderFooter headerRng1 = Doc.Sections.First.Headers[WdHeaderFooterIndex.wdHeaderFooterEvenPages];
+                HeaderFooter headerRng1 = Doc.Sections.First.Headers[WdHeaderFooterIndex.wdHeaderFooterFirstPage];
                 ok = headerRng.Exists;
                 if (ok)
                 {
                     rng = headerRng.Range;
-                    // The even-pages range is read only when the first-page flag equals 1, so
+                    // The first-page range is read only when the first-page flag equals 1, so
                     // "text" then appends its text on a second line; otherwise rng1 stays null.
                     if (Doc.PageSetup.DifferentFirstPageHeaderFooter == 1)
                         rng1 = headerRng1.Range;
@@ -379,7 +379,7 @@ namespace MineVo.DBUtility
             else
             {
                 HeaderFooter footerRng = Doc.Sections.First.Footers[WdHeaderFooterIndex.wdHeaderFooterPrimary];
-                HeaderFooter footerRng1 = Doc.Sections.First.Footers[WdHeaderFooterIndex.wdHeaderFooterEvenPages];
+                HeaderFooter footerRng1 = Doc.Sections.First.Footers[WdHeaderFooterIndex.wdHeaderFooterFirstPage];
                 ok = footerRng.Exists;
                 if (ok)
                 {
