@@ -59,9 +59,8 @@ namespace XEdge
             }
             else
             {
-                cbAlwaysStrictTrackingProtectionInPrivate.IsChecked = false;
-                cbAlwaysStrictTrackingProtectionInPrivate.IsEnabled = true;
-                tbAlwaysStrictInPrivate.Foreground = Brushes.Black;
+                cbAlwaysStrictTrackingProtectionInPrivate.IsEnabled = cbTrackingProtection.IsChecked != false;
+                tbAlwaysStrictInPrivate.Foreground = cbTrackingProtection.IsChecked == false ? Brushes.Gray : Brushes.Black;
             }
         }
 
@@ -97,20 +96,20 @@ namespace XEdge
 
         }
         /// <summary>
-        /// Also wired to lbEnhanceWebSecurity, yet the strict check below always reads
-        /// lbTrackingProtection.
+        /// Also wired to lbEnhanceWebSecurity; only a click on lbTrackingProtection while tracking
+        /// protection is on changes the InPrivate option.
         /// </summary>
         private void listbox1_Click(object sender, MouseButtonEventArgs e)
         {
             // Runs on preview mouse-up, after the click has already changed SelectedIndex.
             GlobalConfig.Save(sender, this.Title.ToString(), this.Tag.ToString());
-            if (lbTrackingProtection.SelectedIndex == 2)
+            if (sender == lbTrackingProtection && lbTrackingProtection.SelectedIndex == 2)
             {
                 cbAlwaysStrictTrackingProtectionInPrivate.IsChecked = true;
                 cbAlwaysStrictTrackingProtectionInPrivate.IsEnabled = false;
                 tbAlwaysStrictInPrivate.Foreground = Brushes.Gray;
             }
-            else
+            else if (sender == lbTrackingProtection && cbTrackingProtection.IsChecked != false)
             {
                 cbAlwaysStrictTrackingProtectionInPrivate.IsChecked = false;
                 cbAlwaysStrictTrackingProtectionInPrivate.IsEnabled = true;
