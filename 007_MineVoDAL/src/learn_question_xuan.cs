@@ -480,7 +480,7 @@ namespace MineVo.DAL
                     { strSql.Append(" and"); }
                     else
                     {
-                        strSql.Append(" union");
+                        strSql.Append(" union all");
                         strSql.Append(" select A.* FROM " + database + " as A where A.fuhe_id=0 and");
                         if (strWhere.Trim() != "")
                         {
@@ -691,6 +691,10 @@ namespace MineVo.DAL
                 {
                     strSql.Append(" and id in(" + wrongid + ")");
                 }
+            }
+            if (!string.IsNullOrEmpty(where) && where.Trim() != "")
+            {
+                strSql.Append(" and " + where);
             }
             strSql.Append(" order by newid()");
             return DbHelperSQL.Query(strSql.ToString());
