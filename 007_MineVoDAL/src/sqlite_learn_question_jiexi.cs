@@ -329,10 +329,6 @@ namespace MineVo.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select ");
-            if (Top > 0)
-            {
-                strSql.Append(" top " + Top.ToString());
-            }
             strSql.Append(" * ");
             strSql.Append(" FROM  " + databaseprefix + "learn_question_jiexi ");
             strSql.Append(" where id>0 ");
@@ -345,6 +341,10 @@ namespace MineVo.DAL
                 strSql.Append(" and " + strWhere);
             }
             strSql.Append(" order by " + filedOrder);
+            if (Top > 0)
+            {
+                strSql.Append(" limit " + Top.ToString());
+            }
             return DbHelperSQLite.Query(strSql.ToString());
         }
 
@@ -423,21 +423,22 @@ namespace MineVo.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select ");
-            if (Top > 0)
-            {
-                strSql.Append(" top " + Top.ToString());
-            }
             strSql.Append(" A.id,A.element_type,A.content,A.category_id,B.title as category_title,B.class_list,A.difficulty,A.add_time,A.update_time ");
             strSql.Append(" FROM " + databaseprefix + "learn_question_jiexi as A left outer join " + databaseprefix + "learn_category as B on A.category_id=B.id");
+            strSql.Append(" where A.id>0");
             if (category_id > 0)
             {
-                strSql.Append(" and category_id in(select id from " + databaseprefix + "learn_category where class_list like '%," + category_id.ToString() + ",%')");
+                strSql.Append(" and A.category_id in(select id from " + databaseprefix + "learn_category where class_list like '%," + category_id.ToString() + ",%')");
             }
             if (strWhere.Trim() != "")
             {
                 strSql.Append(" and " + strWhere);
             }
             strSql.Append(" order by " + filedOrder);
+            if (Top > 0)
+            {
+                strSql.Append(" limit " + Top.ToString());
+            }
             return DbHelperSQLite.Query(strSql.ToString()).Tables[0];
         }
 
@@ -609,8 +610,8 @@ namespace MineVo.DAL
         public int GetClick(int id)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select top 1 click from " + databaseprefix + "learn_question_jiexi");
-            strSql.Append(" where id=" + id.ToString());
+            strSql.Append("select click from " + databaseprefix + "learn_question_jiexi");
+            strSql.Append(" where id=" + id.ToString() + " limit 1");
             string strClick = Convert.ToString(DbHelperSQLite.GetSingle(strSql.ToString()));
             if (string.IsNullOrEmpty(strClick))
             {
@@ -630,7 +631,10 @@ namespace MineVo.DAL
             for (int i = 0; i < strTempId.Length; i++)
             {
                 model = GetModel(int.Parse(strTempId[i]));
-                list.Add(model);
+                if (model != null)
+                {
+                    list.Add(model);
+                }
             }
             if (list.Count > 0)
             {
