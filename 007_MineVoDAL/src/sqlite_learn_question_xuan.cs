@@ -602,7 +602,10 @@ namespace MineVo.DAL
             for (int i = 0; i < arr.Length; i++)
             {
                 qmodel = this.GetModel(int.Parse(arr[i]));
-                ls.Add(qmodel);
+                if (qmodel != null)
+                {
+                    ls.Add(qmodel);
+                }
             }
             if (ls.Count > 0)
             {
