@@ -425,10 +425,6 @@ namespace MineVo.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select ");
-            if (Top > 0)
-            {
-                strSql.Append(" top " + Top.ToString());
-            }
             strSql.Append(" * ");
             strSql.Append(" FROM  " + databaseprefix + "learn_test_config ");
             if (strWhere.Trim() != "")
@@ -436,6 +432,10 @@ namespace MineVo.DAL
                 strSql.Append("where " + strWhere);
             }
             strSql.Append(" order by " + filedOrder);
+            if (Top > 0)
+            {
+                strSql.Append(" limit " + Top.ToString());
+            }
             return DbHelperSQLite.Query(strSql.ToString());
         }
 
@@ -450,7 +450,7 @@ namespace MineVo.DAL
             {
                 strSql.Append("where " + strWhere);
             }
-            recordCount = Convert.ToInt32(DbHelperSQL.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
+            recordCount = Convert.ToInt32(DbHelperSQLite.GetSingle(PagingHelper.CreateCountingSql(strSql.ToString())));
             return DbHelperSQLite.Query(PagingHelper.CreatePagingSql(recordCount, pageSize, pageIndex, strSql.ToString(), filedOrder));
         }
 
@@ -483,9 +483,9 @@ namespace MineVo.DAL
         public int GetClick(int id)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select top 1 click from " + databaseprefix + "learn_test_config");
-            strSql.Append(" where id=" + id.ToString());
-            string click = Convert.ToString(DbHelperSQL.GetSingle(strSql.ToString()));
+            strSql.Append("select click from " + databaseprefix + "learn_test_config");
+            strSql.Append(" where id=" + id.ToString() + " limit 1");
+            string click = Convert.ToString(DbHelperSQLite.GetSingle(strSql.ToString()));
             if (string.IsNullOrEmpty(click))
             {
                 return 0;
