@@ -375,7 +375,7 @@ namespace MineVo.DAL
         public DataSet GetList(int user_id,int pageSize, int pageIndex, string strWhere, string filedOrder, out int recordCount)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select top 100 percent A.id,A.test_id,A.user_id,A.score_danxuan,A.score_duoxuan,A.score_panduan,A.score_total,A.add_time,B.title from " + databaseprefix + "learn_test_result as A left join " + databaseprefix + "learn_test as B on A.test_id=B.id ");
+            strSql.Append("select A.id,A.test_id,A.user_id,A.score_danxuan,A.score_duoxuan,A.score_panduan,A.score_total,A.add_time,B.title from " + databaseprefix + "learn_test_result as A left join " + databaseprefix + "learn_test as B on A.test_id=B.id ");
             strSql.Append(" where A.user_id=" + user_id.ToString());
 
             if (strWhere.Trim() != "")
@@ -396,7 +396,7 @@ namespace MineVo.DAL
         public DataSet GetRankList( int pageSize, int pageIndex, string strWhere, string filedOrder, out int recordCount)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select top 100 percent A.id,A.user_name,A.org,B.score_total from " + databaseprefix + "users as A left join " + databaseprefix + "learn_test_result as B on A.id=B.user_id ");
+            strSql.Append("select A.id,A.user_name,A.org,B.score_total from " + databaseprefix + "users as A left join " + databaseprefix + "learn_test_result as B on A.id=B.user_id ");
 
             if (strWhere.Trim() != "")
             {
