@@ -26,10 +26,10 @@ namespace MineVo
             try
             {
                 Process[] temp = Process.GetProcessesByName("explorer");
-                if (temp.Length != 0)
+                if (temp.Length != 0 || !hide)
                 {
                     // Hiding kills every explorer process, which takes the taskbar down with it.
-                    // Showing starts a new explorer.exe.
+                    // Showing starts explorer.exe when none is running.
                     if (hide)
                     {
                         foreach (Process p in temp)
@@ -37,7 +37,7 @@ namespace MineVo
                             p.Kill();
                         }
                     }
-                    else
+                    else if (temp.Length == 0)
                     {
                         Process.Start("explorer.exe");
                     }
@@ -82,14 +82,14 @@ namespace MineVo
                             {
                                 if (item.Contains(item2.Key))
                                 {
-                                    if (list.Contains(item))
+                                    if (list.Contains(item2.Key))
                                     {
                                         process.Kill();
                                         break;
                                     }
                                     else
                                     {
-                                        if (!list2.Contains(item))
+                                        if (!list2.Contains(item2.Key))
                                         {
                                             StringBuilder stringBuilder = new StringBuilder();
                                             stringBuilder.AppendFormat("考试系统将关闭进程【{0}】，确定要关闭吗?", item2.Value);
