@@ -775,8 +775,11 @@ namespace MineVo
                 
 
                 //移除本条已经更新完毕的数据
-                DataRow[] drMove = dt.Select("id='" + dr["id"].ToString() + "' and type='" + dr["type"].ToString() + "'");
-                dt.Rows.Remove(drMove[0]);
+                Dispatcher.Invoke(new Action(() =>
+                {
+                    DataRow[] drMove = dt.Select("id='" + dr["id"].ToString() + "' and type='" + dr["type"].ToString() + "'");
+                    dt.Rows.Remove(drMove[0]);
+                }));
                 //通过内部方法修改了 dt ，直接刷新界面，更新界面显示
                 if (index % 2 == 0 || index == rowCount - 1)
                 {
