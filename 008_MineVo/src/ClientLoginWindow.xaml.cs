@@ -261,7 +261,7 @@ namespace MineVo
 		private void Worker_Completed(object sender, RunWorkerCompletedEventArgs e)
 		{
 			// A successful run opens IndexWindow for teachers or ClientSelectWindow for students.
-			// For any other identity the login window still closes with nothing opened.
+			// For any other identity the login window stays open and shows a tip.
 			if (!e.Cancelled && e.Error == null)
 			{
 				txtTip.Text = e.Result.ToString();
@@ -280,6 +280,11 @@ namespace MineVo
 						ClientSelectWindow indexWindow = new ClientSelectWindow();
 						System.Windows.Application.Current.MainWindow = indexWindow;
 						indexWindow.Show();
+					}
+					else
+					{
+						txtTip.Text = "当前用户身份无法使用客户端！";
+						return;
 					}
 				}
 				// Runs asynchronously and reads cbSaveName after this window has closed.
