@@ -51,6 +51,8 @@ namespace MineVo
             // with every click.
             ClearHistory();
             var item = (ItemModel)listbox.SelectedItem;
+            if (item == null)
+                return;
             labelTitle.Text = item.Title;
             BindData(item.Title);
         }
