@@ -50,7 +50,7 @@ namespace MineVo
             if (model != null)
             {
                 // The cached staff profile is updated only when the server reports status 1.
-                if (model.status == 1)
+                if (model.status == 1 && LoginUser.modelUser.staffModel != null)
                 {
                     LoginUser.modelUser.staffModel.real_name = name;
                     LoginUser.modelUser.staffModel.sex = sex;
