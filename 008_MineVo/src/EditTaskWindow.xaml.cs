@@ -193,6 +193,12 @@ namespace MineVo
                     return;
                 }
 
+                if (endTime.Equals(""))
+                {
+                    ((PageTaskSetup)this.curPage).dpEndTime.Focus();
+                    return;
+                }
+
                 this.model.major_id = LoginUser.cur_major_id;
                 this.model.category_id = categoryId;
 
