@@ -505,6 +505,7 @@ namespace MineVo
                         break;
                 }
                 model.content = content;
+                model.details = txtDetails.Text.Trim();
                 model.options_json = JsonHelper.ObjectToJSON(listOptions);
 
                 //图片
@@ -518,6 +519,7 @@ namespace MineVo
                 {
                     orig_img = txtQuestionImageNew.Text;
                     new_img = string.Empty;
+                    bool copied = false;
                     try
                     {
                         if (!Directory.Exists(LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + LoginUser.cur_tx + "\\" + model.id + "\\"))
@@ -529,18 +531,22 @@ namespace MineVo
                         // overwrite, so an existing target makes the copy throw.
                         new_img = LoginUser.cache_path + LoginUser.cur_major_callindex + "\\" + LoginUser.cur_tx + "\\" + model.id + "\\" + Utils.GetDateNumber(18) + "." + Utils.GetFileExt(txtQuestionImageNew.Text);
                         File.Copy(orig_img, new_img);
+                        copied = true;
                     }
                     catch (Exception ex)
                     {
                         MessageBox.Show(ex.Message);
+                        return;
                     }
                     finally
                     {
-                        // finally runs whether or not the copy succeeded, so in both cases the old
-                        // path is remembered and img_url takes the new path with cache_path
-                        // removed.
-                        old_img = model.img_url;
-                        model.img_url = new_img.Replace(LoginUser.cache_path, "");
+                        // When the copy succeeded, the old path is remembered and img_url takes
+                        // the new path with cache_path removed.
+                        if (copied)
+                        {
+                            old_img = model.img_url;
+                            model.img_url = new_img.Replace(LoginUser.cache_path, "");
+                        }
                     }
                 }
 
