@@ -67,13 +67,17 @@ namespace MineVo
         #region 扫码登录
         /// <summary>
         /// Runs on the UI thread through DispatcherTimer, so the blocking PostUrl call pauses the
-        /// window for the length of each request. Relies on msg being non-null, which holds because
-        /// the timer only starts after a parsed response.
+        /// window for the length of each request. Skips the poll while msg is null, which happens
+        /// after a refresh whose response did not parse.
         /// </summary>
         public void CheckQRStatus(object sender, EventArgs e)
         {
             // tag1 and tag2 from the QR response identify the pending scan; a refresh replaces
             // msg, so later polls ask about the new code.
+            if (msg == null)
+            {
+                return;
+            }
             string pams = "state=" + msg.tag1 + "&end_time=" + msg.tag2;
             string returnValue = XNetRequest.PostUrl(LoginUser.apiurl + "/api/oauth/weixinqrforapp/return_url.aspx", pams);
 
@@ -212,6 +216,10 @@ namespace MineVo
 
         private void btnLogin_Click(object sender, RoutedEventArgs e)
         {
+            if (timerCheckOtherLogin != null)
+            {
+                timerCheckOtherLogin.Stop();
+            }
             LoginWindow winLogin = new LoginWindow();
             winLogin.Show();
             this.Close();
@@ -228,6 +236,13 @@ namespace MineVo
                 {
                     imageQR.Source = new BitmapImage(new Uri(msg.tag));
                 }
+                if (timerCheckOtherLogin == null)
+                {
+                    timerCheckOtherLogin = new System.Windows.Threading.DispatcherTimer();
+                    timerCheckOtherLogin.Tick += new EventHandler(CheckQRStatus);
+                    timerCheckOtherLogin.Interval = new TimeSpan(0, 0, 0, 2, 0);
+                }
+                timerCheckOtherLogin.Start();
             }
             else
             {
