@@ -328,7 +328,7 @@ namespace MineVo
                 else
                 {
                     worker.ReportProgress(0, "正在验证用户...");
-                    string strPostData = "txtUserName=" + userName + "&txtPassword=" + userPwd + "&txtUserMac=" + mac + "&txtAppVersion=" + LoginUser.cur_version;
+                    string strPostData = "txtUserName=" + Uri.EscapeDataString(userName) + "&txtPassword=" + Uri.EscapeDataString(userPwd) + "&txtUserMac=" + mac + "&txtAppVersion=" + LoginUser.cur_version;
                     string strPostUrl = LoginUser.apiurl + "/tools/app_ajax.ashx?action=user_login";
                     string strPostResult = XNetRequest.PostUrl(strPostUrl, strPostData);
                     worker.ReportProgress(0, "正在解析数据...");
