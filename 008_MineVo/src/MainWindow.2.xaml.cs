@@ -193,8 +193,8 @@ namespace MineVo
                     {
                         // The database name is the file name without its extension. The name is
                         // escaped twice: once as a backquoted identifier for DDL, and once as a
-                        // string literal for SHOW DATABASES ... LIKE. Only the first db_*.sql file
-                        // gives the name used for the drop check.
+                        // string literal for SHOW DATABASES ... LIKE. Each db_*.sql file gives the
+                        // name used for its own drop check and import in the loop below.
                         string dbname = fis[0].Name.Replace(fis[0].Extension, "");
                         string dbident = "`" + dbname.Replace("`", "``") + "`";
                         string dbliteral = dbname.Replace("\\", "\\\\").Replace("'", "''");
@@ -223,6 +223,9 @@ namespace MineVo
                                 {
                                     StringBuilder strBuilder = new StringBuilder();
                                     string Createsql = FileHelper.GetTxtFile(fi.FullName);
+                                    dbname = fi.Name.Replace(fi.Extension, "");
+                                    dbident = "`" + dbname.Replace("`", "``") + "`";
+                                    dbliteral = dbname.Replace("\\", "\\\\").Replace("'", "''");
                                     // Drops any existing database first, so each run restores the
                                     // material to its original state and the candidate's earlier
                                     // changes are lost.
@@ -295,6 +298,7 @@ namespace MineVo
                                 software = "VCExpress";
                             }
                         }
+                        filepath = "\"" + filepath + "\"";
                         if (fi.Name == "samp1.py")
                         {
                             // Python files are passed as arguments so the interpreter starts IDLE
@@ -373,6 +377,9 @@ namespace MineVo
                             {
                                 StringBuilder strBuilder = new StringBuilder();
                                 string Createsql = FileHelper.GetTxtFile(fi.FullName);
+                                dbname = fi.Name.Replace(fi.Extension, "");
+                                dbident = "`" + dbname.Replace("`", "``") + "`";
+                                dbliteral = dbname.Replace("\\", "\\\\").Replace("'", "''");
                                 if (DbHelperMySQL.Query("show databases like '" + dbliteral + "';").Tables[0].Rows.Count > 0)
                                 {
                                     DbHelperMySQL.GetSingle("drop database " + dbident);
@@ -822,12 +829,9 @@ namespace MineVo
                             }
                             // Query SQL is checked by containment, not equality. It matches when
                             // the file's SQL includes the expected fragment taken from the
-                            // original Value, compared case-insensitively. IsMatch is only ever
-                            // set to 1 here and never cleared.
-                            if (tmpResult.ToLower().Contains(tmpValue.ToLower()))
-                            {
-                                mt.IsMatch = 1;
-                            }
+                            // original Value, compared case-insensitively. IsMatch is taken from
+                            // the candidate's SQL on each pass.
+                            mt.IsMatch = mt.UserValue.ToLower().Contains(tmpValue.ToLower()) ? 1 : 0;
                         }
                         else if (mt.PropertyName.ToLower() == "fieldslist")
                         {
@@ -843,10 +847,7 @@ namespace MineVo
                             // Field lists are compared after both sides are re-sorted on "!"
                             // separators, so the order of fields does not matter. Only the file's
                             // side is lowercased before the compare.
-                            if (Utils.ComStr(Utils.ReSort(tmpValue, "!"), Utils.ReSort(tmpResult, "!").ToLower()))
-                            {
-                                mt.IsMatch = 1; 
-                            }
+                            mt.IsMatch = Utils.ComStr(Utils.ReSort(tmpValue, "!"), Utils.ReSort(mt.UserValue, "!").ToLower()) ? 1 : 0;
                         }
                         else if (mt.PropertyName.ToLower() == "insertinto")
                         {
@@ -888,10 +889,7 @@ namespace MineVo
                             {
                                 mt.Value = tmpResult;
                             }
-                            if (tmpResult.ToLower().Contains(tmpValue.ToLower()))
-                            {
-                                mt.IsMatch = 1;
-                            }
+                            mt.IsMatch = mt.UserValue.ToLower().Contains(tmpValue.ToLower()) ? 1 : 0;
                         }
                         else if (mt.PropertyName.ToLower() == "update")
                         {
