@@ -181,6 +181,7 @@ namespace MineVo
             catch (System.Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                throw;
             }
         }
 
@@ -440,12 +441,9 @@ namespace MineVo
                         {
                             mt.Value = value;
                         }
-                        // Control-level checks only ever set IsMatch to 1 and never reset it, so a
-                        // value left from an earlier pass stays.
-                        if (Utils.ComStr(mt.UserValue.ToLower(), mt.Value.ToLower()))
-                        {
-                            mt.IsMatch = 1;
-                        }
+                        // Control-level checks recompute IsMatch on every pass, so the standard
+                        // pass decides the final result.
+                        mt.IsMatch = Utils.ComStr(mt.UserValue.ToLower(), mt.Value.ToLower()) ? 1 : 0;
                     }
                     listResult.Add(mt);
                 }
@@ -637,6 +635,7 @@ namespace MineVo
                             p.StartInfo.RedirectStandardError = true;
                             p.StartInfo.CreateNoWindow = false;
                             p.StartInfo.Arguments = "\"" + fileName + "\" -o \"" + exeName + "\"";
+                            File.Delete(exeName);
                             p.Start();
                             p.WaitForExit();
                             // A failed user compile gives an empty string rather than "False". It
@@ -719,9 +718,9 @@ namespace MineVo
                     }
                     else if (mt.PropertyName.ToLower().Contains("key"))
                     {
-                        string propName = mt.PropertyName.ToLower();
-                        // The keys are lowercased while the code chunks are not, so a key matches
-                        // only code written in lowercase.
+                        string propName = mt.PropertyName;
+                        // The keys keep their case, as the code chunks do, so a key matches code
+                        // written in the same case.
                         string[] keys = Utils.SplitString(propName.Substring(propName.IndexOf('[') + 1, propName.LastIndexOf(']') - propName.IndexOf('[') - 1), "][");
                         bool hasAllKeys = true;
                         for (int j = 0; j < keys.Length; j++)
@@ -958,7 +957,7 @@ namespace MineVo
                     }
                     else if (mt.PropertyName.ToLower().Contains("key"))
                     {
-                        string propName = mt.PropertyName.ToLower();
+                        string propName = mt.PropertyName;
                         string[] keys = Utils.SplitString(propName.Substring(propName.IndexOf('[') + 1, propName.LastIndexOf(']') - propName.IndexOf('[') - 1), "][");
                         bool hasAllKeys = true;
                         for (int j = 0; j < keys.Length; j++)
