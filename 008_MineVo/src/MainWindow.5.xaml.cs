@@ -73,7 +73,7 @@ namespace MineVo
 
                 string sysTablePath = LoginUser.user_fullpath + LoginUser.cur_major_callindex + "\\" + LoginUser.user_workpath + "\\jiexi\\" + mlfull.id.ToString() + "\\";
                 DirectoryInfo sqlFolder = new DirectoryInfo(sysTablePath);
-                var sqlFiles = sqlFolder.GetFiles("db_*.sql");
+                var sqlFiles = sqlFolder.Exists ? sqlFolder.GetFiles("db_*.sql") : new FileInfo[0];
                 if (sqlFiles.Length == 0)
                 {
                     System.Windows.MessageBox.Show("MySQL数据库素材不存在！");
@@ -97,7 +97,7 @@ namespace MineVo
                                     string resultExists = string.Empty;
                                     StringBuilder strRst = new StringBuilder();
                                     StringBuilder strSql = new StringBuilder();
-                                    strSql.AppendFormat("select column_name from information_schema.columns where table_name='{0}' and column_name='{1}'", item.ObjectName, item.FieldName);
+                                    strSql.AppendFormat("select column_name from information_schema.columns where table_name='{0}' and column_name='{1}' and table_schema='{2}'", item.ObjectName, item.FieldName, defaultDB);
                                     try
                                     {
                                         if (DbHelperMySQL.Query(strSql.ToString()).Tables[0].Rows.Count > 0)
@@ -127,7 +127,7 @@ namespace MineVo
                                     string resultExists = string.Empty;
                                     StringBuilder strRst = new StringBuilder();
                                     StringBuilder strSql = new StringBuilder();
-                                    strSql.AppendFormat("select column_name from information_schema.columns where table_name='{0}'", item.ObjectName);
+                                    strSql.AppendFormat("select column_name from information_schema.columns where table_name='{0}' and table_schema='{1}'", item.ObjectName, defaultDB);
                                     try
                                     {
                                         if (DbHelperMySQL.Query(strSql.ToString()).Tables[0].Rows.Count > 0)
@@ -369,7 +369,7 @@ namespace MineVo
                             {
                                 StringBuilder strViewColumn = new StringBuilder();
                                 StringBuilder strViewColumn1 = new StringBuilder();
-                                strViewColumn1.AppendFormat("select column_name from information_schema.columns where table_name='{0}'", item.ObjectName);
+                                strViewColumn1.AppendFormat("select column_name from information_schema.columns where table_name='{0}' and table_schema='{1}'", item.ObjectName, defaultDB);
                                 DataSet dsColumnInfo = DbHelperMySQL.Query(strViewColumn1.ToString());
                                 if (dsColumnInfo.Tables.Count > 0)
                                 {
@@ -437,7 +437,7 @@ namespace MineVo
                                                 {
                                                     if (j == 0)
                                                     {
-                                                        l.AppendFormat(dtValue.Rows[i][j].ToString());
+                                                        l.Append(dtValue.Rows[i][j].ToString());
                                                     }
                                                     else
                                                     {
@@ -721,7 +721,7 @@ namespace MineVo
                                 StringBuilder strWhere = new StringBuilder();
                                 List<MySqlParameter> pm = new List<MySqlParameter>();
                                 
-                                strWhere.AppendFormat("select * from information_schema.parameters where specific_schema='{0}' and specific_name='{1}'", defaultDB, item.ObjectName);
+                                strWhere.AppendFormat("select * from information_schema.parameters where specific_schema='{0}' and specific_name='{1}' order by ordinal_position", defaultDB, item.ObjectName);
                                 DataSet dsTriggerDefinition = DbHelperMySQL.Query(strWhere.ToString());
                                 if (dsTriggerDefinition.Tables.Count > 0 && dsTriggerDefinition.Tables[0].Rows.Count > 0)
                                 {
@@ -731,7 +731,7 @@ namespace MineVo
                                         MySqlParameter pma = new MySqlParameter(drIO["PARAMETER_NAME"].ToString(), drIO["DTD_IDENTIFIER"].ToString());
                                         if (drIO["PARAMETER_MODE"].ToString() == "IN")
                                         {
-                                            pma.Value = strRunKeyInput[n];
+                                            pma.Value = n < strRunKeyInput.Length ? (object)strRunKeyInput[n] : DBNull.Value;
                                             pma.Direction = System.Data.ParameterDirection.Input;
                                             n=n+1;
                                         }
@@ -825,7 +825,7 @@ namespace MineVo
                                             {
                                                 if (j == 0)
                                                 {
-                                                    l.AppendFormat(dtValue.Rows[i][j].ToString());
+                                                    l.Append(dtValue.Rows[i][j].ToString());
                                                 }
                                                 else
                                                 {
@@ -911,7 +911,7 @@ namespace MineVo
                                             {
                                                 if (j == 0)
                                                 {
-                                                    l.AppendFormat(dtValue.Rows[i][j].ToString());
+                                                    l.Append(dtValue.Rows[i][j].ToString());
                                                 }
                                                 else
                                                 {
@@ -1035,6 +1035,10 @@ namespace MineVo
                                 if (dsUser.Tables.Count > 0 && dsUser.Tables[0].Rows.Count > 0)
                                 {
                                     result = "True";
+                                }
+                                else
+                                {
+                                    result = "False";
                                 }
                                 item.UserValue = result;
                                 if (Utils.ComStr(item.UserValue.ToLower(), item.Value.ToLower()))
