@@ -331,12 +331,15 @@ namespace MineVo
                         }
                         else
                         {
-                            // Every slide is queried, but val is overwritten each pass, so only
-                            // the result for the last slide (index ppt.Count) is kept. With 5
-                            // slides, only "slides[5]" decides the value.
+                            // Slides are queried in order, and the first slide that gives a
+                            // non-empty value for the object decides the value.
                             for (int j = 1; j <= ppt.Count; j++)
                             {
                                 val = ppt.GetSlideChildPro("slides[" + j + "]", mt.ObjectName, mt.FieldName, mt.PropertyName, out Remarks);
+                                if (val != string.Empty)
+                                {
+                                    break;
+                                }
                             }
                         }
                     }
@@ -623,11 +626,10 @@ namespace MineVo
                     }
                     else
                     {
-                        resultValue = 0;
+                        resultValue = -1;
                     }
                 }
-                // Update failure sets 0, which still passes this check. So a return of 1 does not
-                // prove the row was written, and only a negative Add result gives 0.
+                // Update failure sets -1, which fails this check, as does a negative Add result.
                 if (resultValue >= 0)
                 {
                     model = model_result;
