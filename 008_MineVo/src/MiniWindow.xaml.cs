@@ -212,7 +212,7 @@ namespace MineVo
                     foreach (FileInfo info in allfiles)
                     {
                         string filename = info.Name;
-                        string processfile = info.FullName;
+                        string processfile = "\"" + info.FullName + "\"";
                         string filepath = string.Empty;
                         // A C task opens the project file for the configured platform: "0" for
                         // Dev-C++ and "1" for VC Express. Changing software here also changes what
