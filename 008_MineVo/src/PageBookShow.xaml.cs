@@ -129,11 +129,14 @@ namespace MineVo
         }
 
         /// <summary>
-        /// If DoWork threw, doc is unchanged and DataBind shows the previously opened document or
-        /// fails on null.
+        /// If DoWork threw, the viewer is left as it was and nothing is bound.
         /// </summary>
         private void Worker_Completed(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                return;
+            }
             // The viewer and page text are UI objects, so the update is sent through the page
             // dispatcher.
             this.Dispatcher.BeginInvoke(new System.Action(() =>
