@@ -319,7 +319,7 @@ namespace MineVo
             // Picking a class asks for all three loads. Clearing test_no below means that, of the
             // two list loads, only the student list actually runs.
             flag = 1 + 2 + 4;
-            curSelectTestIndex = 0;
+            curSelectTestIndex = -1;
             page = 1;
 
             XNodeItem entNode = (XNodeItem)tv.SelectedItem;
