@@ -18,7 +18,7 @@ namespace MineVo
         {
             InitializeComponent();
 
-            ConfigHelper.Init(new List<object> { txtWPSPath, txtMySQLPath, txtMySQLDataPath, txtMySQLPwd, txtNavicatPath, cbCPlatform });
+            ConfigHelper.Init(new List<object> { txtWPSPath, txtPhotoshopPath, txtMySQLPath, txtMySQLDataPath, txtMySQLPwd, txtNavicatPath, cbCPlatform, txtCPath, txtPythonPath });
 
             if (this.txtWPSPath.Text.Trim() == "")
             {
@@ -129,7 +129,7 @@ namespace MineVo
                 if (this.txtCPath != null)
                     this.txtCPath.Text = cpath.Substring(0, cpath.LastIndexOf("\\") + 1);
             }
-            else
+            else if (this.txtCPath != null)
                 this.txtCPath.Text = "";
             ConfigHelper.Save(sender, Title.ToString(), this.Tag.ToString());
         }
