@@ -314,7 +314,7 @@ namespace MineVo
                 {
                     // Single quotes are doubled so the keyword cannot break out of the RowFilter
                     // string literal. An empty keyword gives '%%', which matches every title.
-                    string condition = "title like '%" + (keywords ?? "").Replace("'", "''") + "%'";
+                    string condition = "title like '%" + string.Concat((keywords ?? "").Select(c => "*%[]".IndexOf(c) >= 0 ? "[" + c + "]" : c == '\'' ? "''" : c.ToString())) + "%'";
 
                     // The ids are comma-separated and OR-ed inside one bracket. For example, "2,3"
                     // gives "(class_list like '%,2,%' or class_list like '%,3,%')". An empty id
@@ -442,13 +442,14 @@ namespace MineVo
         private void CheckBox_SelectAll(object sender, RoutedEventArgs e)
         {
             // The header checkbox is kept in a field. Rows that are not realised because of
-            // virtualization return no container and would fail the cast chain below.
+            // virtualization return no container and are skipped.
             cbHeader = (CheckBox)sender;
 
             for (int i = 0; i < DataGrid_TaskList.Items.Count; i++)
             {
 
                 DataGridRow dr = (DataGridRow)this.DataGrid_TaskList.ItemContainerGenerator.ContainerFromIndex(i);
+                if (dr == null) continue;
                 ContentPresenter cp = (ContentPresenter)DataGrid_TaskList.Columns[0].GetCellContent(dr);
                 DataTemplate dt = cp.ContentTemplate;
                 CheckBox temp = dt.FindName("myCB", cp) as CheckBox;
