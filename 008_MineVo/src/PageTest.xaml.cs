@@ -883,8 +883,8 @@ namespace MineVo
                                 try
                                 {
                                     string postdata = string.Empty;
-                                    postdata = "txtUserName=" + LoginUser.modelUser.user_name;
-                                    postdata += "&txtPassword=" + LoginUser.password;
+                                    postdata = "txtUserName=" + Uri.EscapeDataString(LoginUser.modelUser.user_name);
+                                    postdata += "&txtPassword=" + Uri.EscapeDataString(LoginUser.password);
                                     postdata += "&txtTestId=" + test_id.ToString();
                                     string backString = XNetRequest.PostUrl(LoginUser.apiurl + "/tools/learn_ajax.ashx?action=app_user_testresult_exists", postdata);
                                     var msg = JsonHelper.JSONToObject<Msg>(backString);
@@ -1244,6 +1244,7 @@ namespace MineVo
             for (int i = 0; i < DataGrid_TaskList.Items.Count; i++)
             {
                 DataGridRow rowItem = (DataGridRow)this.DataGrid_TaskList.ItemContainerGenerator.ContainerFromIndex(i);
+                if (rowItem == null) continue;
                 ContentPresenter myContentPresenter = (ContentPresenter)this.DataGrid_TaskList.Columns[0].GetCellContent(rowItem);
                 CheckBox box = myContentPresenter.ContentTemplate.FindName("myCB", myContentPresenter) as CheckBox;
                 if (box.IsChecked == true)
@@ -1509,6 +1510,7 @@ namespace MineVo
                         {
                             DataLoadHelper.EnterLanTest(0, 0, tag, false);//校库试卷可能不存在从云端拉回到本机
                         }
+                        Directory.CreateDirectory(txtPath);
                     }
                     //存储本机上，准备要打包处理
                     StreamWriter streamWriter = File.CreateText(txtPath + LoginUser.cur_major_id + "_" + tag + ".t");
@@ -1746,7 +1748,7 @@ namespace MineVo
                 {
                     string _Json = JsonHelper.ObjectToJSON(learn_Test);
                     string postdata = string.Empty;
-                    postdata = "txtData=" + _Json;
+                    postdata = "txtData=" + System.Net.WebUtility.UrlEncode(_Json);
                     Msg msg = JsonHelper.JSONToObject<Msg>(XNetRequest.PostUrl(LoginUser.apiurl + "/tools/learn_ajax.ashx?action=app_user_test_upload", postdata));
                     if (msg.status == 1)
                     {
