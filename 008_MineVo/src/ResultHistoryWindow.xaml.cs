@@ -86,9 +86,9 @@ namespace MineVo
         private void btnShowResultDetails_Click(object sender, RoutedEventArgs e)
         {
             string result_no = string.Empty;
-            // The record is taken from the selected row, not from the button's Tag; with no
-            // selection result_no stays empty and GetModel gets an empty key.
-            DataRowView drv = (DataRowView)DataGrid_ResultList.SelectedItem;
+            // The record is taken from the clicked row's DataContext, not from the button's Tag;
+            // without one result_no stays empty and GetModel gets an empty key.
+            DataRowView drv = ((FrameworkElement)sender).DataContext as DataRowView;
             if (drv != null)
             {
                 result_no = drv.Row["result_no"].ToString();
@@ -112,7 +112,7 @@ namespace MineVo
             if (System.Windows.MessageBox.Show("确定要删除吗?，删除后不可恢复", "提示", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
             {
                 string result_no = string.Empty;
-                DataRowView drv = (DataRowView)DataGrid_ResultList.SelectedItem;
+                DataRowView drv = ((FrameworkElement)sender).DataContext as DataRowView;
                 if (drv != null)
                 {
                     result_no = drv.Row["result_no"].ToString();
