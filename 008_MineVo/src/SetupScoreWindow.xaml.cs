@@ -23,7 +23,13 @@ namespace MineVo
         //保存分数
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
-            ((TestPreviewWindow)this.Owner).cur_score = int.Parse(tbScore.Text.Trim());
+            int score;
+            if (!int.TryParse(tbScore.Text.Trim(), out score))
+            {
+                tbScore.Focus();
+                return;
+            }
+            ((TestPreviewWindow)this.Owner).cur_score = score;
             this.Close();
         }
 
