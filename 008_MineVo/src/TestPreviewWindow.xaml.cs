@@ -228,8 +228,13 @@ namespace MineVo
             // Returns with no message when no type has a table.
             if(dtDanxuan == null && dtDuoxuan == null && dtPanduan == null && dtJiexi == null)return;//判断是否存在共享数据
             int category_id = 0; string category_title = string.Empty;//题库分类
-            // Minutes become seconds, e.g. 90 gives 5400. int.Parse throws if the box is empty.
-            string title = txtTitle.Text; int time_limit = int.Parse(txtTimeLimit.Text.Trim()) * 60;//获取试卷名称和时间（将输入的分钟转换为秒）
+            // Minutes become seconds, e.g. 90 gives 5400. An empty or unreadable box focuses the box and returns.
+            string title = txtTitle.Text; int time_limit;//获取试卷名称和时间（将输入的分钟转换为秒）
+            if (!int.TryParse(txtTimeLimit.Text.Trim(), out time_limit))
+            {
+                txtTimeLimit.Focus(); return;
+            }
+            time_limit *= 60;
             //查询用户是否选择了栏目
             if (cbChapter.SelectedItem == null)
             {
@@ -458,6 +463,10 @@ namespace MineVo
                     {
                         //首先清空共享数据
                         dtDanxuan = null; dtDuoxuan = null; dtPanduan = null; dtJiexi = null;
+                        LoginUser.danxuanBasket = null;
+                        LoginUser.duoxuanBasket = null;
+                        LoginUser.panduanBasket = null;
+                        LoginUser.jiexiBasket = null;
                         //主窗体中修改试题篮数目
                         ((IndexWindow)Owner).btnQuestionBasket.Content = "试题篮(0)";
                     }
@@ -481,8 +490,8 @@ namespace MineVo
                     //循环完成试题的转移操作
                     for (int v = 0; v < arrTestID.Count; v++)
                     {
-                        // Unlike the JSON branch, this branch clears the shared baskets in
-                        // LoginUser and closes the window whether or not the save succeeded.
+                        // Unlike the JSON branch, this branch closes the window whether or not
+                        // the save succeeded.
                         string[] arrTest = arrTestID[v].ToString().Split('|');
                         //判断缓存目录是否存在
                         if (Directory.Exists(arrTest[1]))
@@ -621,6 +630,7 @@ namespace MineVo
                 }
             }
             //分值设置完成后，将内存数据实体表保存到静态类中，以供下次页面操作使用
+            if (is_edit) return;
             if (myPage.tx == "danxuan")
             {
                 LoginUser.danxuanBasket = myPage.dt;
