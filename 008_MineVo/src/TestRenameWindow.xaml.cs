@@ -30,8 +30,8 @@ namespace MineVo
                 model = new sqlite_learn_test("spt_").GetModel(test_no);
             }
 
-            // GetModel may return null; the null is kept in model, so Save would then fail when it
-            // sets the title.
+            // GetModel may return null; the null is kept in model, so Save then reports that the
+            // rename failed.
             if (model != null)
             {
                 tbTitle.Text = model.title;
@@ -39,6 +39,11 @@ namespace MineVo
         }
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
+            if (model == null)
+            {
+                MessageBox.Show("重命名失败！");
+                return;
+            }
             // The title is trimmed, but an empty title is not rejected and is saved as is.
             model.title = tbTitle.Text.Trim();
             if (LoginUser.sysDataSource == XNetEnums.LearnDataSourceEnum.MySQL)
