@@ -32,9 +32,10 @@ namespace MineVo
         private XPagination PageList= new XPagination();
         private int page = 1;
         /// <summary>
-        /// Filled on the worker thread and read later on the UI thread for binding and export.
+        /// Filled when the latest load completes and read on the UI thread for binding and export.
         /// </summary>
         DataTable dt;
+        private BackgroundWorker currentWorker;
         public TestReportWindow(Window win, string test_no, List<XNodeItem> listOrg)
         {
             this.InitializeComponent();
@@ -71,15 +72,17 @@ namespace MineVo
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Runs on a worker thread and only stores the table; binding happens in
+            // Runs on a worker thread and only returns the table; binding happens in
             // Worker_Completed.
-            dt = DataLoadHelper.GetOnlineTestResultData(this.test_no,this.org_id);
+            e.Result = DataLoadHelper.GetOnlineTestResultData(this.test_no, (int)e.Argument);
         }
         private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
         }
         private void Worker_Completed(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (sender != currentWorker) return;
+            if (e.Error == null) dt = (DataTable)e.Result;
             // Binding is queued on the window's dispatcher after the load finishes.
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
@@ -119,7 +122,8 @@ namespace MineVo
             worker.DoWork += Worker_DoWork;
             worker.ProgressChanged += Worker_ProgressChanged;
             worker.RunWorkerCompleted += Worker_Completed;
-            worker.RunWorkerAsync(); // 启动工作线程
+            currentWorker = worker;
+            worker.RunWorkerAsync(org_id); // 启动工作线程
         }
 
         private void DataBind(object sender, string str_category_id, string keywords = "")
