@@ -330,7 +330,7 @@ namespace MineVo
                     {
                         if (LoginUser.sysDataSource == LearnDataSourceEnum.School)
                         {
-                            dt = new MineVo.BLL.learn_question_jiexi("spt_").GetListFull(int.Parse(LoginUser.cur_category_id), pageSize, page, "", "update_time desc", out totalCount);
+                            dt = new MineVo.BLL.learn_question_jiexi("spt_").GetListFull(int.Parse(LoginUser.cur_category_id), pageSize, page, _where, "update_time desc", out totalCount);
                         }
                         else if (LoginUser.sysDataSource == LearnDataSourceEnum.Online)
                         {
@@ -1229,9 +1229,9 @@ namespace MineVo
             string newname = string.Empty;
             string fullpath = string.Empty;
             ArrayList alFiles = new ArrayList();
-            // _where is prefixed to " and pro_bar<100 ", so an empty _where leaves the expression
-            // starting with "and". Select throws on that.
-            List<DataRow> xlds = dtNew.Select(_where + " and pro_bar<100 ").ToList();
+            // When _where is set it is joined to "pro_bar<100" with "and"; an empty _where
+            // filters on pro_bar alone.
+            List<DataRow> xlds = dtNew.Select((_where != string.Empty ? _where + " and " : "") + "pro_bar<100 ").ToList();
             foreach (DataRow item in xlds)
             {
                 var uid = item["id"].ToString();
