@@ -103,6 +103,10 @@ namespace MineVo
                 if (DataGrid_ResultList.SelectedIndex > -1)
                 {
                     DataGridRow row = (DataGridRow)DataGrid_ResultList.ItemContainerGenerator.ContainerFromIndex(DataGrid_ResultList.SelectedIndex);
+                    if (row == null)
+                    {
+                        return;
+                    }
                     System.Data.DataRowView rowView = (System.Data.DataRowView)DataGrid_ResultList.SelectedItem;   //获取选定行
 
                     if (Convert.ToBoolean(rowView["iscp"]))
