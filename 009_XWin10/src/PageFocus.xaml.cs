@@ -57,10 +57,12 @@ namespace XWin10
                     wSetupFocusFullScreenWindow.Closed += new EventHandler(SubWindowClosed);
                     wSetupFocusFullScreenWindow.Show();
                     break;
+                default:
+                    return;
             }
 
-            // Hides the main window for every index, including -1 when nothing is selected. In
-            // that case no sub-window exists to bring it back.
+            // Hides the main window only after a setup window has opened. With no selection the
+            // method returns above, so the main window stays visible.
             mMyOwner.Hide();
         }
 
