@@ -34,7 +34,7 @@ namespace XWin10
             {
                 tbWorkGroup.Text = "WorkGroup";
             }
-            rbWorkGroup.IsChecked = true;
+            if (rbDoMain.IsChecked != true) rbWorkGroup.IsChecked = true;
             if (rbWorkGroup.IsChecked == true)
             {
                 tbWorkGroup.IsEnabled = true;
