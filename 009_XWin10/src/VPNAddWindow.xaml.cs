@@ -56,8 +56,9 @@ namespace XWin10
       // building the window.
       if (tbVPNTypeHeader != null && cbVPNType != null)
       {
-        tbVPNTypeHeader.Visibility = Visibility.Visible;
-        cbVPNType.Visibility = Visibility.Visible;
+        Visibility v = ((ComboBox)sender).SelectedIndex == 0 ? Visibility.Visible : Visibility.Collapsed;
+        tbVPNTypeHeader.Visibility = v;
+        cbVPNType.Visibility = v;
       }
     }
 
