@@ -20,6 +20,7 @@ namespace MineVo.Updater
                 if (Base.CheckUrlVisit(args[1].ToString()) == false)
                 {
                     System.Windows.MessageBox.Show("网络连接失败:请检查网络" + args[1].ToString(), "提示");
+                    Shutdown();
                     return;
                 }
                 UpdaterInfo.userType = "LanUser";
@@ -35,6 +36,7 @@ namespace MineVo.Updater
                 if (Base.CheckUrlVisit("www.updates.example") == false)
                 {
                     System.Windows.MessageBox.Show("网络连接失败：请检查网络www.updates.example", "提示");
+                    Shutdown();
                     return;
                 }
                 UpdaterInfo.userType = "OnlineUser";
