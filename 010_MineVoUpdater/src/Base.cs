@@ -94,6 +94,8 @@ namespace MineVo.Updater
             }
             StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding(encoding));
             string retString = reader.ReadToEnd();
+            reader.Close();
+            response.Close();
             return retString;
         }
 
