@@ -173,6 +173,38 @@ namespace MineVo.Tests
         }
 
         [Fact]
+        public void ResultsArePagedPerUserAndRanked()
+        {
+            DbHelperSQLite.ExecuteSql("insert into spt_users(id,user_name,org) values (1,'ann','A'),(2,'bob','B')");
+            var bll = new MineVo.BLL.sqlite_learn_test_result("spt_");
+            bll.Add(new learn_test_result { result_no = "R1", user_id = 1, score_total = 60, add_time = DateTime.Now });
+            bll.Add(new learn_test_result { result_no = "R2", user_id = 2, score_total = 90, add_time = DateTime.Now });
+            bll.Add(new learn_test_result { result_no = "R3", user_id = 1, score_total = 75, add_time = DateTime.Now });
+
+            int count;
+            DataTable mine = bll.GetList(1, 10, 1, "", "score_total desc", out count).Tables[0];
+            Assert.Equal(2, count);
+            Assert.Equal(75, Convert.ToInt32(mine.Rows[0]["score_total"]));
+            DataTable rank = bll.GetRankList(2, 1, "", "score_total desc", out count).Tables[0];
+            Assert.Equal(3, count);
+            Assert.Equal("bob", rank.Rows[0]["user_name"].ToString());
+        }
+
+        [Fact]
+        public void PlansAreListedByTopAndByPage()
+        {
+            var plans = new MineVo.BLL.sqlite_learn_test_config("spt_");
+            for (int i = 1; i <= 3; i++)
+            {
+                plans.Add(new learn_test_config { plan_no = "P" + i, title = "Plan " + i, config_json = "[]", add_time = DateTime.Now });
+            }
+            Assert.Equal("P3", plans.GetList(1, "", "id desc").Tables[0].Rows[0]["plan_no"].ToString());
+            int count;
+            Assert.Single(plans.GetList(2, 2, "", "id asc", out count).Tables[0].Rows);
+            Assert.Equal(3, count);
+        }
+
+        [Fact]
         public void MajorsFromTheServerAreStoredUnderTheirIds()
         {
             var bll = new MineVo.BLL.sqlite_learn_major();
