@@ -64,7 +64,7 @@ namespace MineVo
                     int flag = new MineVo.BLL.learn_test_result("spt_").GetStatus("task_id=" + task_id + " and test_no='" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(dr["test_no"].ToString()) + "' and user_id=" + LoginUser.stuModel.id);
                     if (flag > 0)
                     {
-                        if (task.category_id == 4)
+                        if (task.category_id == (int)SymeTec.Common.XNetEnums.LearnTaskCategoryEnum.考试)
                         {
                             if (flag < 2)
                             {
@@ -122,7 +122,7 @@ namespace MineVo
 
         private void btnEnter_Click(object sender, RoutedEventArgs e)
         {
-            if (LoginUser.cur_task != null && LoginUser.cur_task.category_id == 4 && !AntiCheating.MonitorProcesses(false))
+            if (LoginUser.cur_task != null && LoginUser.cur_task.category_id == (int)SymeTec.Common.XNetEnums.LearnTaskCategoryEnum.考试 && !AntiCheating.MonitorProcesses(false))
             {
                 return;
             }
@@ -202,7 +202,7 @@ namespace MineVo
 
         private void DataGrid_TestList_DoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            if (LoginUser.cur_task != null && LoginUser.cur_task.category_id == 4 && !AntiCheating.MonitorProcesses(false))
+            if (LoginUser.cur_task != null && LoginUser.cur_task.category_id == (int)SymeTec.Common.XNetEnums.LearnTaskCategoryEnum.考试 && !AntiCheating.MonitorProcesses(false))
             {
                 return;
             }

@@ -71,7 +71,7 @@ namespace MineVo
                     int resultStatus = new MineVo.BLL.learn_test_result("spt_").GetStatus("task_id=" + this.task_id.ToString() + " and test_no='" + dr["test_no"].ToString().Replace("'", "''") + "' and user_id=" + LoginUser.stuModel.id.ToString());
                     if (resultStatus > 0)
                     {
-                        if (taskModel.category_id == 4)
+                        if (taskModel.category_id == (int)XNetEnums.LearnTaskCategoryEnum.考试)
                         {
                             if (resultStatus >= 2)
                             {
