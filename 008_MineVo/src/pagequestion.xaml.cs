@@ -157,10 +157,9 @@ namespace MineVo
                             {
                                 totalCount = 0;
                             }
-                            // Online results are paged in memory with a fixed page size of 20, not
-                            // pageSize. totalCount is the count after removing already-downloaded
-                            // rows.
-                            LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, 20, page);
+                            // Online results are paged in memory. totalCount is the count after
+                            // removing already-downloaded rows.
+                            LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, pageSize, page);
                         }
                         else if (LoginUser.sysDataSource == LearnDataSourceEnum.Private)
                         {
@@ -247,8 +246,7 @@ namespace MineVo
                                 {
                                     totalCount = 0;
                                 }
-                                // Fixed page size of 20 for the in-memory online paging.
-                                LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, 20, page);
+                                LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, pageSize, page);
                             }
                         }
                         else if (LoginUser.sysDataSource == LearnDataSourceEnum.Private)
@@ -359,7 +357,7 @@ namespace MineVo
                             {
                                 totalCount = 0;
                             }
-                            LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, 20, page);
+                            LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, pageSize, page);
                         }
                     }
                     if (LoginUser.sysUserType == LearnUserTypeEnum.Local)
@@ -408,7 +406,7 @@ namespace MineVo
                                 {
                                     totalCount = 0;
                                 }
-                                LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, 20, page);
+                                LoginUser.questionOnlineDT = PagingHelper.CreatePagingTable(dt_temp, pageSize, page);
                             }
                         }
                     }
