@@ -146,9 +146,9 @@ namespace MineVo.DBUtility
         /// </summary>
         public string GetCtrlProperty(int questionid, string classname, string objectname, string propertyname)
         {
-            string[] temp = Utils.SplitString(objectname, "!");
-            string[] temp2 = Utils.SplitString(temp[0], ":");
-            Block block = FindControl(Find(questionid, temp2[0], temp2[1]), temp[temp.Length - 1].ToLower());
+            string[] parts = Utils.SplitString(objectname, "!");
+            string[] classAndObject = Utils.SplitString(parts[0], ":");
+            Block block = FindControl(Find(questionid, classAndObject[0], classAndObject[1]), parts[parts.Length - 1].ToLower());
             return block == null ? string.Empty : Value(block, propertyname);
         }
 

@@ -621,12 +621,12 @@ namespace MineVo.DBUtility
             {
                 if (objectname.Contains("!"))
                 {
-                    string[] temp = Utils.SplitString(objectname, "!");
-                    if (temp[0].Contains(":"))
+                    string[] parts = Utils.SplitString(objectname, "!");
+                    if (parts[0].Contains(":"))
                     {
-                        string[] temp2 = Utils.SplitString(temp[0], ":");
-                        classname = temp2[0];
-                        objectname = temp2[1];
+                        string[] classAndObject = Utils.SplitString(parts[0], ":");
+                        classname = classAndObject[0];
+                        objectname = classAndObject[1];
                     }
                     else
                     {

@@ -228,8 +228,8 @@ namespace MineVo
                     // evaluated. Any other rule is stored with an empty value.
                     if (mt.ClassName.ToLower().Contains("["))
                     {
-                        string temp = mt.ClassName.Substring(0, mt.ClassName.IndexOf('[')).ToLower();
-                        switch (temp)
+                        string classPrefix = mt.ClassName.Substring(0, mt.ClassName.IndexOf('[')).ToLower();
+                        switch (classPrefix)
                         {
                             case "workbook":
                                 val = excel.GetWorkBookPro(mt.ClassName, mt.ObjectName, mt.FieldName, mt.PropertyName, out Remarks);
@@ -241,8 +241,8 @@ namespace MineVo
                                 // unknown prefix leaves val empty.
                                 if (mt.ObjectName.ToLower().Contains("["))
                                 {
-                                    string temp2 = mt.ObjectName.Substring(0, mt.ObjectName.IndexOf('[')).ToLower();
-                                    switch (temp2)
+                                    string objectPrefix = mt.ObjectName.Substring(0, mt.ObjectName.IndexOf('[')).ToLower();
+                                    switch (objectPrefix)
                                     {
                                         case "pivottable":
                                             val = excel.GetPivotTablePro(mt.ClassName, mt.ObjectName, mt.FieldName, mt.PropertyName, out Remarks);
@@ -364,8 +364,8 @@ namespace MineVo
                         // Reached for any class name not handled above, such as "masters[2]" or
                         // "slides[3]" when an object name is set. A class name with no '[' makes
                         // IndexOf return -1, and Substring then throws.
-                        string temp = mt.ClassName.Substring(0, mt.ClassName.IndexOf('[')).ToLower();
-                        switch (temp)
+                        string classPrefix = mt.ClassName.Substring(0, mt.ClassName.IndexOf('[')).ToLower();
+                        switch (classPrefix)
                         {
                             case "masters":
                                 val = ppt.GetMasterSlideChildPro(mt.ClassName, mt.ObjectName, mt.FieldName, mt.PropertyName, out Remarks);
