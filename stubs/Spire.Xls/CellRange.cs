@@ -152,7 +152,7 @@ namespace Spire.Xls.Core.Spreadsheet {
             this.cf = cf;
         }
 
-        public ConditionalFormatType FormatType => (ConditionalFormatType)(int)cf.ConditionalFormatType;
+        public ConditionalFormatType FormatType => (ConditionalFormatType)cf.ConditionalFormatType;
         public XLCFOperator Operator => cf.Operator;
         public string FirstFormula => cf.Values.TryGetValue(1, out XLFormula f) ? f.Value : "";
         public bool IsBold => cf.Style.Font.Bold;

@@ -223,7 +223,7 @@ namespace Spire.Xls {
         internal PageSetup(IXLPageSetup p) { this.p = p; }
 
         public int Zoom => p.Scale;
-        public PaperSizeType PaperSize => (PaperSizeType)(int)p.PaperSize;
+        public PaperSizeType PaperSize => (PaperSizeType)p.PaperSize;
         public int PrintQuality => p.HorizontalDpi;
         public double HeaderMarginInch => p.Margins.Header;
         public double FooterMarginInch => p.Margins.Footer;
