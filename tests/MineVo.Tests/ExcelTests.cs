@@ -12,7 +12,7 @@ namespace MineVo.Tests
 {
     /// <summary>
     /// Builds .xlsx files with ClosedXML and DocumentFormat.OpenXml and reads them through XSpireXls the
-    /// way the user and question imports (GetExcel) and the Excel scorer (MainWindow.6 GetExcel) do.
+    /// way the user and question imports (GetExcel) and the Excel scorer (MainWindow.Results GetExcel) do.
     /// </summary>
     public class ExcelTests : IDisposable
     {

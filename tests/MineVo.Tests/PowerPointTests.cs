@@ -9,7 +9,7 @@ namespace MineVo.Tests
 {
     /// <summary>
     /// Builds .pptx files with DocumentFormat.OpenXml and reads them through XSpirePpt the way the
-    /// PowerPoint scorer (MainWindow.6 GetPpt) does.
+    /// PowerPoint scorer (MainWindow.Results GetPpt) does.
     /// </summary>
     public class PowerPointTests : IDisposable
     {
