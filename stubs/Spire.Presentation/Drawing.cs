@@ -1,5 +1,5 @@
 // A small replacement of the Spire.Presentation API, written from the calls that
-// 003_MineVoDBUtility/src/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
+// MineVo.DBUtility/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
 // This file: fills, colours, outlines, pictures and effects. Lengths are in points.
 using System;
 using System.Drawing;

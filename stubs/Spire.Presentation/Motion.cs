@@ -1,5 +1,5 @@
 // A small replacement of the Spire.Presentation API, written from the calls that
-// 003_MineVoDBUtility/src/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
+// MineVo.DBUtility/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
 // This file: slide transitions (p:transition) and the main animation sequence (p:timing).
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // A small replacement of the Spire.Presentation API, written from the calls that
-// 003_MineVoDBUtility/src/XSpirePpt.cs makes, with only those types and members. It reads .pptx
+// MineVo.DBUtility/XSpirePpt.cs makes, with only those types and members. It reads .pptx
 // files by handing on to DocumentFormat.OpenXml; binary .ppt files are out of its reach.
 // This file: the presentation, its masters, layouts and slides, and the XML helpers.
 using System;

@@ -1,5 +1,5 @@
 // A small replacement of the Spire.Presentation API, written from the calls that
-// 003_MineVoDBUtility/src/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
+// MineVo.DBUtility/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
 // This file: shapes, pictures, tables, placeholders and click actions.
 using System;
 using System.Collections.Generic;

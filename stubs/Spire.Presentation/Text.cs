@@ -1,5 +1,5 @@
 // A small replacement of the Spire.Presentation API, written from the calls that
-// 003_MineVoDBUtility/src/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
+// MineVo.DBUtility/XSpirePpt.cs makes, over DocumentFormat.OpenXml.
 // This file: text frames, paragraphs and text ranges. What a paragraph or a run leaves unset is
 // taken, in order, from the shape's list style, the placeholders it inherits from, the master's
 // title/body/other text style and the presentation's default text style.
