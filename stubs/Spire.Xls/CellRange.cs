@@ -176,8 +176,8 @@ namespace Spire.Xls.Core.Spreadsheet {
                     .ToList().IndexOf(cf);
                 var rule = sheet.Root.Elements(Workbook.S + "conditionalFormatting").Elements(Workbook.S + "cfRule")
                     .Where(e => (string)e.Attribute("type") == "aboveAverage").ElementAtOrDefault(n);
-                string above = (string)rule?.Attribute("aboveAverage") == "0" || (string)rule?.Attribute("aboveAverage") == "false" ? "Below" : "Above";
-                string equal = (string)rule?.Attribute("equalAverage") == "1" || (string)rule?.Attribute("equalAverage") == "true" ? "Equal" : "";
+                string above = PivotTables.PivotTable.Flag(rule, "aboveAverage", true) ? "Above" : "Below";
+                string equal = PivotTables.PivotTable.Flag(rule, "equalAverage", false) ? "Equal" : "";
                 int stdDev = (int?)rule?.Attribute("stdDev") ?? 0;
                 return new Average { Type = stdDev > 0 ? above + "StdDev" : equal + above };
             }

@@ -199,9 +199,8 @@ namespace Spire.Xls {
 
         /// <summary>The name of the cell style (Normal, Good, Heading 1 ...) the cell is formatted with.</summary>
         internal string StyleName(IXLCell cell) {
-            xml = xml ?? Workbook.Xml(Part);
             string address = cell.Address.ToString();
-            var c = xml.Descendants(Workbook.S + "c").FirstOrDefault(e => (string)e.Attribute("r") == address);
+            var c = Root.Descendants(Workbook.S + "c").FirstOrDefault(e => (string)e.Attribute("r") == address);
             var xf = Book.Styles.Element(Workbook.S + "cellXfs").Elements().ElementAt((int?)c?.Attribute("s") ?? 0);
             string xfId = (string)xf.Attribute("xfId") ?? "0";
             return (string)Book.Styles.Element(Workbook.S + "cellStyles")?.Elements()
