@@ -263,7 +263,7 @@ namespace MineVo
                 {
                     // Single quotes are doubled so the keyword stays inside the DataView filter
                     // string literal. An empty keyword gives "like '%%'", which keeps every row.
-                    rowfilter = "name like '%" + (keywords ?? string.Empty).Replace("'", "''") + "%'";
+                    rowfilter = "name like '%" + Utils.EscapeLikeValue((keywords ?? string.Empty).Replace("'", "''")) + "%'";
                     dv.RowFilter = rowfilter;
                     dv.Sort = "";
                 }

@@ -314,7 +314,7 @@ namespace MineVo
                 {
                     // Single quotes are doubled so the keyword cannot break out of the RowFilter
                     // string literal. An empty keyword gives '%%', which matches every title.
-                    string condition = "title like '%" + string.Concat((keywords ?? "").Select(c => "*%[]".IndexOf(c) >= 0 ? "[" + c + "]" : c == '\'' ? "''" : c.ToString())) + "%'";
+                    string condition = "title like '%" + Utils.EscapeLikeValue((keywords ?? "").Replace("'", "''")) + "%'";
 
                     // The ids are comma-separated and OR-ed inside one bracket. For example, "2,3"
                     // gives "(class_list like '%,2,%' or class_list like '%,3,%')". An empty id

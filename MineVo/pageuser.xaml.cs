@@ -136,7 +136,7 @@ namespace MineVo
                     // The keyword filter always applies; an empty keyword gives "name like '%%'",
                     // which keeps every row with a non-null name. Single quotes are doubled so the
                     // keyword cannot end the RowFilter string literal.
-                    string filterString = @"name like '%" + EscapeLikeValue((keywords ?? string.Empty).Replace("'", "''")) + "%'";
+                    string filterString = @"name like '%" + Utils.EscapeLikeValue((keywords ?? string.Empty).Replace("'", "''")) + "%'";
                     if (str_category_id.Length > 0)
                     {
                         // Each id is wrapped in commas, so class_list must hold comma-bounded ids;
@@ -187,25 +187,6 @@ namespace MineVo
             #endregion
             ((DataGrid)sender).ItemsSource = pds;
             ((DataGrid)sender).GridLinesVisibility = DataGridGridLinesVisibility.All;
-        }
-        /// <summary>
-        /// Wraps LIKE wildcard and bracket characters in brackets so they match literally.
-        /// </summary>
-        private static string EscapeLikeValue(string value)
-        {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(value.Length);
-            foreach (char c in value)
-            {
-                if (c == '*' || c == '%' || c == '[' || c == ']')
-                {
-                    sb.Append('[').Append(c).Append(']');
-                }
-                else
-                {
-                    sb.Append(c);
-                }
-            }
-            return sb.ToString();
         }
         #endregion
 

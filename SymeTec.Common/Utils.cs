@@ -27,6 +27,26 @@ namespace SymeTec.Common
         }
 
         /// <summary>
+        /// Wraps LIKE wildcard and bracket characters in brackets so they match literally.
+        /// </summary>
+        public static string EscapeLikeValue(string value)
+        {
+            StringBuilder sb = new StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                if (c == '*' || c == '%' || c == '[' || c == ']')
+                {
+                    sb.Append('[').Append(c).Append(']');
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// Removes one trailing strChar, if the string ends with it: "1,2," gives "1,2".
         /// </summary>
         public static string DelLastChar(this string str, string strChar)
