@@ -93,7 +93,7 @@ namespace SymeTec.DAL
                         strSql.Append(strSql2.ToString().Trim(new char[] { ',' }));
                         strSql.Append(") ");
                         strSql.Append(";select @@IDENTITY;");
-                        object obj = MineVo.DBUtility.DbHelperSQL.GetSingle(strSql.ToString(), param.ToArray());
+                        object obj = MineVo.DBUtility.DbHelperSQL.GetSingle(conn, trans, strSql.ToString(), param.ToArray());
                         model.id = Convert.ToInt32(obj);
 
                         //添加附件
