@@ -830,7 +830,7 @@ namespace VelnoRex.Drawing.PSD
             internal void SavePixelData(BinaryReverseWriter writer)
             {
                 writer.Write((Int16)ImageCompression);
-                writer.Write(ImageData);
+                writer.Write(Data);
             }
 
             #endregion
