@@ -189,8 +189,12 @@ namespace MineVo
                             }
                             xv.options_json = JsonHelper.ObjectToJSON(ko);
                         }
-                        // For true/false rows standard_answer is never set here, so whatever
-                        // DelLastComma returns for an unset value is stored.
+                        else if (dr[i]["题型"].ToString() == "判断题")
+                        {
+                            // True/false answers are stored as "1" for 正确 and "0" for 错误, as
+                            // the Word reader already gives them.
+                            xv.standard_answer = dr[i]["标准答案"].ToString().Replace("正确", "1").Replace("错误", "0");
+                        }
                         xv.standard_answer = Utils.DelLastComma(xv.standard_answer);
                         xf.Add(xv);
                     }
