@@ -23,6 +23,13 @@ namespace MineVo.BLL
 			return dal.Exists(plan_no);
 		}
 		/// <summary>
+		/// 该用户是否已有此计划
+		/// </summary>
+		public bool Exists(int id, int user_id)
+		{
+			return dal.Exists(id, user_id);
+		}
+		/// <summary>
 		/// 增加一条数据
 		/// </summary>
 		public int Add(SymeTec.Model.learn_test_config model)

@@ -29,8 +29,9 @@ namespace MineVo
             list = SymeTec.Common.JsonHelper.JSONToObject<List<SymeTec.Model.learn_test_config>>(str);
 
             // Merges server plans into the local store without overwriting: students check by
-            // plan_no, teachers by id together with their own user id. Plans already stored
-            // locally are left unchanged.
+            // plan_no (by id and their own user id when the plan has none, as it is given a fresh
+            // number when stored), teachers by id together with their own user id. Plans already
+            // stored locally are left unchanged.
             if (list != null && list.Count > 0)
             {
                 //本地保存开始
@@ -39,7 +40,7 @@ namespace MineVo
                     MineVo.BLL.learn_test_config bll = new MineVo.BLL.learn_test_config("spt_");
                     foreach (var p in list)
                     {
-                        if (!bll.Exists(p.plan_no))
+                        if (p.plan_no.Trim() == string.Empty ? !bll.Exists(p.id, LoginUser.stuModel.id) : !bll.Exists(p.plan_no))
                         {
                             //库中无此数据
                             if (p.plan_no.Trim() == string.Empty)
