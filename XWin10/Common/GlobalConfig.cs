@@ -361,11 +361,11 @@ namespace XWin10.Common
             }
 
             // Any failure while converting a stored value, such as text that is not a number or a
-            // date, jumps out of the loop. The controls after it in the list are then left as they
-            // were.
-            try
+            // date, ends loading for that control only. The controls after it in the list still
+            // load.
+            for (int i = 0; i < senderList.Count; i++)
             {
-                for (int i = 0; i < senderList.Count; i++)
+                try
                 {
                     Config model = null;
                     object sender = senderList[i];
@@ -425,7 +425,7 @@ namespace XWin10.Common
                         {
                             // The stored address is split on '.', and its four parts are read by
                             // index. Text with fewer than four parts throws, which ends loading
-                            // for the rest of the controls.
+                            // for this control only.
                             string[] ss = model.Text.Split('.');
                             IpAddressViewModel iPViewModel = new IpAddressViewModel();
                             iPViewModel.Part1 = ss[0].ToString();
@@ -472,9 +472,9 @@ namespace XWin10.Common
 
                     }
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
         }
 
