@@ -88,7 +88,7 @@ namespace MineVo.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select count(1) from  " + databaseprefix + "learn_test_config");
-            strSql.Append(" where danxuan like '%," + question_id.ToString() + ",%'");
+            strSql.Append(" where id=@id and " + tx + "_done like '%," + question_id.ToString() + ",%'");
             SqlParameter[] parameters = {
 					new SqlParameter("@id", SqlDbType.Int,4)
                 };

@@ -62,7 +62,7 @@ namespace MineVo.DAL
         {
             StringBuilder strSql = new StringBuilder();
             strSql.Append("select count(1) from  " + databaseprefix + "learn_test_config");
-            strSql.Append(" where danxuan like '%," + question_id.ToString() + ",%'");
+            strSql.Append(" where id=@id and " + tx + "_done like '%," + question_id.ToString() + ",%'");
 
             SQLiteParameter[] parameters = {
 					new SQLiteParameter("@id", DbType.Int32,4)			};

@@ -150,6 +150,10 @@ namespace MineVo.Tests
 
             plans.UpdateDone(plan.id, "2,3", "", "", "");
             Assert.Equal(",1,2,3,", plans.GetModel(plan.id).danxuan_done);
+            var configs = new MineVo.DAL.sqlite_learn_test_config("spt_");
+            Assert.True(configs.Exists("danxuan", 2, plan.id));
+            Assert.False(configs.Exists("danxuan", 4, plan.id));
+            Assert.False(configs.Exists("duoxuan", 2, plan.id));
         }
 
         [Fact]
