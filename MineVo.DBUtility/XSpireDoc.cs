@@ -983,9 +983,9 @@ namespace MineVo.DBUtility
                             if (textSelection != null && textSelection.Count > 0)
                             {
                                 objRange = textSelection.GetAsOneRange();
-                                // The paragraph text is lowercased but the name is not, so the
-                                // name has to be written in lower case to match.
-                                if (objRange != null && objRange.Text.ToLower() == titleName)
+                                // Both the paragraph text and the name are lowercased, so the
+                                // match ignores case.
+                                if (objRange != null && objRange.Text.ToLower() == titleName.ToLower())
                                 {
                                     n2 = n2 + 1;
                                     // titleNo 0 means every matching paragraph is returned, joined

@@ -86,7 +86,7 @@ namespace MineVo.Tests
                 + "<w:tr><w:tc>" + P("张三") + "</w:tc><w:tc><w:tcPr><w:shd w:fill=\"FFFF00\"/></w:tcPr>" + P("单元格", "<w:b/>") + "</w:tc></w:tr></w:tbl>";
             string body = P("标题文字", "<w:rFonts w:ascii=\"黑体\" w:eastAsia=\"黑体\"/><w:sz w:val=\"32\"/>",
                     "<w:pStyle w:val=\"1\"/><w:jc w:val=\"center\"/><w:ind w:left=\"420\" w:firstLine=\"480\"/>")
-                + P("正文内容") + table;
+                + P("正文内容") + table + P("Summary", "<w:sz w:val=\"28\"/>");
             var word = new XSpireDoc();
             string watermark = "<w:p><w:r><w:pict><v:shape id=\"WordPictureWatermark1\" style=\"position:absolute;width:400pt;height:300pt\"><v:imagedata r:id=\"rId9\"/></v:shape></w:pict></w:r></w:p>";
             word.Open(Docx("samp1.docx", body, styles, P("页眉文字") + watermark));
@@ -104,6 +104,7 @@ namespace MineVo.Tests
             // the second paragraph has only the document defaults
             Assert.Equal("Times New Roman", word.GetRangePro("paragraphs[2]", "font", "name", out remarks));
             Assert.Equal("10.5", word.GetRangePro("paragraphs[2]", "font", "size", out remarks));
+            Assert.Equal("14", word.GetRangePro("title[Summary]", "font", "size", out remarks));
             Assert.Equal("False", word.GetRangePro("paragraphs[2]", "font", "bold", out remarks));
             Assert.Equal("17", word.GetStyle("标题1", "paragraphformat", "beforespacing", out remarks));
             Assert.Equal("Level1", word.GetStyle("标题1", "paragraphformat", "outlinelevel", out remarks));
