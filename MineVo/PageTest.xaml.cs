@@ -324,6 +324,12 @@ namespace MineVo
             {
                 dtNew = DataLoadHelper.ReDoTestData(dtNew);
                 dvTemp = dtNew.DefaultView;
+                // The keyword narrows the loaded page by title; the category was applied when it
+                // was loaded.
+                if (dtNew.Rows.Count > 0)
+                {
+                    dvTemp.RowFilter = "title like '%" + Utils.EscapeLikeValue((keywords ?? "").Replace("'", "''")) + "%'";
+                }
             }
             #region 分页数据
             //绑定
