@@ -464,8 +464,8 @@ namespace MineVo
 		{
 			LoginUser.lanip = "lan.research.example";
 			LoginUser.database = "db_spt";
-			LoginUser.userid = "sptsa";
-			LoginUser.pwd = "<DB_PASSWORD>";
+			LoginUser.userid = System.Configuration.ConfigurationManager.AppSettings["researchuserid"];
+			LoginUser.pwd = System.Configuration.ConfigurationManager.AppSettings["researchpwd"];
 			DataLoadHelper.UpDateConnectionStrings();
 		}
 

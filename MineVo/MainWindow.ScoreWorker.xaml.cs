@@ -237,7 +237,7 @@ namespace MineVo
             // The server path mirrors the local work folder under UserData and the user name, so
             // each trainee's files stay separate.
             string fileinserver = "ftp://" + LoginUser.lanip + ":" + LoginUser.ftpport + "/UserData/" + LoginUser.username + "/" + LoginUser.cur_major_callindex + "/" + LoginUser.user_workpath + "/";
-            FtpHelper.Upload("ftpuser", "<ftp-password>", fileinroot, fileinserver);
+            FtpHelper.Upload(System.Configuration.ConfigurationManager.AppSettings["ftpuser"], System.Configuration.ConfigurationManager.AppSettings["ftppwd"], fileinroot, fileinserver);
         }
 
         void backgroundWorker_recycle_DoWork(object sender, DoWorkEventArgs e)
